@@ -1,0 +1,18 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+public partial class playWP9 : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string movieurl = Request.QueryString["movieurl"].ToString();
+        string moviename = Server.UrlDecode(Request.QueryString["moviename"].ToString());
+        ViewState.Add("movieurl", movieurl);
+        ViewState.Add("moviename", moviename);
+    }
+}
