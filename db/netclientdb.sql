@@ -1,0 +1,1 @@
+CREATE TABLE information (versionID int);

@@ -1,0 +1,20 @@
+#!/bin/bash
+# Builds everything and runs the tests: bash scripts/test.sh
+set -e
+ROOT=$(cd "$(dirname "$0")/.." && pwd)
+cd "$ROOT"
+export MONO_IOMAP=all
+dotnet build LanbeDex.sln -nologo -v q
+bash scripts/db.sh start
+[ -f scripts/test-services.sh ] && . scripts/test-services.sh
+if [ -z "$DISPLAY" ]; then
+  Xvfb :97 -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
+  export DISPLAY=:97
+  trap 'kill $XVFB 2>/dev/null' EXIT
+fi
+set +e
+mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe build/Tests/Tests.dll -noshadow -parallel none "$@" | tee build/test.log
+rc=${PIPESTATUS[0]}
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' build/test.log | tail -1 |
+  { read t e f s && echo "$((t-f-s)) passed, $((f+e)) failed, $s skipped"; }
+exit $rc
