@@ -29,6 +29,15 @@ namespace Obdeza.Remoting
 
 		public Hello()//构架函数
 		{  
+			System.Configuration.ConnectionStringSettingsCollection conns = System.Configuration.ConfigurationManager.ConnectionStrings;
+			connectionString = conns["connectionString"].ConnectionString;
+			connectionStringd = conns["connectionStringd"].ConnectionString;
+			connectionStringw = conns["connectionStringw"].ConnectionString;
+			connectionStringtaskd = conns["connectionStringtaskd"].ConnectionString;
+			connectionStringtaskw = conns["connectionStringtaskw"].ConnectionString;
+			connSearchMovie = conns["connSearchMovie"].ConnectionString;
+			connSearchBD = conns["connSearchBD"].ConnectionString;
+			connSearchQvod = conns["connSearchQvod"].ConnectionString;
 		} 
 		
 		//返回

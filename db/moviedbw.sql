@@ -1,0 +1,1 @@
+moviedbd.sql

@@ -1,0 +1,6 @@
+#!/bin/bash
+# The central server: "bash scripts/hello.sh" starts the MariaDB databases, then publishes Obdeza.Remoting.Hello
+# at tcp://localhost:8086/Hello (port, object URI and connection strings in build/HelloHost/HelloHost.exe.config).
+ROOT=$(cd "$(dirname "$0")/.." && pwd)
+bash "$ROOT/scripts/db.sh" start || exit 1
+cd "$ROOT/build/HelloHost" && exec mono HelloHost.exe
