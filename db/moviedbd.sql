@@ -1,13 +1,8 @@
 -- Movie library copies of Obdeza.Remoting.Hello: moviedbd (its connectionStringd) and moviedbw (connectionStringw).
-CREATE TABLE movieinfo (
-  Id varchar(50) PRIMARY KEY, MovieName varchar(200), MovieOtherName varchar(200), MovieClassID int, MovieAreaID int,
-  MovieLanguageID int, MovieRecommendLevel int DEFAULT 0, MovieDirector varchar(200), MoviePlayer varchar(400),
-  MovieDefinition varchar(50), MovieBrief text, MovieSize int, MovieJoinTime datetime, UploadUserID varchar(50),
-  IsAudited tinyint(1) DEFAULT 0, IsLock tinyint(1) DEFAULT 0, MoviePlacard varchar(500), MovieAge int, IsEdit tinyint(1) DEFAULT 0,
-  downcount int DEFAULT 0, MovieClassID1 int, IsChecked tinyint(1) DEFAULT 0, tags varchar(500) DEFAULT '', TagsTime datetime,
-  IsDelete int DEFAULT 0, iscompleted int DEFAULT 0, albumIDs varchar(500) DEFAULT '');
-CREATE TABLE moviename (MovieName varchar(200), MovieId varchar(50), KEY (MovieName));
-CREATE TABLE customermovie (MovieName varchar(200));
+-- db.sh creates moviedb first: its tables give the shared ones their form.
+CREATE TABLE movieinfo LIKE moviedb.movieinfo;
+CREATE TABLE moviename LIKE moviedb.moviename;
+CREATE TABLE customermovie LIKE moviedb.customermovie;
 CREATE TABLE album (
   albumID varchar(50) PRIMARY KEY, albumName varchar(200), albumIntroduced text, albumPic varchar(500), albumClass varchar(100),
   updateTime datetime, letters varchar(50), albumClass1 varchar(100), albumClass2 varchar(100), albumClass_Order int);
