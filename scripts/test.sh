@@ -6,11 +6,16 @@ cd "$ROOT"
 export MONO_IOMAP=all
 dotnet build LanbeDex.sln -nologo -v q
 bash scripts/db.sh start
-[ -f scripts/test-services.sh ] && . scripts/test-services.sh
+export PORT=${PORT:-8080} SITE_URL=http://127.0.0.1:${PORT:-8080}/
+if [ -f web/bin/LanbeDexWeb.dll ]; then
+  bash scripts/site.sh || exit 1
+  trap 'bash scripts/site.sh stop' EXIT
+fi
 if [ -z "$DISPLAY" ]; then
-  Xvfb :97 -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
-  export DISPLAY=:97
-  trap 'kill $XVFB 2>/dev/null' EXIT
+  D=$((PORT % 100 + 100))
+  Xvfb :$D -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
+  export DISPLAY=:$D
+  trap 'kill $XVFB 2>/dev/null; bash scripts/site.sh stop' EXIT
 fi
 set +e
 mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe build/Tests/Tests.dll -noshadow -parallel none "$@" | tee build/test.log
