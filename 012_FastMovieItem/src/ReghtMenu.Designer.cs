@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Iris6;
 using System.Threading;
 using FastMovieItem.AppCode;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
-using Iris6;
 using FastMovieItem.AppCode;
 using Microsoft.Win32;
 using System.Xml;

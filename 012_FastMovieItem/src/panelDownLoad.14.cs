@@ -1,5 +1,3 @@
-using Follow2009;
-using IrisSkin2;
 using Microsoft.Win32;
 using MySql.Data.MySqlClient;
 using System;

@@ -1,10 +1,7 @@
 namespace FastMovieItem
 {
 	using FastMovieItem.AppCode;
-	using FT.Common;
-	using Microlesson;
 	using MySql.Data.MySqlClient;
-	using Remoting;
 	using System;
 	using System.Data;
 	using System.IO;

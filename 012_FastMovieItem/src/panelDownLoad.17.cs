@@ -9,10 +9,6 @@ using FastMovieItem.AppCode;
 using System.Timers;
 using System.Security.Cryptography;
 using Microsoft.Win32.SafeHandles;
-using FastMovieItem.ucControls;
-using FastMovieItem.dialog;
-using FileBasicInfo = FastMovieItem.AppCode.FileBasicInfo;
-using FTKernelAPI;
 
 
 namespace FastMovieItem
@@ -20,23 +16,6 @@ namespace FastMovieItem
     public partial class panelDownLoad : UserControl
     {
         
-        private const string sAnnounce = "http://track.tracker.example:6969/announce";
-        private const string sAnnouncePhone = "http://ptrack.tracker.example:16969/announce";
-        private const string pwd = "TORRENT_PASSWORD";
-        public DataTable dtFinish;
-
-        public DataTable dtFinishPhone;
-        private string sKey;
-        private string sLV;
-        public const int  TEST=0x465;
-        public const int TEST_UP = 0x467;
-        private static System.Runtime.InteropServices.GCHandle ftkHandle;
-        [DllImport("User32.dll", EntryPoint = "PostMessage")]
-        public static extern int PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
-        private static IntPtr m_hMainWnd;
-        private bool bIsShareRun = false;
-        private bool bIsShareRunPhone = false;
-        public static FTKernelAPI.FTK_UPDT_PEERCALL_CALLBACK ftk_udpt_func;
 
         /// <summary>
         /// The setup order is user agent, log, peer callback, tunnel info, Init2, Connect, MapPort.

@@ -10,7 +10,6 @@ using ImportProgram;
 using FastMovieItem.AppCode;
 using System.Net.Sockets;
 using MySql.Data.MySqlClient;
-using logs;
 using Obdeza.Remoting;
 using System.Timers;
 namespace FastMovieItem

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 
 using System.Windows.Forms;
-using ImportDll;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using FastMovieItem.AppCode;

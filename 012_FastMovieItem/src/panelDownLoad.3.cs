@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using MySql.Data.MySqlClient;
-using DotNet.BaseClass;
 using System.Data;
 using System.IO;
 using System.Net.Sockets;

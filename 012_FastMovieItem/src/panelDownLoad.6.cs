@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Remoting.Client;
 using ImportProgram;
 using System.Runtime.InteropServices;
 using RMath = System.Math;

@@ -8,8 +8,6 @@ using System.Threading;
 using System.Web;
 using System.Windows.Forms;
 using FastMovieItem.Properties;
-using FMI.HandleExternal;
-using FTKernelAPI;
 using MySql.Data.MySqlClient;
 
 namespace FastMovieItem
@@ -125,7 +123,7 @@ namespace FastMovieItem
         private static IntPtr m_hMainWnd;
         private uint m_hDownloaderflash;
         private string m_sHexInfoValflash;
-        public static FTK_NAT_PEER_CALLBACK nat_peer_cb;
+        public static FTKernelAPI.FTK_NAT_PEER_CALLBACK nat_peer_cb;
         [DllImport("User32.dll", EntryPoint="GetClientRect")]
         public static extern bool GetClientRect(IntPtr hWnd, out RECT lpRect);
 

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace FastMovieItem
+{
+    public class DelSetting : UserControl
+    {
+    }
+}
