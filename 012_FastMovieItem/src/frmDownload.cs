@@ -8,7 +8,7 @@ namespace FastMovieItem
     /// </summary>
     public class frmDownload : Form
     {
-        private panelDownLoad panelDownLoad1;
+        internal panelDownLoad panelDownLoad1;
 
         public frmDownload()
         {

@@ -34,7 +34,7 @@ namespace FastMovieItem
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Process[] processes = Process.GetProcessesByName("LanbeDexDown");
+            Process[] processes = Process.GetProcessesByName("FastMovieItem");
             if (processes.Length > 1)
             {
             }
@@ -43,6 +43,7 @@ namespace FastMovieItem
                 Application.Run(new Form1());
             }
         }
+        [STAThread]
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
@@ -50,7 +51,7 @@ namespace FastMovieItem
             Process[] processes;
             if (args.Length == 0)
             {
-                processes = Process.GetProcessesByName("LanbeDexDown");
+                processes = Process.GetProcessesByName("FastMovieItem");
                 // GetProcessesByName counts this process too, so more than one match means another
                 // instance is already running and this one quits.
                 if (processes.Length > 1)
@@ -70,7 +71,7 @@ namespace FastMovieItem
                 // comparison is ordinal and case-sensitive.
                 if (string.Equals(item.Replace("-", "").Replace("/", ""), "start"))
                 {
-                    processes = Process.GetProcessesByName("LanbeDexDown");
+                    processes = Process.GetProcessesByName("FastMovieItem");
                     if (processes.Length > 1)
                     {
                         return;
