@@ -685,7 +685,7 @@ namespace FastMovieItem
 					}
 					if (bIsUsePhone)
 					{
-						this.SetIfpause(dt_movie, dt, false);
+						SetIfpause(dt_movie, dt, false);
 						try
 						{
 							this.ReLoadListViewPhone(true);

@@ -26,6 +26,15 @@ namespace FastMovieItem
 
         //退出消息
         public const int EXIT = USER + 105;
+        //本地数据库连接字符串
+        public static string connectionString = FastMovie.connectionString;
+        //登录后的账户信息：用户名、剩余天数、查看标志、版本
+        public static string UserName = "";
+        public static int Day = 0;
+        public static string View = "0";
+        public static int VersionID = 0;
+        //端口映射状态(GetPortInfo写入)
+        public static int Ismapping = 0;
         /// <summary>
         /// 应用程序的主入口点。
         /// </summary>
