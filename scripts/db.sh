@@ -4,6 +4,7 @@
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 DATA=$ROOT/.db
 PW=your_password
+export LC_ALL=C
 SQL="mariadb -h127.0.0.1 -P3308 -uroot -p$PW"
 case "${1:-start}" in
 stop)
