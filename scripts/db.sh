@@ -5,7 +5,7 @@ ROOT=$(cd "$(dirname "$0")/.." && pwd)
 DATA=$ROOT/.db
 PW=your_password
 export LC_ALL=C
-SQL="mariadb -h127.0.0.1 -P3308 -uroot -p$PW"
+SQL="mariadb -h127.0.0.1 -P3308 -uroot -p$PW --default-character-set=utf8mb4"
 case "${1:-start}" in
 stop)
   [ -f "$DATA/mariadb.pid" ] && kill "$(cat "$DATA/mariadb.pid")" 2>/dev/null
