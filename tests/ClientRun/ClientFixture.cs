@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+using System.Threading;
+using System.Windows.Forms;
+using MySql.Data.MySqlClient;
+using FastMovieItem;
+using Xunit;
+
+namespace Tests.ClientRun
+{
+    // Runs the client's forms on one UI thread, against a copy of build/HelloHost on port 9886 (the client's Hello
+    // URLs from FastMovie.resx are pointed there). Message boxes are closed as they open and their texts kept.
+    public class ClientFixture : IDisposable
+    {
+        public const string Net = "server=127.0.0.1;port=3308;uid=root;pwd=your_password;charset=utf8mb4;database=";
+        public static readonly Assembly Client = typeof(FastMovieItem.frmDownload).Assembly;
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "clientrun-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Boxes = new List<string>();
+        readonly string oldDir = Environment.CurrentDirectory;
+        readonly Process hello;
+        Control ui;
+
+        public ClientFixture()
+        {
+            Directory.CreateDirectory(Dir);
+            Environment.CurrentDirectory = Dir;
+            string helloDir = Path.Combine(Dir, "hello");
+            Directory.CreateDirectory(helloDir);
+            foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "HelloHost")))
+                File.Copy(f, Path.Combine(helloDir, Path.GetFileName(f)));
+            string config = Path.Combine(helloDir, "HelloHost.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"8086\"", "\"9886\""));
+            hello = Process.Start(new ProcessStartInfo("mono", "HelloHost.exe") { WorkingDirectory = helloDir, UseShellExecute = false, RedirectStandardOutput = true });
+            hello.StandardOutput.ReadLine();
+            Type res = Client.GetType("FastMovieItem.FastMovie");
+            ResourceManager rm = (ResourceManager)res.GetProperty("ResourceManager", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            res.GetField("resourceMan", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new TestResources(rm));
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread t = new Thread(() =>
+            {
+                ui = new Control();
+                IntPtr h = ui.Handle;
+                System.Windows.Forms.Timer boxes = new System.Windows.Forms.Timer { Interval = 100 };
+                boxes.Tick += CloseBoxes;
+                boxes.Start();
+                ready.Set();
+                Application.Run();
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true;
+            t.Start();
+            ready.WaitOne();
+        }
+
+        // The client's Hello URLs on the test's host.
+        class TestResources : ResourceManager
+        {
+            readonly ResourceManager inner;
+            public TestResources(ResourceManager inner) { this.inner = inner; }
+            public override string GetString(string name, CultureInfo culture)
+            {
+                string v = inner.GetString(name, culture);
+                return name.StartsWith("Tcp") ? v.Replace(":8086/", ":9886/") : v;
+            }
+            public override object GetObject(string name, CultureInfo culture) { return inner.GetObject(name, culture); }
+        }
+
+        void CloseBoxes(object sender, EventArgs e)
+        {
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+            {
+                Form f = Application.OpenForms[i];
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    lock (Boxes) Boxes.Add(text == null ? f.Text : (string)text.GetValue(f));
+                    f.Close();
+                }
+            }
+        }
+
+        // What the login sets after Hello accepts an account, then the login's own hand-over to the tray form.
+        public ReghtMenu BehindLogin()
+        {
+            return Ui(() =>
+            {
+                if (Open("ReghtMenu") == null)
+                {
+                    SetStatic("FastMovieItem.Program", "UserName", "clientrun-user");
+                    SetStatic("FastMovieItem.Program", "VersionID", 1);
+                    SetStatic("FastMovieItem.Program", "View", "1");
+                    SetStatic("FastMovieItem.Program", "Day", 30);
+                    Form1 login = new Form1();
+                    login.Show();
+                    login.ShowMain();
+                }
+                return (ReghtMenu)Open("ReghtMenu");
+            });
+        }
+
+        public void Ui(Action a)
+        {
+            ui.Invoke(a);
+        }
+
+        public T Ui<T>(Func<T> f)
+        {
+            return (T)ui.Invoke(f);
+        }
+
+        // Lets the UI thread run its messages and timers for a while.
+        public void Pump(int ms)
+        {
+            Thread.Sleep(ms);
+            Ui(() => Application.DoEvents());
+        }
+
+        public bool WaitFor(Func<bool> done, int seconds)
+        {
+            for (int i = 0; i < seconds * 5; i++)
+            {
+                if (Ui(done)) return true;
+                Thread.Sleep(200);
+            }
+            return false;
+        }
+
+        public static object Get(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        public static void Click(object form, string name)
+        {
+            ((ToolStripItem)Get(form, name)).PerformClick();
+        }
+
+        public static void SetStatic(string type, string name, object value)
+        {
+            Client.GetType(type).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        public static object Sql(string db, string sql, params MySqlParameter[] p)
+        {
+            return MySqlHelper.ExecuteScalar(Net + db, sql, p);
+        }
+
+        public static Form Open(string name)
+        {
+            return Application.OpenForms[name];
+        }
+
+        public void Dispose()
+        {
+            Ui(() =>
+            {
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                    Application.OpenForms[i].Dispose();
+                Application.ExitThread();
+            });
+            hello.Kill();
+            hello.WaitForExit();
+            Environment.CurrentDirectory = oldDir;
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    [CollectionDefinition("ClientRun")]
+    public class ClientCollection : ICollectionFixture<ClientFixture>
+    {
+    }
+}
