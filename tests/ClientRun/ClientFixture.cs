@@ -23,18 +23,24 @@ namespace Tests.ClientRun
         public readonly List<string> Boxes = new List<string>();
         readonly string oldDir = Environment.CurrentDirectory;
         readonly Process hello;
+        // The client keeps its settings in <exe>.config, here the test runner's; the fixture gives it an appSettings
+        // node and puts the file back after.
+        readonly string config = Application.ExecutablePath + ".config";
+        readonly string oldConfig;
         Control ui;
 
         public ClientFixture()
         {
             Directory.CreateDirectory(Dir);
             Environment.CurrentDirectory = Dir;
+            oldConfig = File.ReadAllText(config);
+            File.WriteAllText(config, oldConfig.Replace("</configuration>", "<appSettings></appSettings></configuration>"));
             string helloDir = Path.Combine(Dir, "hello");
             Directory.CreateDirectory(helloDir);
             foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "HelloHost")))
                 File.Copy(f, Path.Combine(helloDir, Path.GetFileName(f)));
-            string config = Path.Combine(helloDir, "HelloHost.exe.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("\"8086\"", "\"9886\""));
+            string helloConfig = Path.Combine(helloDir, "HelloHost.exe.config");
+            File.WriteAllText(helloConfig, File.ReadAllText(helloConfig).Replace("\"8086\"", "\"9886\""));
             hello = Process.Start(new ProcessStartInfo("mono", "HelloHost.exe") { WorkingDirectory = helloDir, UseShellExecute = false, RedirectStandardOutput = true });
             hello.StandardOutput.ReadLine();
             Type res = Client.GetType("FastMovieItem.FastMovie");
@@ -150,6 +156,15 @@ namespace Tests.ClientRun
             Client.GetType(type).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
+        // An appSettings value of the client's config, "" when missing.
+        public string Setting(string key)
+        {
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(config);
+            System.Xml.XmlElement e = (System.Xml.XmlElement)doc.SelectSingleNode("//appSettings/add[@key='" + key + "']");
+            return e == null ? "" : e.GetAttribute("value");
+        }
+
         public static object Sql(string db, string sql, params MySqlParameter[] p)
         {
             return MySqlHelper.ExecuteScalar(Net + db, sql, p);
@@ -170,6 +185,7 @@ namespace Tests.ClientRun
             });
             hello.Kill();
             hello.WaitForExit();
+            File.WriteAllText(config, oldConfig);
             Environment.CurrentDirectory = oldDir;
             Directory.Delete(Dir, true);
         }

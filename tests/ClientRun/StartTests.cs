@@ -48,7 +48,6 @@ namespace Tests.ClientRun
                 TreeView tree = (TreeView)ClientFixture.Get(panel, "treeView1");
                 Assert.Equal(new[] { "迅捷影视", "手机资源" }, new[] { tree.Nodes[0].Text, tree.Nodes[1].Text });
             });
-            System.Console.WriteLine(string.Join("|", c.Boxes) + " exe=" + Application.ExecutablePath);
         }
     }
 }
