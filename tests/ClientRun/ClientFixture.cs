@@ -23,6 +23,11 @@ namespace Tests.ClientRun
         public readonly List<string> Boxes = new List<string>();
         readonly string oldDir = Environment.CurrentDirectory;
         readonly Process hello;
+        // A movie file on this machine's HTTP server, and the server's download task for it (FileUrl is stored
+        // DES-encrypted, as the client decrypts it).
+        public static readonly byte[] Movie = new byte[300000];
+        public const string MovieId = "clientrun-m1", FileId = "clientrun-f1", MovieName = "客户端测试片";
+        readonly System.Net.HttpListener web = new System.Net.HttpListener();
         // The client keeps its settings in <exe>.config, here the test runner's; the fixture gives it an appSettings
         // node and puts the file back after.
         readonly string config = Application.ExecutablePath + ".config";
@@ -33,8 +38,8 @@ namespace Tests.ClientRun
         {
             Directory.CreateDirectory(Dir);
             Environment.CurrentDirectory = Dir;
-            oldConfig = File.ReadAllText(config);
-            File.WriteAllText(config, oldConfig.Replace("</configuration>", "<appSettings></appSettings></configuration>"));
+            oldConfig = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(config), "<appSettings>.*</appSettings>", "", System.Text.RegularExpressions.RegexOptions.Singleline);
+            File.WriteAllText(config, oldConfig.Replace("</configuration>", "<appSettings><add key=\"DownPath\" value=\"Z:\\dl\\\" /></appSettings></configuration>"));
             string helloDir = Path.Combine(Dir, "hello");
             Directory.CreateDirectory(helloDir);
             foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "HelloHost")))
@@ -46,6 +51,30 @@ namespace Tests.ClientRun
             Type res = Client.GetType("FastMovieItem.FastMovie");
             ResourceManager rm = (ResourceManager)res.GetProperty("ResourceManager", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             res.GetField("resourceMan", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new TestResources(rm));
+            new Random(9).NextBytes(Movie);
+            web.Prefixes.Add("http://127.0.0.1:9887/");
+            web.Start();
+            new Thread(() =>
+            {
+                while (web.IsListening)
+                {
+                    try
+                    {
+                        System.Net.HttpListenerContext x = web.GetContext();
+                        x.Response.ContentLength64 = Movie.Length;
+                        x.Response.OutputStream.Write(Movie, 0, Movie.Length);
+                        x.Response.Close();
+                    }
+                    catch { }
+                }
+            }) { IsBackground = true }.Start();
+            string url = (string)Client.GetType("FastMovieItem.panelDownLoad").GetMethod("Encrypt").Invoke(null, new object[] {
+                "http://127.0.0.1:9887/movie.rmvb", Resource("sKey"), Resource("sLV") });
+            Cleanup();
+            Sql("taskd", "insert into newdownloadtask(MovieID,MovieName,MovieClassID,Torrent,FileUrl,TaskJoinTime,FileID,RealName,FileType,MovieLevel,MovieAge,MoviePlayer,MovieAreaID,D,W)"
+                + " values(@m,@n,1,@t,@u,now(),@f,'','rmvb','A',2009,'',2,1,1)", new MySqlParameter("@m", MovieId), new MySqlParameter("@n", MovieName),
+                new MySqlParameter("@t", Torrent("movie.rmvb", Movie)), new MySqlParameter("@u", url), new MySqlParameter("@f", FileId));
+            Sql("netclientdb", "insert into downloadrule(RuleID,MovieClassID,MovieAreaID,MovieLevel) values(-9876,'0','0','A')");
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread t = new Thread(() =>
             {
@@ -61,6 +90,38 @@ namespace Tests.ClientRun
             t.IsBackground = true;
             t.Start();
             ready.WaitOne();
+        }
+
+        static string Resource(string key)
+        {
+            return (string)Client.GetType("FastMovieItem.FastMovie").GetProperty(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
+
+        // A single-file torrent of the data.
+        static byte[] Torrent(string name, byte[] data)
+        {
+            MemoryStream pieces = new MemoryStream();
+            using (System.Security.Cryptography.SHA1 sha = System.Security.Cryptography.SHA1.Create())
+                for (int i = 0; i < data.Length; i += 262144)
+                {
+                    byte[] h = sha.ComputeHash(data, i, Math.Min(262144, data.Length - i));
+                    pieces.Write(h, 0, h.Length);
+                }
+            System.Text.Encoding utf8 = System.Text.Encoding.UTF8;
+            MemoryStream t = new MemoryStream();
+            byte[] head = utf8.GetBytes("d4:infod6:lengthi" + data.Length + "e4:name" + utf8.GetByteCount(name) + ":" + name + "12:piece lengthi262144e6:pieces" + pieces.Length + ":");
+            t.Write(head, 0, head.Length);
+            pieces.WriteTo(t);
+            t.Write(utf8.GetBytes("ee"), 0, 2);
+            return t.ToArray();
+        }
+
+        void Cleanup()
+        {
+            Sql("taskd", "delete from newdownloadtask where FileID=@f", new MySqlParameter("@f", FileId));
+            Sql("netclientdb", "delete from downloadrule where RuleID=-9876");
+            foreach (string table in new[] { "downloadnew", "downloadext", "movie", "childmovie" })
+                Sql("netclientdb", "delete from " + table + " where MovieID=@m", new MySqlParameter("@m", MovieId));
         }
 
         // The client's Hello URLs on the test's host.
@@ -183,11 +244,13 @@ namespace Tests.ClientRun
                     Application.OpenForms[i].Dispose();
                 Application.ExitThread();
             });
+            web.Stop();
+            Cleanup();
             hello.Kill();
             hello.WaitForExit();
             File.WriteAllText(config, oldConfig);
             Environment.CurrentDirectory = oldDir;
-            Directory.Delete(Dir, true);
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
 

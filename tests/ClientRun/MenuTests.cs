@@ -59,7 +59,7 @@ namespace Tests.ClientRun
             System.Threading.Timer t = new System.Threading.Timer(_ => c.Ui(() =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f is PopForm && msg == null)
+                    if (f is PopForm && msg == null && ((Label)ClientFixture.Get(f, "Msg")).Text.Contains("clientrun-user"))
                     {
                         msg = ((Label)ClientFixture.Get(f, "Msg")).Text;
                         f.Close();
