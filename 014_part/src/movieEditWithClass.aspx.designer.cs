@@ -1,0 +1,5 @@
+public partial class lanbedexAdmin_movieEditWithClass
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlMovieClass;
+    protected global::System.Web.UI.WebControls.DropDownList ddlUserLevel;
+}
