@@ -1,0 +1,7 @@
+<%@ Page Language="C#" Inherits="lanbedexAdmin_ipAreaEdit" %>
+<html>
+<head><title>IP段设置</title></head>
+<body>
+<form id="form1" runat="server"><a href="ipAreasRun.aspx">返回</a></form>
+</body>
+</html>

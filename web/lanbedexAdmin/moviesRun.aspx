@@ -1,0 +1,26 @@
+<%@ Page Language="C#" Inherits="lanbedexAdmin_moviesRun" %>
+<html>
+<head><title>影片管理</title><link rel="stylesheet" href="admin.css" /><script src="admin.js"></script>
+<script>
+function listArgs() {
+    var m = /[?&]pageIndex=(\d+)/.exec(location.search);
+    return '&pageIndex=' + (m ? m[1] : 1) + '&movieClassID=' + document.getElementById('ddlMovieClass').selectedIndex +
+        '&movieInfoIndex=' + document.getElementById('ddlMovieInfo').selectedIndex + '&searchStr=' + encodeURIComponent(document.getElementById('txtMovieInfo').value);
+}
+function editMovies() { var ids = checkedIDs(); if (ids) ops('movieEdit.aspx?editID=' + ids + listArgs(), '260', '360'); }
+function deleteMovies() { var ids = checkedIDs(); if (ids && confirm('确定删除选中的影片？')) ops('movieDelete.aspx?delID=' + ids + listArgs(), '110', '230'); }
+</script>
+</head>
+<body>
+<form id="form1" runat="server">
+类别：<asp:DropDownList ID="ddlMovieClass" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlMovieClass_SelectedIndexChanged" />
+排序：<asp:DropDownList ID="ddlMovieInfo" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlMovieInfo_SelectedIndexChanged" />
+影片名：<asp:TextBox ID="txtMovieInfo" runat="server" />
+<asp:Button ID="btnSearchMovies" runat="server" Text="搜索" OnClick="btnSearchMovies_Click" />
+<input type="button" value="修改选中" onclick="editMovies()" />
+<input type="button" value="删除选中" onclick="deleteMovies()" />
+<%= ViewState["movies"] %>
+<div class="quotes"><asp:Literal ID="Literal1" runat="server" /></div>
+</form>
+</body>
+</html>
