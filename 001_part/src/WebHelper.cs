@@ -179,3 +179,8 @@ using System.IO;
         return ipTemp;
     }
 }
+
+//同一个类的另外两个名字
+public class Class1 : WebHelper { }
+
+public class AlertBox : WebHelper { }

@@ -91,6 +91,21 @@ public class connDB
 
     public void addClick(string movieid, string xmlPath)
     {
+        clearMonthHit(xmlPath);
+        string strTemp = "";
+        strTemp = "update movie set HitCount=HitCount+1,MonthHit=MonthHit+1 where isdelete=0 and  MovieID=@movieid";
+
+        try
+        {
+            MySqlHelper.ExecuteNonQuery(connstr, strTemp, new MySqlParameter("@movieid", movieid));
+        }
+        catch
+        { }
+    }
+
+    //每到新的一月，把影片的MonthHit置为0，上次的日期记在xmlPath文件中
+    public void clearMonthHit(string xmlPath)
+    {
         if (!System.IO.File.Exists(xmlPath))
         {
             using (StreamWriter sw = System.IO.File.CreateText(xmlPath))
@@ -124,15 +139,6 @@ public class connDB
             x.DocumentElement.FirstChild.Value = DateTime.Now.ToString();
             x.Save(xmlPath);
         }
-        string strTemp = "";
-        strTemp = "update movie set HitCount=HitCount+1,MonthHit=MonthHit+1 where isdelete=0 and  MovieID=@movieid";
-
-        try
-        {
-            MySqlHelper.ExecuteNonQuery(connstr, strTemp, new MySqlParameter("@movieid", movieid));
-        }
-        catch
-        { }
     }
 
     public int GetPlayType()

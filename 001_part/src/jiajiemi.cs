@@ -53,3 +53,6 @@ public class jiajiemi
          System.Text.Encoding.Default.GetString(ms.ToArray());
     } 
 }
+
+//同一个类的另一个名字
+public class CryptoHelper : jiajiemi { }

@@ -19,22 +19,9 @@ public partial class video : System.Web.UI.Page
         if (childMovieID.Length > 0)
         {
             //取得本地ini设置的nginx服务器ip和端口
-            string iniFilePath = System.Environment.ExpandEnvironmentVariables("%ProgramFiles%");
-            iniFilePath += "\\lanbedex\\log\\temp.dat";
-
-            if (System.IO.File.Exists(iniFilePath))
+            string strNGinxIni = new LanbeDexConnMySqlDB().getNgInfo();
+            if (strNGinxIni.Length > 0)
             {
-                System.IO.FileStream fs = new System.IO.FileStream(iniFilePath,System.IO.FileMode.Open);
-                System.IO.StreamReader sr = new System.IO.StreamReader(fs,System.Text.Encoding.GetEncoding("GB2312"));
-
-                string strNGinxIni = sr.ReadToEnd();
-                sr.Close();
-                fs.Close();
-
-                strNGinxIni = strNGinxIni.Replace("/r/n", "");
-                strNGinxIni = strNGinxIni.Replace("/n", "");
-                strNGinxIni = strNGinxIni.Replace("  ", " ");
-
                 string netBarIP = getKeyValue(strNGinxIni, "server_name");
                 int netBarPort = 0;
                 int.TryParse(getKeyValue(strNGinxIni, "listen"), out netBarPort);
@@ -103,14 +90,11 @@ public partial class video : System.Web.UI.Page
 
     private string getKeyValue(string str, string key)
     {
-        str = str.Substring(str.IndexOf(key) + key.Length + 1);
-        str = str.Substring(0, str.IndexOf(";"));
-        return str;
+        return new LanbeDexConnMySqlDB().getKeyValue(str, key);
     }
 
     private string getRadomNumber()
     {
-        Random ran = new Random();
-        return ran.Next(1, 99).ToString();
+        return new LanbeDexConnMySqlDB().getRadomNumber();
     }
 }
