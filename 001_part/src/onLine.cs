@@ -117,6 +117,7 @@ using System.Data;
             HttpContext.Current.Application.Lock();
             HttpContext.Current.Application["DataTalbeOnline"] = TheDataTable;
             HttpContext.Current.Application.UnLock();
+            users.updateUserOnLine(true, userIDs);
         }
         //检查用户是否在线
         public Boolean isOnLine(string userID)

@@ -119,12 +119,12 @@ public class users
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userUpTime"].ToString() + "</td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userEndTime"].ToString() + "</td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userExpiration"].ToString() + "</td>");
-                if (dsTemp.Tables[0].Rows[i]["userOnLine"].ToString() == "1")
+                if (Convert.ToBoolean(dsTemp.Tables[0].Rows[i]["userOnLine"]))
                 {
                     sb.Append("<td><font color='blue'>√</font></td>");
                 }
                 else { sb.Append("<td>×</td>"); }
-                if (dsTemp.Tables[0].Rows[i]["userIsLock"].ToString() == "1")
+                if (Convert.ToBoolean(dsTemp.Tables[0].Rows[i]["userIsLock"]))
                 {
                     sb.Append("<td><font color='red'>√</font></td>");
                 }

@@ -59,7 +59,7 @@ public partial class lanbedexAdmin_usersRun : System.Web.UI.Page
             int.TryParse(pageIndex, out index);
             int userShows = users.userShows;
             //会员级别
-            string userLevelID = Request.QueryString["userLevelID"] ?? "-1";
+            string userLevelID = Request.QueryString["userLevelID"] ?? "5";
             string sortID = Request.QueryString["sortID"] ?? "0";
             string searchStr = Request.QueryString["searchStr"] ?? "";
 
