@@ -53,7 +53,7 @@ public partial class m_hiddenMvList : System.Web.UI.Page
             {
                 sqlStr += string.Format(" and MovieAge={0}", itimeID);
             }
-            else if (itimeID > 1900)
+            else if (itimeID > 1989)
             {
                 sqlStr += string.Format(" and MovieAge>1989 and MovieAge<2000");
             }

@@ -114,7 +114,7 @@ public partial class m_mv : System.Web.UI.Page
                         {
                             if (j == 0)
                             {
-                                serverPath = dSet.Tables[0].Rows[j]["SavePath"].ToString();
+                                serverPath = dSet.Tables[0].Rows[j]["SavePath"].ToString() + "&movieID=" + movieID + "&rn=" + dSet.Tables[0].Rows[j]["randomNumber"].ToString().Trim() + "&mid=" + dSet.Tables[0].Rows[j]["ChildMovieID"].ToString().Trim() + "&pn=" + dSet.Tables[0].Rows[j]["PartNumber"].ToString().Trim();
                             }
 
                             PartNumber = dSet.Tables[0].Rows[j]["PartNumber"].ToString().Trim();
@@ -135,7 +135,7 @@ public partial class m_mv : System.Web.UI.Page
                     }
                 }
 
-                movieInfo += string.Format("<a href=\"mPlay.aspx?pu={0}&movieID={3}&rn={4}&mid={5}&pn={1}\" target=\"_blank\"><img src=\"{1}\" alt=\"{2}\" /></a>", serverPath, pic, movieName, movieID, randomNumber,flvID);
+                movieInfo += string.Format("<a href=\"mPlay.aspx?pu={0}\" target=\"_blank\"><img src=\"{1}\" alt=\"{2}\" /></a>", serverPath, pic, movieName);
                 movieInfo += "<div class=\"mvInfo\">";
                 movieInfo += string.Format("<h3>{0}</h3>", movieName);
                 movieInfo += string.Format("<span>导演：{0}</span>", movieDirector);

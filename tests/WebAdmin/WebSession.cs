@@ -19,6 +19,8 @@ namespace Tests.WebAdmin
         readonly CookieContainer cookies = new CookieContainer();
         public string Html = "";
         public string Location;
+        public string ContentType;
+        public string UserAgent;
         string url;
 
         public string Get(string path)
@@ -43,6 +45,7 @@ namespace Tests.WebAdmin
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
+            request.UserAgent = UserAgent;
             if (body != null)
             {
                 request.Method = "POST";
@@ -57,12 +60,14 @@ namespace Tests.WebAdmin
             using (var reader = new StreamReader(response.GetResponseStream(), Gb))
             {
                 Location = response.Headers["Location"];
+                ContentType = response.ContentType;
                 Html = reader.ReadToEnd();
             }
             return Html;
         }
 
-        static string Encode(string value)
+        // A query or form value as the site reads it (GB2312, percent-encoded).
+        public static string Encode(string value)
         {
             return string.Concat(Gb.GetBytes(value).Select(b => char.IsLetterOrDigit((char)b) && b < 128 ? ((char)b).ToString() : "%" + b.ToString("X2")));
         }

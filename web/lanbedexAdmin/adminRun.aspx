@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_adminRun" %>
 <html>
-<head><title>管理员设置</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>管理员设置</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="frmAdmin" runat="server">
 <p><%= ViewState["adminInfo"] %></p>

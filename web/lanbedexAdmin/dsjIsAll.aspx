@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_dsjIsAll" %>
 <html>
-<head><title>电视剧全集</title><link rel="stylesheet" href="admin.css" /><script src="admin.js"></script>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>电视剧全集</title><link rel="stylesheet" href="admin.css" /><script src="admin.js" charset="utf-8"></script>
 <script>
 function setAll(isAll) { var ids = checkedIDs(); if (ids) location = 'dsjIsAllTip.aspx?editID=' + ids + '&isAll=' + isAll; }
 </script>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_ipAreasRun" %>
 <html>
-<head><title>IP段设置</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>IP段设置</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="form1" runat="server">
 <table cellpadding="5px" border="1px" cellspacing="0" bordercolor="#BED1E5">

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_login" %>
 <html>
-<head><title>管理员登录</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>管理员登录</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="frmLogin" runat="server">
 <h3>管理员登录</h3>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_main" %>
 <html>
-<head><title>后台管理</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>后台管理</title><link rel="stylesheet" href="admin.css" /></head>
 <body style="margin:0">
 <table width="100%" height="100%" cellspacing="0" cellpadding="8">
 <tr><td valign="top" width="140" style="background:#E3EBF5;line-height:24px">

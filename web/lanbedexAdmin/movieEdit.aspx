@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_movieEdit" %>
 <html>
-<head><title>修改影片</title><link rel="stylesheet" href="admin.css" /><script src="admin.js"></script></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>修改影片</title><link rel="stylesheet" href="admin.css" /><script src="admin.js" charset="utf-8"></script></head>
 <body>
 <form id="form1" runat="server">
 <p>类别：<asp:DropDownList ID="ddlMovieClass" runat="server" /></p>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_movieEditWithClass" %>
 <html>
-<head><title>按类别设置级别</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>按类别设置级别</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="form1" runat="server">
 <p>类别：<asp:DropDownList ID="ddlMovieClass" runat="server" /></p>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_moviesRun" %>
 <html>
-<head><title>影片管理</title><link rel="stylesheet" href="admin.css" /><script src="admin.js"></script>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>影片管理</title><link rel="stylesheet" href="admin.css" /><script src="admin.js" charset="utf-8"></script>
 <script>
 function listArgs() {
     var m = /[?&]pageIndex=(\d+)/.exec(location.search);

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_right" %>
 <html>
-<head><title>系统信息</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>系统信息</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="form1" runat="server">
 <p><%= ViewState["adminInfo"] %></p>

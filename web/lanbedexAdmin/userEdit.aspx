@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_userEdit" %>
 <html>
-<head><title>修改会员</title><link rel="stylesheet" href="admin.css" /><script src="admin.js"></script></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>修改会员</title><link rel="stylesheet" href="admin.css" /><script src="admin.js" charset="utf-8"></script></head>
 <body>
 <form id="form1" runat="server">
 <p>用户名：<asp:TextBox ID="txtUserName" runat="server" ReadOnly="true" /></p>

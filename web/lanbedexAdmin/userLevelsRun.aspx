@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="lanbedexAdmin_userLevelsRun" %>
 <html>
-<head><title>会员级别</title><link rel="stylesheet" href="admin.css" /></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>会员级别</title><link rel="stylesheet" href="admin.css" /></head>
 <body>
 <form id="form1" runat="server">
 <table cellpadding="5px" border="1px" cellspacing="0" bordercolor="#BED1E5">
