@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Tests.WebAdmin;
 using Xunit;
 
@@ -84,12 +83,6 @@ namespace Tests.WebMobile
         [Fact]
         public void Play_redirects_an_iPhone_and_gives_other_phones_a_video()
         {
-            string settings = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".site"), "lanbedex", "log", "temp.dat");
-            if (!File.Exists(settings))
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(settings));
-                File.WriteAllText(settings, "server { listen 8099; root D:/; }");
-            }
             try
             {
                 string id = AddMovie(Tag + "片", 1);
