@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -31,6 +32,23 @@ namespace Tests.Servers
             Tick(s);
             Assert.Equal(0, count.GetValue(s));
             File.Delete(log);
+        }
+
+        [Fact]
+        public void ClientSilentForSixteenChecksIsKilled()
+        {
+            // a silent client: a process listed as FastMovieItem (a hard link of sleep) that never deletes FastMovie.log
+            string client = Path.Combine(Path.GetTempPath(), "FastMovieItem");
+            Process.Start("ln", "-f /bin/sleep " + client).WaitForExit();
+            Process p = Process.Start(client, "120");
+            File.Delete(Path.Combine(Application.StartupPath, "FastMovie.log"));
+            Service1 s = new Service1();
+            s.Stop();
+            for (int i = 0; i <= 16; i++)
+                Tick(s);
+            Assert.False(p.HasExited);
+            Tick(s);
+            Assert.True(p.WaitForExit(5000));
         }
     }
 }
