@@ -15,7 +15,7 @@ namespace DetectUpdateD
         public static string FastMovieWebSite = "FastMovieWebSite";
         public static string FastMovieWebSite2 = "FastMovieWebSite2";
 
-        public static string serverURL = @"http://update-server.example:33336";
+        public static string serverURL = System.Configuration.ConfigurationManager.AppSettings["serverURL"] ?? @"http://update-server.example:33336";
 
         public static string serverXmlUrl = serverURL + @"/version.xml";
 
