@@ -6,6 +6,7 @@ using FastMovieItem;
 using System.Diagnostics;
 using System.ServiceProcess;
 using System.IO;
+using DetectUpdateD;
 
 
 
@@ -201,6 +202,10 @@ namespace UpdateSD
             }
             else 
             {
+                // Mono's ServiceController has no Refresh/Status (NotImplementedException): the stop
+                // then fails as on a machine without the service, and the update goes on.
+                try
+                {
                 detectService.Refresh();
                 if (detectService.Status == ServiceControllerStatus.Stopped || detectService.Status == ServiceControllerStatus.StopPending)
                 { }
@@ -213,6 +218,9 @@ namespace UpdateSD
                     catch
                     { }
                 }
+                }
+                catch
+                { }
             }
         }
 
@@ -278,7 +286,7 @@ namespace UpdateSD
                         Process ps = new Process();
                         ps.StartInfo.WorkingDirectory = sysPath + @"\FastMovie";
                         ps.StartInfo.FileName = sysPath + @"\FastMovie\FastMovieItem.exe";
-                        ps.Start();
+                        Common.Start(ps);
                     }
                 }
                 catch
