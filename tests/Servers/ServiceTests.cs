@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using FastMovieItemServers;
@@ -49,6 +51,32 @@ namespace Tests.Servers
             Assert.False(p.HasExited);
             Tick(s);
             Assert.True(p.WaitForExit(5000));
+        }
+
+        [Fact]
+        public void DetectorIsStartedWhenNoClientRuns()
+        {
+            // DetectUpdateD.exe beside the service, its serverURL setting pointing at a server here
+            string dir = Application.StartupPath;
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ServiceTests).Assembly.Location), "DetectUpdateD.exe"), Path.Combine(dir, "DetectUpdateD.exe"), true);
+            File.WriteAllText(Path.Combine(dir, "DetectUpdateD.exe.config"), "<configuration><appSettings><add key=\"serverURL\" value=\"http://127.0.0.1:9381\"/></appSettings></configuration>");
+            List<string> requests = new List<string>();
+            HttpListener server = UpdateTests.Serve(9381, new Dictionary<string, byte[]>(), requests);
+            try
+            {
+                Service1 s = new Service1();
+                s.Stop();
+                typeof(Service1).GetMethod("GetIfStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s, null);
+                for (int i = 0; i < 200 && !requests.Contains("/version.xml"); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Contains("/version.xml", requests);
+            }
+            finally
+            {
+                server.Stop();
+                File.Delete(Path.Combine(dir, "DetectUpdateD.exe"));
+                File.Delete(Path.Combine(dir, "DetectUpdateD.exe.config"));
+            }
         }
     }
 }

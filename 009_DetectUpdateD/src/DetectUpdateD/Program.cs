@@ -14,19 +14,25 @@ namespace DetectUpdateD
         /// </summary>
         static void Main()
         {
-            Process p = new Process();
-            p.StartInfo.WorkingDirectory = Application.StartupPath;
-            string downThing = GetDownThing(Application.StartupPath + "\\version.xml", DownloadThings.serverXmlUrl);
-            if (downThing != "")
+            try
             {
-                p.StartInfo.FileName = Application.StartupPath + "\\UpdateSD.exe";
-                p.StartInfo.Arguments = downThing;
-                Common.Start(p);
+                Process p = new Process();
+                p.StartInfo.WorkingDirectory = Application.StartupPath;
+                string downThing = GetDownThing(Application.StartupPath + "\\version.xml", DownloadThings.serverXmlUrl);
+                if (downThing != "")
+                {
+                    p.StartInfo.FileName = Application.StartupPath + "\\UpdateSD.exe";
+                    p.StartInfo.Arguments = downThing;
+                    Common.Start(p);
+                }
+                else if (Process.GetProcessesByName(DownloadThings.FastMovieItem).Length < 1)
+                {
+                    p.StartInfo.FileName = Application.StartupPath + "\\" + DownloadThings.FastMovieItem + ".exe";
+                    Common.Start(p);
+                }
             }
-            else if (Process.GetProcessesByName(DownloadThings.FastMovieItem).Length < 1)
+            catch
             {
-                p.StartInfo.FileName = Application.StartupPath + "\\" + DownloadThings.FastMovieItem + ".exe";
-                Common.Start(p);
             }
         }
 
