@@ -1,3 +1,4 @@
+extern alias updatesd;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using Microsoft.Win32;
-using UpdateSD;
+using updatesd::UpdateSD;
 using Xunit;
 
 namespace Tests.Servers
