@@ -1,10 +1,7 @@
 namespace FastMovieItem
 {
 	using FastMovieItem.AppCode;
-	using FT.Common;
-	using Microlesson;
 	using MySql.Data.MySqlClient;
-	using Remoting;
 	using System;
 	using System.Data;
 	using System.IO;
@@ -688,7 +685,7 @@ namespace FastMovieItem
 					}
 					if (bIsUsePhone)
 					{
-						this.SetIfpause(dt_movie, dt, false);
+						SetIfpause(dt_movie, dt, false);
 						try
 						{
 							this.ReLoadListViewPhone(true);
