@@ -41,8 +41,10 @@ namespace Tests.WebAdmin
 
         string Send(string path, string body)
         {
+            string referer = url;
             url = path.StartsWith("http") ? path : Site + path;
             var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Referer = referer;
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
             request.UserAgent = UserAgent;
