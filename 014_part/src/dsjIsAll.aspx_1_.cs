@@ -141,7 +141,7 @@ public partial class lanbedexAdmin_dsjIsAll : System.Web.UI.Page
     {
         if (this.txtMovieInfo.Text.Trim() != "")
         {
-            Response.Redirect("dsjIsAll.aspx?searchStr=" + this.txtMovieInfo.Text.Trim());
+            Response.Redirect("dsjIsAll.aspx?searchStr=" + Server.UrlEncode(this.txtMovieInfo.Text.Trim()));
         }
         else
         {

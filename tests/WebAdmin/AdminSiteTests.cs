@@ -159,12 +159,14 @@ namespace Tests.WebAdmin
         [Fact]
         public void TV_series_completeness_list_and_toggle()
         {
-            var ids = AddMovies(2, 11, Tag);
+            var ids = AddMovies(2, 11, Tag + "剧");
             try
             {
                 var web = WebSession.Admin();
-                web.Get("lanbedexAdmin/dsjIsAll.aspx?searchStr=" + Tag);
-                Assert.Contains(Tag + "01", web.Html);
+                web.Get("lanbedexAdmin/dsjIsAll.aspx");
+                web.PostBack("txtMovieInfo", Tag + "剧", "Button1", "搜索");
+                web.Get(web.Location);
+                Assert.Contains(Tag + "剧01", web.Html);
                 Assert.Contains("<td>否</td>", web.Html);
                 web.Get("lanbedexAdmin/dsjIsAllTip.aspx?editID=" + ids[0] + "," + ids[1] + "&isAll=1");
                 Assert.Contains("处理成功", web.Html);

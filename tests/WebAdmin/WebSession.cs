@@ -42,7 +42,7 @@ namespace Tests.WebAdmin
         string Send(string path, string body)
         {
             string referer = url;
-            url = path.StartsWith("http") ? path : Site + path;
+            url = new Uri(new Uri(Site), path).ToString();
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.Referer = referer;
             request.CookieContainer = cookies;
