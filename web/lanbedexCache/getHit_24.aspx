@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="getHit_24" %>
