@@ -238,6 +238,8 @@ CREATE TABLE adminInfo (
   adminPwd varchar(50),
   adminName varchar(20)
 );
+-- The cache admin's login (002 default.aspx); its password is changed on xitonggongju.aspx.
+INSERT INTO adminInfo VALUES ('admin', 'admin888', 'admin');
 
 CREATE TABLE adminLog (
   id int NOT NULL AUTO_INCREMENT PRIMARY KEY,
