@@ -46,10 +46,11 @@ public class getDB_updateNetWorkCardInfo : System.Web.UI.Page
             adminLog adminLogSel = new adminLog();
             object urlOld = Request.UrlReferrer;
 
-            // Accepted only when referred from the server settings page, with an id of over ten
-            // characters holding no quote or space; type -1 means delete.
+            // Accepted only when referred from the server settings page, with an id (a Windows
+            // card GUID, an interface name such as eth0 here) holding no quote or space; type -1
+            // means delete.
             if (urlOld != null && urlOld.ToString().ToLower().Contains("fuwuqipeizhi.aspx")
-                && id.Length > 10 && !id.Contains("'") && !id.Contains(" ") && tySet > -2)
+                && id.Length > 0 && !id.Contains("'") && !id.Contains(" ") && tySet > -2)
             {
                 try
                 {
