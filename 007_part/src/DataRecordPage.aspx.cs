@@ -40,9 +40,7 @@ public class DataRecordPage : System.Web.UI.Page
         for (int i = 0; i < cnt; i++)
         {
             fileName = ds.Tables[0].Rows[i]["fileName"].ToString();
-            // Convert.ToInt32 throws for sizes above 2147483647 bytes (about 2 GB) even though
-            // finishsize is a long.
-            finishsize = Convert.ToInt32(ds.Tables[0].Rows[i]["fileSize"].ToString());
+            finishsize = Convert.ToInt64(ds.Tables[0].Rows[i]["fileSize"].ToString());
             filenameLen = fileName.Length;
             // Names longer than 16 characters become first 8 + "..." + last 8, e.g. a 30-character
             // name shows as 19 characters; the full name stays in the title attribute.
@@ -112,8 +110,7 @@ public class DataRecordPage : System.Web.UI.Page
         {
             userIp = ds.Tables[0].Rows[i]["userIP"].ToString();
             fileName = ds.Tables[0].Rows[i]["filename"].ToString();
-            // Same 2 GB limit as above: MovieSize past int range makes Convert.ToInt32 throw.
-            movieSize = Convert.ToInt32(ds.Tables[0].Rows[i]["MovieSize"].ToString());
+            movieSize = Convert.ToInt64(ds.Tables[0].Rows[i]["MovieSize"].ToString());
             filenameLen = fileName.Length;
             if (filenameLen > 16)
             {

@@ -95,8 +95,7 @@ public class RunStatusPage : System.Web.UI.Page
         {
             userIp = ds.Tables[0].Rows[i]["userIP"].ToString();
             fileName = ds.Tables[0].Rows[i]["fileName"].ToString();
-            // MovieSize above int range throws here, since it goes through Convert.ToInt32.
-            movieSize = Convert.ToInt32(ds.Tables[0].Rows[i]["MovieSize"].ToString());
+            movieSize = Convert.ToInt64(ds.Tables[0].Rows[i]["MovieSize"].ToString());
             filenameLen = fileName.Length;
             if (filenameLen > 16)
             {
