@@ -85,7 +85,7 @@ namespace Tests.WebCache
             string html = web.Send("yunxingzhuangtai.aspx");
             Assert.Matches("10\\.7\\.7\\.7</td>.*" + tag + "\\.mp4</td>.*2\\.79GB</td>.*站" + tag, html);
             Assert.Matches("10\\.7\\.7\\.8</td>.*" + tag + "d\\.mp4</td>.*2\\.79GB", html);
-            Assert.Contains("最近24小时服务高峰：<span>", html);
+            Assert.Contains("最近24小时服务高峰：<span>1.18MB</span>", html);
         }
 
         [Fact]
