@@ -241,7 +241,7 @@ namespace Tests.WebCache
         }
 
         [Fact]
-        public void Disk_is_set_for_caching_and_listed_with_its_space()
+        public void Disk_is_set_for_caching_and_listed_with_its_space_and_a_missing_one_flagged()
         {
             CacheSession.Exec("delete from diskInfo where diskName='/'");
             try
@@ -252,16 +252,19 @@ namespace Tests.WebCache
                 Assert.Equal("False", Text(disks, "//diskInfo[diskName='/']/isClean"));
                 Assert.EndsWith("B", Text(disks, "//diskInfo[diskName='/']/diskSize"));
                 Assert.Equal("1", CacheSession.Msg(web.Xml("getDB_updateDiskInfo.aspx?updateType=0&diskName=/", "fuwuqipeizhi.aspx")));
-                Assert.NotNull(web.Xml("getDiskInfo2.aspx").SelectSingleNode("//diskInfo_[diskName='/']"));
+                CacheSession.Exec("insert into diskInfo(diskName) values('Z')");
+                disks = web.Xml("getDiskInfo2.aspx");
+                Assert.NotNull(disks.SelectSingleNode("//diskInfo_[diskName='/']"));
+                Assert.NotNull(disks.SelectSingleNode("//diskInfo_error[diskName='Z']"));
             }
             finally
             {
-                CacheSession.Exec("delete from diskInfo where diskName='/'");
+                CacheSession.Exec("delete from diskInfo where diskName in ('/','Z')");
             }
         }
 
         [Fact]
-        public void Network_card_role_is_stored_and_the_cache_service_restarted()
+        public void Network_card_role_is_stored_the_cache_service_restarted_and_absent_cards_dropped()
         {
             string card = Text(web.Xml("getDB_getNetCardInfo2.aspx"), "/root/netCard1/id");
             try
@@ -273,10 +276,13 @@ namespace Tests.WebCache
                 Assert.Equal("0", Text(cards, "//netCard[id='" + card + "']/type"));
                 Assert.Equal("修改网卡信息成功！", CacheSession.Msg(web.Xml("getDB_updateNetWorkCardInfo.aspx?type=-1&ip=-&cardID=" + card, "fuwuqipeizhi.aspx")));
                 Assert.Equal(0L, CacheSession.Scalar("select count(*) from networkcardinfo where cardID=@0", card));
+                CacheSession.Exec("insert into networkcardinfo values(@0,0,'1.1.1.1')", tag);
+                web.Xml("getDB_getNetCardInfo2.aspx");
+                Assert.Equal(0L, CacheSession.Scalar("select count(*) from networkcardinfo where cardID=@0", tag));
             }
             finally
             {
-                CacheSession.Exec("delete from networkcardinfo where cardID=@0", card);
+                CacheSession.Exec("delete from networkcardinfo where cardID in (@0,@1)", card, tag);
             }
         }
 
