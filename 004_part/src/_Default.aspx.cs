@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
 
-public partial class _Default : System.Web.UI.Page
+public partial class _5_Default : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
