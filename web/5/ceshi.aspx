@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="ceshi" %>
+<html><body></body></html>

@@ -1,0 +1,23 @@
+<%@ Page Language="C#" Inherits="_4_mvlist_tag" %>
+<!DOCTYPE html>
+<html>
+<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>影视</title>
+<link href="../css/site.css" rel="stylesheet" type="text/css" /><script type="text/javascript" src="../js/site.js"></script></head>
+<body>
+<div class="top nav"><a href="Default.aspx">首页</a><a href="dianying.aspx">电影</a><a href="dianshiju.aspx">电视剧</a><a href="mvlist_tag_mv.aspx">电影列表</a><a href="mvlist_tag_tv.aspx">电视剧列表</a><a href="mvlist_tag.aspx">全部影视</a><a href="mvlist.aspx">分类</a><a href="albumClass.aspx">专辑</a><a href="album.aspx">系列</a><a href="allmv.aspx">排行</a>
+<form action="mvlist_tag.aspx" method="get" style="display:inline"><input type="text" name="keyWord" /><input type="submit" value="搜索" /></form></div>
+<div class="box filter">
+<div class="filterContentOne"><div class="filterContentOneTitle">按类型</div><div id="type" class="filterContentOneInfo"><a id="type0" href="mvlist_tag.aspx?typeID=0">全部</a> | <a id="type1" href="mvlist_tag.aspx?typeID=1">动作片</a> | <a id="type2" href="mvlist_tag.aspx?typeID=2">喜剧片</a> | <a id="type3" href="mvlist_tag.aspx?typeID=3">动漫</a> | <a id="type4" href="mvlist_tag.aspx?typeID=4">音乐</a> | <a id="type5" href="mvlist_tag.aspx?typeID=5">综艺</a> | <a id="type6" href="mvlist_tag.aspx?typeID=6">其他</a> | <a id="type7" href="mvlist_tag.aspx?typeID=7">高清</a> | <a id="type8" href="mvlist_tag.aspx?typeID=8">粤语</a> | <a id="type9" href="mvlist_tag.aspx?typeID=9">推荐</a> | <a id="type10" href="mvlist_tag.aspx?typeID=10">3D</a></div></div>
+<div class="filterContentOne"><div class="filterContentOneTitle">按地区</div><div id="area" class="filterContentOneInfo"><a id="area0" href="mvlist_tag.aspx?areaID=0">全部</a> | <a id="area1" href="mvlist_tag.aspx?areaID=1">美国</a> | <a id="area2" href="mvlist_tag.aspx?areaID=2">大陆</a> | <a id="area3" href="mvlist_tag.aspx?areaID=3">英国</a> | <a id="area4" href="mvlist_tag.aspx?areaID=4">日本</a> | <a id="area5" href="mvlist_tag.aspx?areaID=5">香港</a> | <a id="area6" href="mvlist_tag.aspx?areaID=6">台湾</a> | <a id="area7" href="mvlist_tag.aspx?areaID=7">韩国</a> | <a id="area8" href="mvlist_tag.aspx?areaID=8">泰国</a> | <a id="area9" href="mvlist_tag.aspx?areaID=9">法国</a> | <a id="area10" href="mvlist_tag.aspx?areaID=10">德国</a> | <a id="area11" href="mvlist_tag.aspx?areaID=11">印度</a> | <a id="area12" href="mvlist_tag.aspx?areaID=12">新加坡</a> | <a id="area13" href="mvlist_tag.aspx?areaID=13">马来西亚</a> | <a id="area14" href="mvlist_tag.aspx?areaID=14">其他</a> | <a id="area15" href="mvlist_tag.aspx?areaID=15">欧美</a> | <a id="area16" href="mvlist_tag.aspx?areaID=16">日韩</a> | <a id="area17" href="mvlist_tag.aspx?areaID=17">大陆</a> | <a id="area18" href="mvlist_tag.aspx?areaID=18">港台</a></div></div>
+<div class="filterContentOne"><div class="filterContentOneTitle">按年代</div><div id="time" class="filterContentOneInfo"><a id="time0" href="mvlist_tag.aspx?timeID=0">全部</a> | <a id="time1" href="mvlist_tag.aspx?timeID=1">80年代以前</a> | <a id="time2" href="mvlist_tag.aspx?timeID=2">80年代</a> | <a id="time3" href="mvlist_tag.aspx?timeID=3">90年代</a> | <a id="time4" href="mvlist_tag.aspx?timeID=4">2000</a> | <a id="time5" href="mvlist_tag.aspx?timeID=5">2001</a> | <a id="time6" href="mvlist_tag.aspx?timeID=6">2002</a> | <a id="time7" href="mvlist_tag.aspx?timeID=7">2003</a> | <a id="time8" href="mvlist_tag.aspx?timeID=8">2004</a> | <a id="time9" href="mvlist_tag.aspx?timeID=9">2005</a> | <a id="time10" href="mvlist_tag.aspx?timeID=10">2006</a> | <a id="time11" href="mvlist_tag.aspx?timeID=11">2007</a> | <a id="time12" href="mvlist_tag.aspx?timeID=12">2008</a> | <a id="time13" href="mvlist_tag.aspx?timeID=13">2009</a> | <a id="time14" href="mvlist_tag.aspx?timeID=14">2010</a> | <a id="time15" href="mvlist_tag.aspx?timeID=15">2011</a> | <a id="time16" href="mvlist_tag.aspx?timeID=16">2012</a> | <a id="time17" href="mvlist_tag.aspx?timeID=17">2013</a></div></div>
+<div class="filterContentOne"><div class="filterContentOneTitle">按排序</div><div id="sort" class="filterContentOneInfo"><a id="sort0" href="mvlist_tag.aspx?sortID=0">最新加入</a> | <a id="sort1" href="mvlist_tag.aspx?sortID=1">最早加入</a> | <a id="sort2" href="mvlist_tag.aspx?sortID=2">本月最热</a> | <a id="sort3" href="mvlist_tag.aspx?sortID=3">本月最冷</a> | <a id="sort4" href="mvlist_tag.aspx?sortID=4">总播放最多</a> | <a id="sort5" href="mvlist_tag.aspx?sortID=5">总播放最少</a></div></div>
+<%= ViewState["xingjiStr"] %>
+</div>
+<div id="DBis0"></div>
+<div class="box movieList"><%= ViewState["movieList"] %></div>
+<div class="quotes"><asp:Literal ID="Literal1" runat="server"></asp:Literal></div>
+<%= ViewState["js_filter"] %>
+<script type="text/javascript"><%= ViewState["js_selected"] %></script>
+<%= ViewState["downloadFirstInfo"] %>
+</body>
+</html>
