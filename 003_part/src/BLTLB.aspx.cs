@@ -71,7 +71,7 @@ public partial class BLTLB : System.Web.UI.Page
 
         Uri uriRquest = HttpContext.Current.Request.Url;
         siteName = uriRquest.ToString();        
-        if (siteName != null || siteName != "" && siteName.Contains("http://"))
+        if (siteName != null && siteName != "" && siteName.Contains("http://"))
         {
             siteName = siteName.Substring(7);
             siteName = siteName.Remove(siteName.IndexOf("/"));

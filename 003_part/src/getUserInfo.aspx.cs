@@ -29,9 +29,9 @@ public partial class getUserInfo : System.Web.UI.Page
         nowpath = nowpath.Substring(nowpath.IndexOf("/"));
 
         string keyPath = Server.MapPath("~" + nowpath);
-        keyPath = keyPath.Remove(keyPath.LastIndexOf('\\'));
-        keyPath = keyPath.Remove(keyPath.LastIndexOf('\\') + 1);
-        keyPath += "FastMovie\\key.xml";
+        keyPath = keyPath.Remove(keyPath.LastIndexOf(Path.DirectorySeparatorChar));
+        keyPath = keyPath.Remove(keyPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+        keyPath += Path.Combine("FastMovie", "key.xml");
 
         if (File.Exists(keyPath))
         {

@@ -27,7 +27,7 @@ public partial class playYG : System.Web.UI.Page
             ////改为本站站点，不然播放器不能播，站点和播放地址非同一个地址会有问题。
    
             string siteName = "";
-            if (referFOrCur != null || referFOrCur != "" && referFOrCur.Contains("http://"))
+            if (referFOrCur != null && referFOrCur != "" && referFOrCur.Contains("http://"))
             {
                 siteName = referFOrCur.Substring(7);
                 siteName = siteName.Remove(siteName.IndexOf("/"));

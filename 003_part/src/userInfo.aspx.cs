@@ -30,7 +30,7 @@ public partial class userInfo : System.Web.UI.Page
                 sb.AppendFormat("<tr><td align=\"right\">级别：</td><td align=\"left\">{0}</td></tr>", ds.Tables[0].Rows[0]["userLevelName"].ToString());
                 sb.AppendFormat("<tr><td align=\"right\">到期时间：</td><td align=\"left\">{0}</td></tr>", ds.Tables[0].Rows[0]["userExpiration"].ToString());
                 string islock = "";
-                if (ds.Tables[0].Rows[0]["userIsLock"].ToString() == "1")
+                if (Convert.ToBoolean(ds.Tables[0].Rows[0]["userIsLock"]))
                 {
                     islock = "是";
                 }
@@ -41,7 +41,7 @@ public partial class userInfo : System.Web.UI.Page
                 sb.AppendFormat("<tr><td align=\"right\">是否锁定：</td><td align=\"left\">{0}</td></tr>", islock);
 
                 string isfree = "";
-                if (ds.Tables[0].Rows[0]["userIsFree"].ToString() == "1")
+                if (Convert.ToBoolean(ds.Tables[0].Rows[0]["userIsFree"]))
                 {
                     isfree = "是";
                 }

@@ -39,7 +39,7 @@ public partial class wapPlayList : System.Web.UI.Page
 
                 string currentUrl = Request.Url.ToString();
 
-                if (currentUrl != null || currentUrl != "" && currentUrl.Contains("http://"))
+                if (currentUrl != null && currentUrl != "" && currentUrl.Contains("http://"))
                 {
                     netBarIP = currentUrl.Substring(7);
                     netBarIP = netBarIP.Remove(netBarIP.IndexOf("/"));

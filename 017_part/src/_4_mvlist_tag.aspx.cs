@@ -183,10 +183,10 @@ public partial class _4_mvlist_tag : System.Web.UI.Page
             js_filter += "<script type=\"text/javascript\">";
             js_filter += string.Format("setFilterStr('{0}','{1}','{2}','{3}','{4}','{5}','{6}','mvlist_tag.aspx','{7}');", typeID, areaID, timeID, sortID, escapeJs(keyWord), escapeJs(albumID), escapeJs(albumName), starLevel);
 
-            js_filter += string.Format("setFilterUrlAgain({0},'type',{1},{2},{3},{4},'mvlist_tag.aspx',{5});", HTML_TYPE_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
-            js_filter += string.Format("setFilterUrlAgain({0},'area',{1},{2},{3},{4},'mvlist_tag.aspx',{5});", HTML_AREA_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
-            js_filter += string.Format("setFilterUrlAgain({0},'time',{1},{2},{3},{4},'mvlist_tag.aspx',{5});", HTML_TIME_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
-            js_filter += string.Format("setFilterUrlAgain({0},'sort',{1},{2},{3},{4},'mvlist_tag.aspx',{5});", n1, typeID, areaID, timeID, sortID, 0, starLevel);
+            js_filter += string.Format("setFilterUrlAgain({0},'type',{1},{2},{3},{4},'mvlist_tag.aspx',{6});", HTML_TYPE_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
+            js_filter += string.Format("setFilterUrlAgain({0},'area',{1},{2},{3},{4},'mvlist_tag.aspx',{6});", HTML_AREA_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
+            js_filter += string.Format("setFilterUrlAgain({0},'time',{1},{2},{3},{4},'mvlist_tag.aspx',{6});", HTML_TIME_COUNT, typeID, areaID, timeID, sortID, 0, starLevel);
+            js_filter += string.Format("setFilterUrlAgain({0},'sort',{1},{2},{3},{4},'mvlist_tag.aspx',{6});", n1, typeID, areaID, timeID, sortID, 0, starLevel);
 
             js_filter += string.Format("setFilterUrlAgain({0},'star',{1},{2},{3},{4},'mvlist_tag.aspx',{5});", n, typeID, areaID, timeID, sortID, starLevel);
 

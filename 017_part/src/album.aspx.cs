@@ -44,9 +44,9 @@ public partial class album : System.Web.UI.Page
                     albumName = ds.Tables[0].Rows[i]["albumName"].ToString();
                     albumPic = ds.Tables[0].Rows[i]["albumPic"].ToString();
                     
-                    // A stored path like "x\y\a.jpg" becomes "pic/a.jpg"; a value with no
+                    // A stored path like "x\y\a.jpg" becomes "../pic/a.jpg"; a value with no
                     // backslash is treated as missing and shows the placeholder image.
-                    albumPic = albumPic.Contains("\\") ? "pic/" + albumPic.Substring(albumPic.LastIndexOf("\\") + 1) : "images/nopicture.jpg";
+                    albumPic = albumPic.Contains("\\") ? "../pic/" + albumPic.Substring(albumPic.LastIndexOf("\\") + 1) : "images/nopicture.jpg";
                     
                     str.AppendFormat("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\"><img alt=\"{2}\" src=\"{3}\" onerror=\"src='images/nopicture.jpg'\" /></a>", albumId, albumName, albumName, albumPic);
                     str.AppendFormat("<h3><a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\" title=\"{2}\">{3}</a></h3>", albumId, albumName, albumName, albumName);

@@ -285,7 +285,7 @@ public partial class mvlist : System.Web.UI.Page
             string monthHit = "";
             if (movieImageTemp.Contains("\\"))
             {
-                movieImageTemp = "pic/" + movieImageTemp.Substring(movieImageTemp.LastIndexOf("\\") + 1);
+                movieImageTemp = "../pic/" + movieImageTemp.Substring(movieImageTemp.LastIndexOf("\\") + 1);
             }
             moviebottomTips = movieAreaNameTemp + movieClassNameTemp;
             if (movieClassIDTemp == juqingpian)

@@ -33,7 +33,7 @@ public partial class cmpPlay : System.Web.UI.Page
 
         string serverIP = Request.Url.ToString();
 
-        if (serverIP != null || serverIP != "" && serverIP.Contains("http://"))
+        if (serverIP != null && serverIP != "" && serverIP.Contains("http://"))
         {
             serverIPstr = serverIP.Substring(7);
             serverIPstr = serverIPstr.Remove(serverIPstr.IndexOf("/"));
