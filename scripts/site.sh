@@ -6,7 +6,11 @@ PORT=${PORT:-8080}
 FCGI=$((PORT + 1000))
 RUN=$ROOT/.site/$PORT
 stop() {
-  for f in "$RUN"/*.pid; do [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null; rm -f "$f"; done
+  for f in "$RUN"/*.pid; do
+    [ -f "$f" ] || continue
+    p=$(cat "$f"); kill "$p" 2>/dev/null; rm -f "$f"
+    for i in $(seq 50); do kill -0 "$p" 2>/dev/null || break; sleep 0.2; done
+  done
 }
 [ "$1" = stop ] && { stop; exit 0; }
 stop
