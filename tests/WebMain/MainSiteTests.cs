@@ -124,6 +124,34 @@ namespace Tests.WebMain
         }
 
         [Fact]
+        public void AlbumIndexIsShownOutsideEditionThree()
+        {
+            Db.WithInformation("versionID", 1, () => Assert.Contains("经典系列:<a href=\"mvlist_tag.aspx?albumID=" + Album + "&albumName=网测系列\">", web.Get(template + "/albumClass.aspx")));
+            Db.WithInformation("versionID", 3, () => Assert.DoesNotContain("网测系列", web.Get(template + "/albumClass.aspx")));
+        }
+
+        [Fact]
+        public void RankingAndNewestBlocksListTheTitles()
+        {
+            Assert.Contains("<a href=\"turn.aspx?movieID=" + Film + "\">网测电影甲</a>", web.Get(template + "/allmv.aspx"));
+            Assert.Contains("网测剧集乙", web.Get(template + "/alribex.aspx"));
+        }
+
+        [Fact]
+        public void DownloadFirstMarksPendingDownloadsAsPriority()
+        {
+            string pending = "webmainT-0000-0000-0000-000000000009";
+            Db.Run("insert into download (MovieID,MovieName,MoviePlayer,State,XLState,QvodState,IfPause,MovieLevel) values (@p0,'网测待下丁','演员',1,1,1,0,'A')", pending);
+            try
+            {
+                Assert.Contains("<input name=\"chkbox\" type=\"checkbox\"  value=\"" + pending + "\" />《网测待下丁》", web.Get(template + "/downloadFirst.aspx?keyWord=" + Browser.Q("网测待下")));
+                Assert.Contains("setTipInfo('setTip','设置软件优先下载成功!')", web.Get(template + "/downloadFirst.aspx?movieIDs=" + pending));
+                Assert.Equal("G", Db.Value("select MovieLevel from download where MovieID=@p0", pending));
+            }
+            finally { Db.Run("delete from download where MovieID=@p0", pending); }
+        }
+
+        [Fact]
         public void DetailPageLinksEachPartForItsPlayType()
         {
             string[] links = { "../cmpPlay2.aspx?movieID=" + Series + "&num=1", "../BLTLB2.aspx?movieID=" + Series + "&num=0", "lanbedex://",
