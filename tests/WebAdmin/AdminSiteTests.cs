@@ -244,16 +244,45 @@ namespace Tests.WebAdmin
         }
 
         [Fact]
-        public void Switches_on_the_start_page()
+        public void Online_members_on_the_start_page()
+        {
+            WebSession.Exec("insert into users(userName,userPwd,userLevelID,userUpTime,userExpiration,userUpIP) values(@0,@1,1,now(),'2030-01-01','127.0.0.1')",
+                Tag + "on", jiajiemi.Encrypt("pw", jiajiemi.sKey, jiajiemi.sLV));
+            try
+            {
+                var member = new WebSession();
+                member.Get("login.aspx");
+                member.PostBack("txtName", Tag + "on", "txtPwd", "pw", "btnSubmit", "登录");
+                Assert.NotNull(member.Location);
+
+                var web = WebSession.Admin();
+                web.Get("lanbedexAdmin/right.aspx");
+                Assert.Contains("<td>" + Tag + "on</td><td>127.0.0.1</td>", web.Html);
+                Assert.Equal(1L, WebSession.Scalar("select count(*) from users where userName=@0 and userOnLine", Tag + "on"));
+                web.Get("lanbedexAdmin/usersOnLine.aspx");
+                Assert.Contains("<td>" + Tag + "on</td>", web.Html);
+                web.Get("lanbedexAdmin/usersRun.aspx?searchStr=" + Tag + "on");
+                Assert.Contains("<td><font color='blue'>√</font></td>", web.Html);
+            }
+            finally { WebSession.Exec("delete from users where userName=@0", Tag + "on"); }
+        }
+
+        [Fact]
+        public void Registration_switch_closes_and_opens_the_member_sign_up()
         {
             var old = WebSession.Scalar("select isUp from information limit 1");
             var web = WebSession.Admin();
             web.Get("lanbedexAdmin/right.aspx");
             try
             {
-                web.PostBack("__EVENTTARGET", "chkUp", "chkUp", Convert.ToBoolean(old) ? null : "on");
+                if (Convert.ToBoolean(old)) web.PostBack("__EVENTTARGET", "chkUp", "chkUp", null);
+                Assert.False(Convert.ToBoolean(WebSession.Scalar("select isUp from information limit 1")));
+                Assert.Contains("暂停注册", new WebSession().Get("up.aspx"));
+
+                web.PostBack("__EVENTTARGET", "chkUp", "chkUp", "on");
                 Assert.Contains("修改成功", web.Html);
-                Assert.NotEqual(Convert.ToBoolean(old), Convert.ToBoolean(WebSession.Scalar("select isUp from information limit 1")));
+                Assert.True(Convert.ToBoolean(WebSession.Scalar("select isUp from information limit 1")));
+                Assert.DoesNotContain("暂停注册", new WebSession().Get("up.aspx"));
             }
             finally { WebSession.Exec("update information set isUp=@0", old); }
         }
