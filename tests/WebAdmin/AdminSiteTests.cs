@@ -101,10 +101,11 @@ namespace Tests.WebAdmin
                 web.Get("lanbedexAdmin/moviesRun.aspx");
                 web.PostBack("txtMovieInfo", Tag, "btnSearchMovies", "搜索");
                 Assert.Contains(Tag + "05", web.Html);
-                web.PostBack("__EVENTTARGET", "ddlMovieClass", "ddlMovieClass", "爱情片", "txtMovieInfo", "");
-                Assert.Contains("<option selected=\"selected\" value=\"爱情片\">", web.Html);
-                Assert.Contains("分类：爱情片", web.Html);
-                Assert.DoesNotContain("分类：动作片", web.Html);
+                string class3 = WebSession.Scalar("select MovieClassName from movieclass where MovieClassID=3").ToString();
+                web.PostBack("__EVENTTARGET", "ddlMovieClass", "ddlMovieClass", class3, "txtMovieInfo", "");
+                Assert.Contains("<option selected=\"selected\" value=\"" + class3 + "\">", web.Html);
+                Assert.Contains("分类：" + class3, web.Html);
+                Assert.DoesNotContain("分类：" + WebSession.Scalar("select MovieClassName from movieclass where MovieClassID=1"), web.Html);
             }
             finally { DropMovies(Tag); }
         }
@@ -196,7 +197,7 @@ namespace Tests.WebAdmin
 
                 web.Get("lanbedexAdmin/userEdit.aspx?userID=" + id + "&pageIndex=1&userLevelID=5&sortID=0&searchStr=");
                 Assert.Contains("value=\"" + Tag + "a\"", web.Html);
-                web.PostBack("ddlUserLevels", "三级包月", "txtExpiration", "2031-02-03", "chkboxLock", "on", "chkboxFree", "on", "btnChangeUserInfo", "修改");
+                web.PostBack("ddlUserLevels", WebSession.Scalar("select userLevelName from userlevels where userLevelID=3").ToString(), "txtExpiration", "2031-02-03", "chkboxLock", "on", "chkboxFree", "on", "btnChangeUserInfo", "修改");
                 Assert.Contains("成功", web.Html);
                 Assert.Equal(1L, WebSession.Scalar("select count(*) from users where userID=@0 and userLevelID=3 and userExpiration='2031-02-03' and userIsLock and userIsFree", id));
 
@@ -267,24 +268,44 @@ namespace Tests.WebAdmin
             finally { WebSession.Exec("delete from users where userName=@0", Tag + "on"); }
         }
 
-        [Fact]
-        public void Registration_switch_closes_and_opens_the_member_sign_up()
+        static bool Info(string column)
         {
-            var old = WebSession.Scalar("select isUp from information limit 1");
+            return Convert.ToBoolean(WebSession.Scalar("select " + column + " from information limit 1"));
+        }
+
+        // Sets a switch of right.aspx with its check box, then returns the member page as a visitor sees it.
+        static string Switch(WebSession web, string box, string column, bool on, string memberPage)
+        {
+            if (Info(column) != on)
+            {
+                web.PostBack("__EVENTTARGET", box, box, on ? "on" : null);
+                Assert.Contains("修改成功", web.Html);
+            }
+            Assert.Equal(on, Info(column));
+            return new WebSession().Get(memberPage);
+        }
+
+        [Fact]
+        public void Switches_change_the_member_side()
+        {
+            var old = new[] { Info("MemberFunction"), Info("LimitIP"), Info("isUp") };
+            string movie = AddMovies(1, 1, Tag)[0];
             var web = WebSession.Admin();
             web.Get("lanbedexAdmin/right.aspx");
             try
             {
-                if (Convert.ToBoolean(old)) web.PostBack("__EVENTTARGET", "chkUp", "chkUp", null);
-                Assert.False(Convert.ToBoolean(WebSession.Scalar("select isUp from information limit 1")));
-                Assert.Contains("暂停注册", new WebSession().Get("up.aspx"));
-
-                web.PostBack("__EVENTTARGET", "chkUp", "chkUp", "on");
-                Assert.Contains("修改成功", web.Html);
-                Assert.True(Convert.ToBoolean(WebSession.Scalar("select isUp from information limit 1")));
-                Assert.DoesNotContain("暂停注册", new WebSession().Get("up.aspx"));
+                Assert.Contains("暂停注册", Switch(web, "chkUp", "isUp", false, "up.aspx"));
+                Assert.DoesNotContain("暂停注册", Switch(web, "chkUp", "isUp", true, "up.aspx"));
+                Assert.Contains("请先&nbsp;&nbsp;<a href='../login.aspx'>登录</a>", Switch(web, "chkUser", "MemberFunction", true, "5/Default.aspx"));
+                Assert.DoesNotContain("请先", Switch(web, "chkUser", "MemberFunction", false, "5/Default.aspx"));
+                Assert.Contains("限制观看", Switch(web, "chkIP", "LimitIP", true, "5/mv.aspx?movieID=" + movie));
+                Assert.DoesNotContain("限制观看", Switch(web, "chkIP", "LimitIP", false, "5/mv.aspx?movieID=" + movie));
             }
-            finally { WebSession.Exec("update information set isUp=@0", old); }
+            finally
+            {
+                WebSession.Exec("update information set MemberFunction=@0,LimitIP=@1,isUp=@2", old[0], old[1], old[2]);
+                DropMovies(Tag);
+            }
         }
     }
 }
