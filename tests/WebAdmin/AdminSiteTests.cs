@@ -211,17 +211,18 @@ namespace Tests.WebAdmin
         [Fact]
         public void Levels_rename_and_reprice()
         {
+            object name = WebSession.Scalar("select userLevelName from userlevels where userLevelID=4"), money = WebSession.Scalar("select userLevelMoney from userlevels where userLevelID=4");
             var web = WebSession.Admin();
             web.Get("lanbedexAdmin/userLevelsRun.aspx");
-            var before = web.Html;
-            Assert.Contains("value=\"四级包月\"", before);
+            Assert.Contains("id=\"levelName4\"", web.Html);
+            Assert.Contains("value=\"" + name + "\"", web.Html);
             try
             {
                 web.PostBack("levelName4", "四级" + Tag, "levelMoney4", "99", "btnChangeLevels", "修改");
                 Assert.Contains("修改成功", web.Html);
                 Assert.Equal("四级" + Tag, WebSession.Scalar("select userLevelName from userlevels where userLevelID=4 and userLevelMoney=99"));
             }
-            finally { WebSession.Exec("update userlevels set userLevelName='四级包月',userLevelMoney=100 where userLevelID=4"); }
+            finally { WebSession.Exec("update userlevels set userLevelName=@0,userLevelMoney=@1 where userLevelID=4", name, money); }
         }
 
         [Fact]
