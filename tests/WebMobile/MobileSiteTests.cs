@@ -38,7 +38,9 @@ namespace Tests.WebMobile
             try
             {
                 string film = AddMovie(Tag + "片", 2), tv = AddMovie(Tag + "剧", 11);
-                var html = new WebSession().Get("m/default.aspx");
+                var phone = new WebSession { UserAgent = "Mozilla/5.0 (Linux; Android 13) Mobile" };
+                phone.Get("");
+                var html = phone.Get(phone.Location);
                 Assert.Contains("mv.aspx?movieID=" + film + "\">" + Tag + "片<", html);
                 Assert.Contains("mv.aspx?movieID=" + tv + "\">" + Tag + "剧<", html);
                 Assert.True(html.IndexOf(Tag + "片") < html.IndexOf(Tag + "剧"));
