@@ -18,6 +18,8 @@ mkdir -p "$RUN"
 [ -f "$ROOT/web/bin/LanbeDexWeb.dll" ] || dotnet build "$ROOT/LanbeDex.sln" -nologo -v q || exit 1
 bash "$ROOT/scripts/db.sh" start || exit 1
 export MONO_IOMAP=all
+# where the pages read the stream server's settings (%ProgramFiles%\lanbedex\log\temp.dat)
+export ProgramFiles=${ProgramFiles:-$ROOT/conf/ProgramFiles}
 DETECT=$ROOT/build/DetectService/DetectService.exe
 if [ -f "$DETECT" ] && ! (exec 3<>/dev/tcp/127.0.0.1/12321) 2>/dev/null; then
   (cd "$ROOT/build/DetectService" && exec mono DetectService.exe >"$RUN/detect.log" 2>&1) & echo $! >"$RUN/detect.pid"

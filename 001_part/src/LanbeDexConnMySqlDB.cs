@@ -79,7 +79,7 @@ public class LanbeDexConnMySqlDB
     public string getNgInfo()
     {
         string iniFilePath = System.Environment.ExpandEnvironmentVariables("%ProgramFiles%");
-        iniFilePath += "\\lanbedex\\log\\temp.dat";
+        iniFilePath = System.IO.Path.Combine(iniFilePath, "lanbedex", "log", "temp.dat");
 
         if (System.IO.File.Exists(iniFilePath))
         {

@@ -16,7 +16,7 @@ public partial class wapPlayList : System.Web.UI.Page
 	protected void Page_Load(object sender, EventArgs e)
 	{
         string iniFilePath = System.Environment.ExpandEnvironmentVariables("%ProgramFiles%");
-        iniFilePath += "\\lanbedex\\log\\temp.dat";
+        iniFilePath = Path.Combine(iniFilePath, "lanbedex", "log", "temp.dat");
 
         string playListString = "<list>";
 

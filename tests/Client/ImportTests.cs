@@ -46,7 +46,7 @@ namespace Tests.Client
         {
             ImportItems.AddLocalMovieInfo(Movie(@"D:\MOVIE\m\01.rmvb"), Conn, "importtest");
             string log = Path.Combine(Application.StartupPath, "导入记录.log");
-            long before = File.Exists(log) ? new FileInfo(log).Length : 0;
+            File.Delete(log);
 
             // same path again, a new part, and part 01 under another folder
             ImportItems.AddLocalMovieInfo(Movie(@"D:\MOVIE\m\01.rmvb", @"D:\MOVIE\m\03.rmvb", @"E:\other\01.rmvb"), Conn, "importtest");
@@ -54,7 +54,7 @@ namespace Tests.Client
             Assert.Equal(1L, Convert.ToInt64(Scalar("select count(*) from movie where MovieID=?id")));
             Assert.Equal(2L, Convert.ToInt64(Scalar("select count(*) from childmovie where MovieID=?id")));
             Assert.Equal(0L, Convert.ToInt64(Scalar("select count(*) from childmovie where MovieID=?id and SavePath like 'E:%'")));
-            Assert.Contains(@"E:\\other\\01.rmvb重复了", File.ReadAllText(log).Substring((int)before));
+            Assert.Contains(@"E:\\other\\01.rmvb重复了", File.ReadAllText(log));
         }
 
         public void Dispose()

@@ -300,29 +300,10 @@ namespace Tests.WebCache
         [Fact]
         public void Player_gets_the_file_on_the_streaming_port_and_the_cpu_page_lists_processors()
         {
-            // The streaming server's settings, where getNgInfo finds them under the site's
-            // MONO_IOMAP=all: File.Exists looks for "%ProgramFiles%\lanbedex\log\temp.dat" in web/
-            // as one name (copied and removed by cp and rm, which no mapping touches), the stream opens
-            // it with / separators.
-            string web_ = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "web"));
-            string[] files = { Path.Combine(web_, @"%ProgramFiles%\lanbedex\log\temp.dat"), Path.Combine(web_, "%ProgramFiles%", "lanbedex", "log", "temp.dat") };
-            bool[] made = { !File.Exists(files[0]), !File.Exists(files[1]) };
-            string settings = Path.GetTempFileName();
-            File.WriteAllText(settings, "server { listen 8099; }");
-            Directory.CreateDirectory(Path.GetDirectoryName(files[1]));
-            for (int i = 0; i < 2; i++)
-                if (made[i]) System.Diagnostics.Process.Start("cp", settings + " \"" + files[i] + "\"").WaitForExit();
-            File.Delete(settings);
-            try
-            {
-                int id = AddFile(tag + ".mp4", 1, DateTime.Now, 0);
-                Assert.Matches("<video src=\"http://127.0.0.1:8099/cache/" + tag + ".mp4\\?start=0\"", web.Send("ckplay.aspx?cachefileID=" + id));
-                Assert.Contains("操作错误！", web.Send("ckplay.aspx?cachefileID=x"));
-            }
-            finally
-            {
-                for (int i = 0; i < 2; i++) if (made[i]) System.Diagnostics.Process.Start("rm", "\"" + files[i] + "\"").WaitForExit();
-            }
+            // the stream server's port is the listen of conf/ProgramFiles/lanbedex/log/temp.dat
+            int id = AddFile(tag + ".mp4", 1, DateTime.Now, 0);
+            Assert.Matches("<video src=\"http://127.0.0.1:8088/cache/" + tag + ".mp4\\?start=0\"", web.Send("ckplay.aspx?cachefileID=" + id));
+            Assert.Contains("操作错误！", web.Send("ckplay.aspx?cachefileID=x"));
             Assert.Matches("cpu信息=*<br />Processor 0<br />", web.Send("a.aspx"));
         }
     }
