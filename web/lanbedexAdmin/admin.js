@@ -14,8 +14,10 @@ function writeTip(id, player, area, age, cls, level, name) {
     document.write('<span title="' + tip + '">' + name + '</span>');
 }
 // Opens a page as a dialog; the dialog reaches this window as window.dialogArguments.
+// Where browsers have no modal dialogs, a popup stands in and this page is shown again when it closes.
 function ops(url, h, w) {
-    if (window.showModalDialog) window.showModalDialog(url, window, 'dialogHeight:' + h + 'px;dialogWidth:' + w + 'px');
-    else window.open(url, '_blank', 'height=' + h + ',width=' + w);
+    if (window.showModalDialog) return window.showModalDialog(url, window, 'dialogHeight:' + h + 'px;dialogWidth:' + w + 'px');
+    var dialog = window.open(url, '_blank', 'height=' + h + ',width=' + w);
+    var timer = setInterval(function () { if (dialog.closed) { clearInterval(timer); location.href = location.href; } }, 500);
 }
 if (!window.dialogArguments && window.opener) window.dialogArguments = window.opener;
