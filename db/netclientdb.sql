@@ -27,7 +27,7 @@ CREATE TABLE movieclass (
   ServerID int DEFAULT 10
 );
 INSERT INTO movieclass (MovieClassID, MovieClassName) VALUES
-  (0, '全部'), (1, '动作片'), (2, '喜剧片'), (3, '爱情片'), (4, '科幻片'), (5, '恐怖片'), (6, '剧情片'), (7, '战争片'),
+  (0, '全部'), (1, '动作片'), (2, '爱情片'), (3, '喜剧片'), (4, '科幻片'), (5, '恐怖片'), (6, '战争片'), (7, '剧情片'),
   (8, '纪录片'), (9, '微电影'), (10, '动漫'), (11, '电视剧'), (12, '音乐'), (13, '综艺'), (14, '其他');
 
 CREATE TABLE moviearea (
@@ -35,7 +35,7 @@ CREATE TABLE moviearea (
   MovieAreaName varchar(50)
 );
 INSERT INTO moviearea VALUES
-  (1, '美国'), (2, '大陆'), (3, '英国'), (4, '日本'), (5, '香港'), (6, '台湾'), (7, '韩国'),
+  (1, '内地'), (2, '香港'), (3, '台湾'), (4, '美国'), (5, '韩国'), (6, '日本'), (7, '英国'),
   (8, '泰国'), (9, '法国'), (10, '德国'), (11, '印度'), (12, '新加坡'), (13, '马来西亚'), (14, '其他');
 
 CREATE TABLE movielanguage (
@@ -238,6 +238,8 @@ CREATE TABLE adminInfo (
   adminPwd varchar(50),
   adminName varchar(20)
 );
+-- The cache admin's login (002 default.aspx); its password is changed on xitonggongju.aspx.
+INSERT INTO adminInfo VALUES ('admin', 'admin888', 'admin');
 
 CREATE TABLE adminLog (
   id int NOT NULL AUTO_INCREMENT PRIMARY KEY,

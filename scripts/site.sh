@@ -6,7 +6,11 @@ PORT=${PORT:-8080}
 FCGI=$((PORT + 1000))
 RUN=$ROOT/.site/$PORT
 stop() {
-  for f in "$RUN"/*.pid; do [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null; rm -f "$f"; done
+  for f in "$RUN"/*.pid; do
+    [ -f "$f" ] || continue
+    p=$(cat "$f"); kill "$p" 2>/dev/null; rm -f "$f"
+    for i in $(seq 50); do kill -0 "$p" 2>/dev/null || break; sleep 0.2; done
+  done
 }
 [ "$1" = stop ] && { stop; exit 0; }
 stop
@@ -14,6 +18,8 @@ mkdir -p "$RUN"
 [ -f "$ROOT/web/bin/LanbeDexWeb.dll" ] || dotnet build "$ROOT/LanbeDex.sln" -nologo -v q || exit 1
 bash "$ROOT/scripts/db.sh" start || exit 1
 export MONO_IOMAP=all
+# where the pages read the stream server's settings (%ProgramFiles%\lanbedex\log\temp.dat)
+export ProgramFiles=${ProgramFiles:-$ROOT/conf/ProgramFiles}
 DETECT=$ROOT/build/DetectService/DetectService.exe
 if [ -f "$DETECT" ] && ! (exec 3<>/dev/tcp/127.0.0.1/12321) 2>/dev/null; then
   (cd "$ROOT/build/DetectService" && exec mono DetectService.exe >"$RUN/detect.log" 2>&1) & echo $! >"$RUN/detect.pid"

@@ -16,7 +16,7 @@ public partial class wapPlayList : System.Web.UI.Page
 	protected void Page_Load(object sender, EventArgs e)
 	{
         string iniFilePath = System.Environment.ExpandEnvironmentVariables("%ProgramFiles%");
-        iniFilePath += "\\lanbedex\\log\\temp.dat";
+        iniFilePath = Path.Combine(iniFilePath, "lanbedex", "log", "temp.dat");
 
         string playListString = "<list>";
 
@@ -39,7 +39,7 @@ public partial class wapPlayList : System.Web.UI.Page
 
                 string currentUrl = Request.Url.ToString();
 
-                if (currentUrl != null || currentUrl != "" && currentUrl.Contains("http://"))
+                if (currentUrl != null && currentUrl != "" && currentUrl.Contains("http://"))
                 {
                     netBarIP = currentUrl.Substring(7);
                     netBarIP = netBarIP.Remove(netBarIP.IndexOf("/"));
