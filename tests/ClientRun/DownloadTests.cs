@@ -25,7 +25,7 @@ namespace Tests.ClientRun
         }
 
         [Fact]
-        public void AServerTaskIsFetchedAtStartListedAsWaitingAndStartedFromTheToolbar()
+        public void AServerTaskIsFetchedAtStartListedAsWaitingThenStartedAndPausedFromTheToolbar()
         {
             c.BehindLogin();
             Assert.Equal(ClientFixture.MovieName, Task()["MovieName"]);
@@ -45,6 +45,16 @@ namespace Tests.ClientRun
             Assert.Equal("1", t["State"].ToString());
             Assert.Equal("300000", t["MovieSize"].ToString());
             Assert.Equal("Z:\\dl\\" + ClientFixture.MovieName + "\\.rmvb", t["MovieUrl"]);
+            string shown = c.Ui(() =>
+            {
+                panelDownLoad panel = (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1");
+                ListViewItem item = ((ListView)ClientFixture.Get(panel, "lvMain")).Items[ClientFixture.FileId];
+                item.Selected = true;
+                ((ToolStripButton)ClientFixture.Get(panel, "tsbtnTaskPause")).PerformClick();
+                return item.SubItems[1].Text;
+            });
+            Assert.Equal("暂停", shown);
+            Assert.Equal("2", Task()["State"].ToString());
         }
     }
 }
