@@ -52,6 +52,7 @@ namespace FastMovieItem
             this.btnSave.Text = "保存";
             this.btnSave.Click += new EventHandler(this.btnSave_Click);
             this.BackColor = System.Drawing.Color.White;
+            this.ForeColor = System.Drawing.SystemColors.ControlText;
             this.Controls.AddRange(new Control[] { this.label1, this.label2, this.chkDel, this.numMonth, this.btnSave });
             this.Name = "DelSetting";
             this.Size = new System.Drawing.Size(531, 464);

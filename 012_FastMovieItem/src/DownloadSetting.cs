@@ -100,6 +100,7 @@ namespace FastMovieItem
             this.btnTime.Text = "设置时间段下载";
             this.btnTime.Click += new EventHandler(this.btnTime_Click);
             this.BackColor = System.Drawing.Color.White;
+            this.ForeColor = System.Drawing.SystemColors.ControlText;
             this.Controls.AddRange(new Control[] { this.label1, this.label2, this.label3, this.label4, this.label5, this.txtMaxNum, this.txtMessage, this.txtSudu, this.txtRestart, this.chkLanbeDex, this.chkPhone, this.btnSave, this.btnRule, this.btnTime });
             this.Name = "DownloadSetting";
             this.Size = new System.Drawing.Size(531, 464);

@@ -52,6 +52,7 @@ namespace FastMovieItem
             this.btnSetShare.Text = "设置共享";
             this.btnSetShare.Click += new EventHandler(this.btnSetShare_Click);
             this.BackColor = System.Drawing.Color.White;
+            this.ForeColor = System.Drawing.SystemColors.ControlText;
             this.Controls.AddRange(new Control[] { this.label1, this.lblUrl, this.lblTemplate, this.btnSetWebSite, this.btnSetShare });
             this.Name = "NetBarWebSettingNew";
             this.Size = new System.Drawing.Size(531, 464);
