@@ -47,5 +47,35 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "delete from import where MovieName=@n", new MySqlParameter("@n", name));
             }
         }
+    
+        [Fact]
+        public void ViewMoviesFindsALibraryMovieByName()
+        {
+            c.BehindLogin();
+            const string id = "clientrun-view-1", name = "客户端查看片";
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,MovieAreaID,MovieAge,MoviePlayer,IsDelete,MovieJoinTime) values(@id,@n,1,2,2009,'演员',0,now())",
+                new MySqlParameter("@id", id), new MySqlParameter("@n", name));
+            try
+            {
+                string found = c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("mm");
+                    s.Show();
+                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
+                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
+                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
+                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
+                    DataGridView grid = (DataGridView)ClientFixture.Get(page, "dgwSelMovie");
+                    string text = grid.Rows.Count + " " + grid.Rows[0].Cells["moviename"].Value + " " + grid.Rows[0].Cells["movieclass"].Value;
+                    s.Close();
+                    return text;
+                });
+                Assert.Equal("1 " + name + " 动作片", found);
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
+            }
+        }
     }
 }
