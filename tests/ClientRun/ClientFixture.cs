@@ -146,7 +146,10 @@ namespace Tests.ClientRun
                 {
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     lock (Boxes) Boxes.Add(text == null ? f.Text : (string)text.GetValue(f));
-                    f.Close();
+                    // The user's answer: Yes where the box asks, else OK.
+                    FieldInfo buttons = f.GetType().GetField("msgbox_buttons", BindingFlags.NonPublic | BindingFlags.Instance);
+                    string kind = buttons == null ? "" : buttons.GetValue(f).ToString();
+                    f.DialogResult = kind.StartsWith("Yes") ? DialogResult.Yes : DialogResult.OK;
                 }
             }
         }

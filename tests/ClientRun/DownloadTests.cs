@@ -25,7 +25,7 @@ namespace Tests.ClientRun
         }
 
         [Fact]
-        public void AServerTaskIsFetchedAtStartListedAsWaitingThenStartedAndPausedFromTheToolbar()
+        public void AServerTaskIsFetchedAtStartListedAsWaitingThenStartedPausedAndDeletedFromTheToolbar()
         {
             c.BehindLogin();
             Assert.Equal(ClientFixture.MovieName, Task()["MovieName"]);
@@ -55,6 +55,17 @@ namespace Tests.ClientRun
             });
             Assert.Equal("暂停", shown);
             Assert.Equal("2", Task()["State"].ToString());
+            bool listed = c.Ui(() =>
+            {
+                panelDownLoad panel = (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1");
+                ListView lv = (ListView)ClientFixture.Get(panel, "lvMain");
+                lv.Items[ClientFixture.FileId].Checked = true;
+                ((ToolStripButton)ClientFixture.Get(panel, "tsbtnTaskDelete")).PerformClick();
+                return lv.Items.ContainsKey(ClientFixture.FileId);
+            });
+            Assert.False(listed);
+            Assert.Equal("3", Task()["State"].ToString());
+            Assert.Contains("你确认只把选定的电影删除吗？", c.Boxes);
         }
     }
 }
