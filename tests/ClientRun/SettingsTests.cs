@@ -72,5 +72,36 @@ namespace Tests.ClientRun
             Assert.Equal("1", c.Setting("cheOk"));
             Assert.Equal("6", c.Setting("DeleteVariety"));
         }
+    
+        [Fact]
+        public void TheScheduleOpenedFromDownloadSettingsSavesAnHourOfTheWeek()
+        {
+            c.BehindLogin();
+            string before = ClientFixture.Sql("netclientdb", "select time3 from timetasknew where ID=0").ToString();
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("ds");
+                    Form settings = page.FindForm();
+                    ((Button)ClientFixture.Get(page, "btnTime")).PerformClick();
+                    Form schedule = ClientFixture.Open("TimeSpanSetNew");
+                    ((CheckBox)ClientFixture.Get(schedule, "checkBox1")).Checked = false;
+                    DataGridView grid = (DataGridView)ClientFixture.Get(schedule, "dataGridView1");
+                    System.Data.DataTable t = (System.Data.DataTable)grid.DataSource;
+                    t.Select("ID=0")[0]["time3"] = before == "1" || before == "True" ? 0 : 1;
+                    ((Button)ClientFixture.Get(schedule, "btnCommit")).PerformClick();
+                    if (!settings.IsDisposed) settings.Close();
+                });
+                c.Pump(300);
+                Assert.NotEqual(before, ClientFixture.Sql("netclientdb", "select time3 from timetasknew where ID=0").ToString());
+                Assert.Contains("保存成功", c.Boxes);
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "update config set isAgency=1");
+                ClientFixture.Sql("netclientdb", "update timetasknew set time3=@v where ID=0", new MySql.Data.MySqlClient.MySqlParameter("@v", before == "1" || before == "True" ? 1 : 0));
+            }
+        }
     }
 }
