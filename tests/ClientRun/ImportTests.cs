@@ -49,7 +49,7 @@ namespace Tests.ClientRun
         }
     
         [Fact]
-        public void ViewMoviesFindsALibraryMovieByName()
+        public void ViewMoviesFindsALibraryMovieByNameAndDeletesItsInfo()
         {
             c.BehindLogin();
             const string id = "clientrun-view-1", name = "客户端查看片";
@@ -67,10 +67,13 @@ namespace Tests.ClientRun
                     ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
                     DataGridView grid = (DataGridView)ClientFixture.Get(page, "dgwSelMovie");
                     string text = grid.Rows.Count + " " + grid.Rows[0].Cells["moviename"].Value + " " + grid.Rows[0].Cells["movieclass"].Value;
+                    grid.Rows[0].Selected = true;
+                    ((ToolStripItem)ClientFixture.Get(page, "btnDelInfo")).PerformClick();
                     s.Close();
                     return text;
                 });
                 Assert.Equal("1 " + name + " 动作片", found);
+                Assert.Null(ClientFixture.Sql("netclientdb", "select MovieName from movie where MovieID=@id", new MySqlParameter("@id", id)));
             }
             finally
             {
