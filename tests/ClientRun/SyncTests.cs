@@ -29,5 +29,25 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "delete from videoplayurllist where movieid=@m", new MySqlParameter("@m", ClientFixture.MovieId));
             }
         }
+    
+        [Fact]
+        public void TheHourlyUpdateBringsTheServersTagsOfALibraryMovie()
+        {
+            c.BehindLogin();
+            MySqlParameter[] p = { new MySqlParameter("@id", "clientrun-tags-1") };
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,Tags,TagsTime,IsUpdateTags,MovieRecommendLevel,IsDelete) values(@id,'客户端标签片',1,'',now() - interval 1 day,0,0,0)", p);
+            ClientFixture.Sql("moviedbd", "insert into movieinfo(Id,MovieName,Tags,TagsTime,MovieRecommendLevel) values(@id,'客户端标签片','动作;经典',now(),5)", new MySqlParameter("@id", "clientrun-tags-1"));
+            try
+            {
+                c.Ui(() => ((panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1")).tmUpdateTask_Tick(null, EventArgs.Empty));
+                Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select concat(Tags,'/',MovieRecommendLevel) from movie where MovieID=@id",
+                    new MySqlParameter("@id", "clientrun-tags-1")) as string == "动作;经典/5", 20));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", "clientrun-tags-1"));
+                ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", new MySqlParameter("@id", "clientrun-tags-1"));
+            }
+        }
     }
 }
