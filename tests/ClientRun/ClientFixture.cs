@@ -24,9 +24,9 @@ namespace Tests.ClientRun
         readonly string oldDir = Environment.CurrentDirectory;
         readonly Process hello;
         // A movie file on this machine's HTTP server, and the server's download task for it (FileUrl is stored
-        // DES-encrypted, as the client decrypts it).
+        // DES-encrypted, as the client decrypts it); a server album.
         public static readonly byte[] Movie = new byte[300000];
-        public const string MovieId = "clientrun-m1", FileId = "clientrun-f1", MovieName = "客户端测试片";
+        public const string MovieId = "clientrun-m1", FileId = "clientrun-f1", MovieName = "客户端测试片", AlbumId = "clientrun-a1";
         readonly System.Net.HttpListener web = new System.Net.HttpListener();
         // The client keeps its settings in <exe>.config, here the test runner's; the fixture gives it an appSettings
         // node and puts the file back after.
@@ -75,6 +75,7 @@ namespace Tests.ClientRun
                 + " values(@m,@n,1,@t,@u,now(),@f,'','rmvb','A',2009,'',2,1,1)", new MySqlParameter("@m", MovieId), new MySqlParameter("@n", MovieName),
                 new MySqlParameter("@t", Torrent("movie.rmvb", Movie)), new MySqlParameter("@u", url), new MySqlParameter("@f", FileId));
             Sql("netclientdb", "insert into downloadrule(RuleID,MovieClassID,MovieAreaID,MovieLevel) values(-9876,'0','0','A')");
+            Sql("moviedbd", "insert into album(albumID,albumName,albumIntroduced,albumPic,albumClass,updateTime,letters) values(@a,'客户端专辑','','','电影',now(),'K')", new MySqlParameter("@a", AlbumId));
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread t = new Thread(() =>
             {
@@ -120,6 +121,8 @@ namespace Tests.ClientRun
         {
             Sql("taskd", "delete from newdownloadtask where FileID=@f", new MySqlParameter("@f", FileId));
             Sql("netclientdb", "delete from downloadrule where RuleID=-9876");
+            Sql("moviedbd", "delete from album where albumID=@a", new MySqlParameter("@a", AlbumId));
+            Sql("netclientdb", "delete from album where albumID=@a", new MySqlParameter("@a", AlbumId));
             foreach (string table in new[] { "downloadnew", "downloadext", "movie", "childmovie" })
                 Sql("netclientdb", "delete from " + table + " where MovieID=@m", new MySqlParameter("@m", MovieId));
         }

@@ -49,5 +49,13 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", new MySqlParameter("@id", "clientrun-tags-1"));
             }
         }
+    
+        [Fact]
+        public void TheStartBringsTheServersAlbums()
+        {
+            c.BehindLogin();
+            Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select albumName from album where albumID=@a",
+                new MySqlParameter("@a", ClientFixture.AlbumId)) as string == "客户端专辑", 20));
+        }
     }
 }
