@@ -93,13 +93,13 @@ namespace Tests.ClientRun
             ready.WaitOne();
         }
 
-        static string Resource(string key)
+        internal static string Resource(string key)
         {
             return (string)Client.GetType("FastMovieItem.FastMovie").GetProperty(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         // A single-file torrent of the data.
-        static byte[] Torrent(string name, byte[] data)
+        internal static byte[] Torrent(string name, byte[] data)
         {
             MemoryStream pieces = new MemoryStream();
             using (System.Security.Cryptography.SHA1 sha = System.Security.Cryptography.SHA1.Create())

@@ -18,7 +18,7 @@ namespace Tests.ClientRun
         }
 
         // The tree node's click, as a user's.
-        static void ClickNode(panelDownLoad panel, TreeNode node)
+        internal static void ClickNode(panelDownLoad panel, TreeNode node)
         {
             typeof(panelDownLoad).GetMethod("treeView1_NodeMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(panel, new object[] { ClientFixture.Get(panel, "treeView1"), new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
