@@ -103,5 +103,37 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "update timetasknew set time3=@v where ID=0", new MySql.Data.MySqlClient.MySqlParameter("@v", before == "1" || before == "True" ? 1 : 0));
             }
         }
+
+        [Fact]
+        public void CafeInfoIsSavedWithTheRebootTimeAndTheWatchdogInstalled()
+        {
+            c.BehindLogin();
+            // The build puts the watchdog beside FastMovieItem.exe; here the running exe is the test runner.
+            string watchdog = System.IO.Path.Combine(Application.StartupPath, "FastMovieItemServers.exe");
+            System.IO.File.Copy(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "FastMovieItem", "FastMovieItemServers.exe"), watchdog, true);
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("nbin");
+                    ((TextBox)ClientFixture.Get(page, "txtName")).Text = "客户端网吧";
+                    ((RichTextBox)ClientFixture.Get(page, "rtboxNetBar")).Text = "今日公告";
+                    ((RadioButton)ClientFixture.Get(page, "rbtnRestart")).Checked = true;
+                    ((TextBox)ClientFixture.Get(page, "txtTime")).Text = "04:30";
+                    ((Button)ClientFixture.Get(page, "btnOK")).PerformClick();
+                    page.FindForm().Close();
+                });
+                c.Pump(300);
+                Assert.Contains("更新成功！", c.Boxes);
+                Assert.Equal("客户端网吧|今日公告", ClientFixture.Sql("netclientdb", "select concat(Name,'|',abort) from information where ID=1"));
+                Assert.Equal("04:30", ClientFixture.Sql("netclientdb", "select StartTime from timetask where config='2'"));
+            }
+            finally
+            {
+                System.IO.File.Delete(watchdog);
+                ClientFixture.Sql("netclientdb", "update information set Name='',abort='' where ID=1");
+                ClientFixture.Sql("netclientdb", "delete from timetask where config='2'");
+            }
+        }
     }
 }

@@ -387,10 +387,17 @@ namespace FastMovieItem.AppCode
         /// </summary>
         public static void InstallService(string exePath, bool install)
         {
+            // The installers of the exe run as installutil runs them (Mono has no ManagedInstallerClass.InstallHelper).
+            AssemblyInstaller installer = new AssemblyInstaller(exePath, null);
+            installer.UseNewContext = true;
+            System.Collections.Hashtable state = new System.Collections.Hashtable();
             if (install)
-                ManagedInstallerClass.InstallHelper(new string[] { exePath });
+            {
+                installer.Install(state);
+                installer.Commit(state);
+            }
             else
-                ManagedInstallerClass.InstallHelper(new string[] { "/u", exePath });
+                installer.Uninstall(null);
         }
 
         /// <summary>
