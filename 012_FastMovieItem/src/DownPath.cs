@@ -37,8 +37,8 @@ namespace FastMovieItem
             {
                 sxitongpan = Environment.GetFolderPath(System.Environment.SpecialFolder.System);
                 // Keeps only the system drive letter, e.g. "C", so it can be compared with the
-                // first character of each drive.
-                sxitongpan = sxitongpan.Substring(0, 1);
+                // first character of each drive. Mono names no system folder: then no drive is left out.
+                sxitongpan = sxitongpan.PadRight(1).Substring(0, 1);
                 string[] drivers = System.Environment.GetLogicalDrives();
                 if (list != null && list.Count > 0)
                 {

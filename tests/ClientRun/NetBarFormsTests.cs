@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using Microsoft.Win32;
 using System.Windows.Forms;
 using FastMovieItem;
 using MySql.Data.MySqlClient;
@@ -50,6 +52,52 @@ namespace Tests.ClientRun
             {
                 ClientFixture.Sql("netclientdb", "update movieclass set ServerID=10");
                 ClientFixture.Sql("netclientdb", "delete from timetask where config='0' and StartTime='01:17'");
+            }
+        }
+
+        // The download paths window, opened when the weekly schedule closes with no library folder set. This machine's
+        // one drive is "/": the window lists it, and OK makes its 36 library folders, stores the path for every class (the
+        // panel reads it back) and writes the café web server's nginx.conf under the install root.
+        [Fact]
+        public void TheDownloadPathsWindowSetsTheLibraryFolders()
+        {
+            c.BehindLogin();
+            object classpath = ClientFixture.Sql("netclientdb", "select Classpath from movieclass where MovieClassID=1");
+            string[] saveDirs = panelDownLoad._saveDirPath;
+            bool existed = Directory.Exists("/LANBEDEX");
+            RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\lanbedex\path");
+            object oldPath = reg.GetValue("path");
+            reg.SetValue("path", c.Dir);
+            try
+            {
+                panelDownLoad._saveDirPath = null;
+                c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("ds");
+                    s.Show();
+                    ((Button)ClientFixture.Get(((Panel)ClientFixture.Get(s, "Panadd")).Controls[0], "btnTime")).PerformClick();
+                    ((Button)ClientFixture.Get(ClientFixture.Open("TimeSpanSetNew"), "btnCancel")).PerformClick();
+                    Form f = ClientFixture.Open("DownPath");
+                    ListBox disks = (ListBox)ClientFixture.Get(f, "listBendi");
+                    disks.SelectedItem = "/";
+                    ((Button)ClientFixture.Get(f, "butaddpath")).PerformClick();
+                    ((Button)ClientFixture.Get(f, "butOK")).PerformClick();
+                    f.Close();
+                    if (ClientFixture.Open("settingInfoNew") != null) ClientFixture.Open("settingInfoNew").Close();
+                });
+                c.Pump(300);
+                Assert.Contains("路径更新成功！", c.Boxes);
+                Assert.Equal("/\\/LANBEDEX", ClientFixture.Sql("netclientdb", "select Classpath from movieclass where MovieClassID=1"));
+                Assert.Equal(new[] { "/\\/LANBEDEX" }, panelDownLoad._saveDirPath);
+                Assert.True(Directory.Exists("/LANBEDEX/Z"));
+                Assert.True(File.Exists(Path.Combine(c.Dir, "nginx", "conf", "nginx.conf")));
+            }
+            finally
+            {
+                panelDownLoad._saveDirPath = saveDirs;
+                if (oldPath == null) reg.DeleteValue("path", false); else reg.SetValue("path", oldPath);
+                ClientFixture.Sql("netclientdb", "update movieclass set Classpath=@p", new MySqlParameter("@p", classpath));
+                if (!existed && Directory.Exists("/LANBEDEX")) Directory.Delete("/LANBEDEX", true);
             }
         }
     }
