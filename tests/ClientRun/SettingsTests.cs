@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using FastMovieItem;
 using Xunit;
@@ -133,6 +134,41 @@ namespace Tests.ClientRun
                 System.IO.File.Delete(watchdog);
                 ClientFixture.Sql("netclientdb", "update information set Name='',abort='' where ID=1");
                 ClientFixture.Sql("netclientdb", "delete from timetask where config='2'");
+            }
+        }
+
+        [Fact]
+        public void ARuleAddedInTheDownloadRulesWindowIsStored()
+        {
+            c.BehindLogin();
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("ds");
+                    ((Button)ClientFixture.Get(page, "btnRule")).PerformClick();
+                    Form rules = ClientFixture.Open("SetDownRule");
+                    // The rule dialog is modal: its fields are filled from its own message loop.
+                    Action fill = null;
+                    fill = () =>
+                    {
+                        Form info = ClientFixture.Open("DownRuleInfo");
+                        if (info == null || !info.Visible) { rules.BeginInvoke(fill); return; }
+                        ((TextBox)ClientFixture.Get(info, "txtMoviePlayer")).Text = "客户端演员";
+                        ((Button)ClientFixture.Get(info, "btnOK")).PerformClick();
+                    };
+                    rules.BeginInvoke(fill);
+                    ClientFixture.Click(rules, "tsmiAdd");
+                    rules.Close();
+                    page.FindForm().Close();
+                });
+                c.Pump(300);
+                Assert.Contains("保存成功", c.Boxes);
+                Assert.Equal("0", ClientFixture.Sql("netclientdb", "select IsAdd from downloadrule where MoviePlayer='客户端演员'").ToString());
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from downloadrule where MoviePlayer='客户端演员'");
             }
         }
     }
