@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using MySql.Data.MySqlClient;
 using FastMovieItem;
 using Xunit;
 
@@ -169,6 +170,41 @@ namespace Tests.ClientRun
             finally
             {
                 ClientFixture.Sql("netclientdb", "delete from downloadrule where MoviePlayer='客户端演员'");
+            }
+        }
+
+        [Fact]
+        public void TheMissingEpisodesWindowPutsASeriesWaitingEpisodeFirst()
+        {
+            c.BehindLogin();
+            MySqlParameter m = new MySqlParameter("@m", "clientrun-m4");
+            ClientFixture.Sql("netclientdb", "insert into childmovie(MovieID,PartNumber,SavePath,FileID) values(@m,'1','x','clientrun-f4a')", m);
+            ClientFixture.Sql("netclientdb", "insert into downloadnew(MovieID,MovieName,RealName,State,IfPause,MovieClassID,TaskJoinTime,FileID) values(@m,'客户端缺集剧','2',0,'',11,now(),'clientrun-f4b')",
+                new MySqlParameter("@m", "clientrun-m4"));
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("odb");
+                    // The page's button for it is hidden (Visible = false in its designer): its handler runs as a click would.
+                    page.GetType().GetMethod("btnAddPart_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(page, new object[] { null, EventArgs.Empty });
+                    Form f = ClientFixture.Open("BuJiShu");
+                    ((TextBox)ClientFixture.Get(f, "txtMovie")).Text = "客户端缺集剧";
+                    ((Button)ClientFixture.Get(f, "button1")).PerformClick();
+                    DataGridView list = (DataGridView)ClientFixture.Get(f, "dgvMovieList");
+                    Assert.Equal("客户端缺集剧", list.Rows[0].Cells["MovieName"].Value);
+                    list.Rows[0].Selected = true;
+                    ((Button)ClientFixture.Get(f, "btnBuPian")).PerformClick();
+                    f.Close();
+                    page.FindForm().Close();
+                });
+                Assert.Equal("6", ClientFixture.Sql("netclientdb", "select IfPause from downloadnew where FileID='clientrun-f4b'"));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from childmovie where MovieID=@m", new MySqlParameter("@m", "clientrun-m4"));
+                ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID=@m", new MySqlParameter("@m", "clientrun-m4"));
             }
         }
     }
