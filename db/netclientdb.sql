@@ -336,3 +336,17 @@ CREATE TABLE networkcardinfo (
   type int DEFAULT 0,
   ip varchar(40)
 );
+
+-- P_Set_MovieLevel (the download list's menus and search, view movies): the movie's download level in downloadext,
+-- which the waiting list reads (levels above 0, ascending); a flag of '1' puts the movie back into that list (off
+-- "never download", its deleted tasks waiting again), as 加入等待下载 asks.
+DELIMITER //
+CREATE PROCEDURE P_Set_MovieLevel(IN pMovieID varchar(36), IN pLevel int, IN pFlag varchar(1))
+BEGIN
+  INSERT INTO downloadext(MovieID, MovieLevel, NotDownload) VALUES (pMovieID, pLevel, 0)
+  ON DUPLICATE KEY UPDATE MovieLevel = pLevel, NotDownload = IF(pFlag = '1', 0, NotDownload);
+  IF pFlag = '1' THEN
+    UPDATE downloadnew SET State = '0' WHERE MovieID = pMovieID AND State = '3';
+  END IF;
+END //
+DELIMITER ;

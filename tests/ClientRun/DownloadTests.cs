@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using FastMovieItem;
 using MySql.Data.MySqlClient;
@@ -66,6 +67,79 @@ namespace Tests.ClientRun
             Assert.False(listed);
             Assert.Equal("3", Task()["State"].ToString());
             Assert.Contains("你确认只把选定的电影删除吗？", c.Boxes);
+        }
+
+        // A waiting task of the test's own (downloadnew with its downloadext level), removed by the returned action.
+        static System.Action WaitingTask(string movieId, string name)
+        {
+            MySqlParameter[] p = { new MySqlParameter("@m", movieId), new MySqlParameter("@n", name) };
+            ClientFixture.Sql("netclientdb", "insert into downloadnew(MovieID,MovieName,RealName,State,IfPause,mh,MovieClassID,MovieAreaID,TaskJoinTime,FileID,MovieLevel)"
+                + " values(@m,@n,'',0,'','0',1,2,now(),@m,'C')", p);
+            ClientFixture.Sql("netclientdb", "insert into downloadext(MovieID,MovieLevel,NotDownload) values(@m,'5',0)", new MySqlParameter("@m", movieId));
+            return () =>
+            {
+                ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID=@m", new MySqlParameter("@m", movieId));
+                ClientFixture.Sql("netclientdb", "delete from downloadext where MovieID=@m", new MySqlParameter("@m", movieId));
+            };
+        }
+
+        [Fact]
+        public void TheSearchFindsAWaitingTaskAndPutsItFirst()
+        {
+            c.BehindLogin();
+            System.Action clean = WaitingTask("clientrun-m5", "客户端搜索片");
+            try
+            {
+                c.Ui(() =>
+                {
+                    panelDownLoad panel = (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1");
+                    ComboBox search = (ComboBox)ClientFixture.Get(panel, "cmbSearch");
+                    search.Text = "客户端搜索";
+                    ((Button)ClientFixture.Get(panel, "tbAdd")).PerformClick();
+                    // The user's pick from the list the search opens (Mono's list picks its first item as it opens).
+                    search.DroppedDown = false;
+                    if (search.Items.Count > 0) search.SelectedIndex = 0;
+                });
+                Assert.Contains("搜索完毕!请在左边的下拉列表选择要优先下载的电影", c.Boxes);
+                Assert.Contains("你确定要优先下载'客户端搜索片'吗?", c.Boxes);
+                Assert.Equal("G", ClientFixture.Sql("netclientdb", "select MovieLevel from downloadnew where MovieID='clientrun-m5'"));
+                Assert.Equal("1", ClientFixture.Sql("netclientdb", "select MovieLevel from downloadext where MovieID='clientrun-m5'"));
+            }
+            finally
+            {
+                clean();
+            }
+        }
+
+        [Fact]
+        public void TheListMenuSetsATaskNeverToDownloadAndAddsItBackToTheWaitingList()
+        {
+            c.BehindLogin();
+            System.Action clean = WaitingTask("clientrun-m6", "客户端菜单片");
+            try
+            {
+                c.Ui(() =>
+                {
+                    panelDownLoad panel = (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1");
+                    TreeView tree = (TreeView)ClientFixture.Get(panel, "treeView1");
+                    ListView lv = (ListView)ClientFixture.Get(panel, "lvMain");
+                    ClickNode(panel, tree.Nodes[0].Nodes[1]);
+                    lv.Items["clientrun-m6"].Checked = true;
+                    ClientFixture.Click(panel, "tsmiNotDown");
+                    Assert.False(lv.Items.ContainsKey("clientrun-m6"));
+                    ClickNode(panel, tree.Nodes[0].Nodes[5]);
+                    lv.Items.Cast<ListViewItem>().First(i => "clientrun-m6".Equals(i.Tag)).Selected = true;
+                    ClientFixture.Click(panel, "tsmibtnADD");
+                    ClickNode(panel, tree.Nodes[0].Nodes[1]);
+                    Assert.True(lv.Items.ContainsKey("clientrun-m6"));
+                });
+                Assert.Contains("你确认要把选定的设置为永不下载吗？", c.Boxes);
+                Assert.Equal("0", ClientFixture.Sql("netclientdb", "select NotDownload from downloadext where MovieID='clientrun-m6'").ToString());
+            }
+            finally
+            {
+                clean();
+            }
         }
     }
 }
