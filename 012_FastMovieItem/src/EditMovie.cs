@@ -135,7 +135,7 @@ namespace FastMovieItem
                     {
                         movieClassID = "8";
                     }
-                    m_class.SelectedValue = movieClassID;
+                    m_class.SelectedValue = Convert.ToInt32(movieClassID); // the list's values are numbers (Mono matches no text)
 
 
                     m_clear.Text = ds.Tables[0].Rows[0]["MovieDefinition"].ToString().Trim();
@@ -158,7 +158,7 @@ namespace FastMovieItem
                     {
                         movieClassID1 = "0";
                     }
-                    m_class1.SelectedValue = movieClassID1;
+                    m_class1.SelectedValue = Convert.ToInt32(movieClassID1);
 
                
 

@@ -80,5 +80,109 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
             }
         }
+
+        // A movie added by hand from view movies: its file and poster on this machine, the poster copied into the web
+        // site's pictures under the install root.
+        [Fact]
+        public void AMovieAddedByHandFromViewMoviesIsInTheLibrary()
+        {
+            c.BehindLogin();
+            const string name = "客户端添加片";
+            string dir = Path.Combine(c.Dir, "add");
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, "movie.rmvb"), new byte[2048]);
+            File.WriteAllBytes(Path.Combine(dir, "poster.jpg"), new byte[16]);
+            Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\lanbedex\path");
+            object oldPath = reg.GetValue("path");
+            reg.SetValue("path", c.Dir);
+            try
+            {
+                c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("mm");
+                    s.Show();
+                    ClientFixture.Click(((Panel)ClientFixture.Get(s, "Panadd")).Controls[0], "btnAddMovie");
+                    Form add = ClientFixture.Open("AddMovie");
+                    foreach (string[] f in new[] { new[] { "txtMovieName", name }, new[] { "txtMovieOtherName", "别名" }, new[] { "txtMovieDirector", "导演乙" },
+                        new[] { "txtMoviePlayer", "演员乙" }, new[] { "txtMovieAge", "2010" }, new[] { "txtSavePath", Path.Combine(dir, "movie.rmvb") },
+                        new[] { "txtMoviePlacard", Path.Combine(dir, "poster.jpg") }, new[] { "richTextBox1", "简介" } })
+                        ((Control)ClientFixture.Get(add, f[0])).Text = f[1];
+                    ((Button)ClientFixture.Get(add, "btnADD")).PerformClick();
+                    add.Close();
+                    s.Close();
+                });
+                c.Pump(300);
+                Assert.Contains("信息填写成功", c.Boxes);
+                System.Data.DataRow movie = MySqlHelper.ExecuteDataRow(ClientFixture.Net + "netclientdb", "select * from movie where MovieName=@n", new MySqlParameter("@n", name));
+                Assert.Equal("导演乙", movie["MovieDirector"]);
+                Assert.True(File.Exists(movie["MoviePlacard"].ToString().Replace('\\', '/')));
+                Assert.Equal(Path.Combine(dir, "movie.rmvb"), ClientFixture.Sql("netclientdb", "select SavePath from childmovie where MovieID=@id", new MySqlParameter("@id", movie["MovieID"])));
+            }
+            finally
+            {
+                if (oldPath == null) reg.DeleteValue("path", false); else reg.SetValue("path", oldPath);
+                ClientFixture.Sql("netclientdb", "delete from childmovie where MovieID in (select MovieID from movie where MovieName=@n)", new MySqlParameter("@n", name));
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieName=@n", new MySqlParameter("@n", name));
+            }
+        }
+
+        // Runs the modal window that the action opens, filled and confirmed by fill from its own message loop.
+        static void Modal(Control owner, string name, System.Action<Form> fill, System.Action open)
+        {
+            System.Action step = null;
+            step = () =>
+            {
+                Form f = ClientFixture.Open(name);
+                if (f == null || !f.Visible) { owner.BeginInvoke(step); return; }
+                fill(f);
+            };
+            owner.BeginInvoke(step);
+            open();
+        }
+
+        [Fact]
+        public void ViewMoviesEditsAMovieAndItsTags()
+        {
+            c.BehindLogin();
+            const string id = "clientrun-edit-1", name = "客户端修改片";
+            ClientFixture.Sql("netclientdb", "insert into movielanguage(MovieLanguageID,MovieLanguage) values(9876,'客户端语言')");
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieOtherName,MovieClassID,MovieClassID1,MovieAreaID,MovieLanguageID,MovieRecommendLevel,MovieAge,MovieDirector,MoviePlayer,MovieSize,MovieBrief,Tags,HitCount,IsDelete,MovieJoinTime)"
+                + " values(@id,@n,'旧别名',1,1,2,9876,3,2009,'导演丙','演员丙',100,'简介','动作',3,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
+            try
+            {
+                c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("mm");
+                    s.Show();
+                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
+                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
+                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
+                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
+                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
+                    Modal(page, "EditMovie", f =>
+                    {
+                        ((TextBox)ClientFixture.Get(f, "m_othername")).Text = "新别名";
+                        ((Button)ClientFixture.Get(f, "button1")).PerformClick();
+                        f.Close();
+                    }, () => ClientFixture.Click(page, "btnUpdate"));
+                    Modal(page, "ModifyMovieTag", f =>
+                    {
+                        ((RichTextBox)ClientFixture.Get(f, "richTextBox1")).Text = "动作;客户端";
+                        ((Button)ClientFixture.Get(f, "btnOK")).PerformClick();
+                        f.Close();
+                    }, () => ClientFixture.Click(page, "tsmiModifyTags"));
+                    s.Close();
+                });
+                c.Pump(300);
+                Assert.Contains("信息更新成功！", c.Boxes);
+                Assert.Contains("修改成功!", c.Boxes);
+                Assert.Equal("新别名|动作;客户端|1", ClientFixture.Sql("netclientdb", "select concat(MovieOtherName,'|',Tags,'|',IsUpdateTags) from movie where MovieID=@id", new MySqlParameter("@id", id)));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
+                ClientFixture.Sql("netclientdb", "delete from movielanguage where MovieLanguageID=9876");
+            }
+        }
     }
 }
