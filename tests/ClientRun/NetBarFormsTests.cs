@@ -84,6 +84,8 @@ namespace Tests.ClientRun
                     ((Button)ClientFixture.Get(f, "butOK")).PerformClick();
                     f.Close();
                     if (ClientFixture.Open("settingInfoNew") != null) ClientFixture.Open("settingInfoNew").Close();
+                    // Back to the download window, which the schedule's hand-over hid.
+                    ClientFixture.Click(ClientFixture.Open("ReghtMenu"), "下载专区ToolStripMenuItem");
                 });
                 c.Pump(300);
                 Assert.Contains("路径更新成功！", c.Boxes);
