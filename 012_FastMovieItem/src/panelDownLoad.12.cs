@@ -449,22 +449,15 @@ namespace FastMovieItem
                 myThread.Start();
 
                 //更新影片标签中含有子标签的标签信息
-                System.Threading.Thread myThread_MovieTags = new System.Threading.Thread(new System.Threading.ThreadStart(GetMovieTags));
+                //更新影片播放地址列表: after the tags on the same thread (as OperateDataBase runs them), since both
+                //write Refreshtags.log and a second writer's failure there ends the program
+                System.Threading.Thread myThread_MovieTags = new System.Threading.Thread(delegate () { GetMovieTags(); Getvideoplayurllist(); });
                 myThread_MovieTags.IsBackground = true;
                 if (myThread_MovieTags.IsAlive)
                 {
                     myThread_MovieTags.Abort();
                 }
                 myThread_MovieTags.Start();
-
-                //更新影片播放地址列表
-                System.Threading.Thread myThread_Getvideoplayurllist = new System.Threading.Thread(new System.Threading.ThreadStart(Getvideoplayurllist));
-                myThread_Getvideoplayurllist.IsBackground = true;
-                if (myThread_Getvideoplayurllist.IsAlive)
-                {
-                    myThread_Getvideoplayurllist.Abort();
-                }
-                myThread_Getvideoplayurllist.Start();
 
             }
             catch (Exception ex)

@@ -500,7 +500,8 @@ namespace FastMovieItem
                     {
                         if (bIsUseLanbeDex)
                         {
-                            ReLoadListView(true);
+                            // This runs on a worker thread: the list is the UI thread's (X11 allows no other thread).
+                            Invoke((MethodInvoker)delegate { ReLoadListView(true); });
                         }
                         bIsUpTaskRun = false;
                     }

@@ -588,7 +588,7 @@ namespace FastMovieItem
 							}
 						}
 					}
-					_frmRM.notifyIcon1.ShowBalloonTip(1000, "提示", "更新下载列表成功!", ToolTipIcon.Info);
+					Invoke((MethodInvoker)delegate { _frmRM.notifyIcon1.ShowBalloonTip(1000, "提示", "更新下载列表成功!", ToolTipIcon.Info); });
 					dtIDNew.Dispose();
 					if (dtIDOpen != null)
 					{
@@ -688,7 +688,7 @@ namespace FastMovieItem
 						SetIfpause(dt_movie, dt, false);
 						try
 						{
-							this.ReLoadListViewPhone(true);
+							Invoke((MethodInvoker)delegate { this.ReLoadListViewPhone(true); });
 						}
 						catch (Exception ex)
 						{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Threading;
@@ -223,11 +224,28 @@ namespace Tests.ClientRun
             Client.GetType(type).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
-        // An appSettings value of the client's config, "" when missing.
+        // The panel's hourly update (tmUpdateTask) as its timer runs it, once the tags and play-URL sync of an earlier
+        // run is over (their threads write the same files, and the timer is an hour apart).
+        public void UpdateTick()
+        {
+            Quiet();
+            Ui(() => ((panelDownLoad)Get(Open("frmDownload"), "panelDownLoad1")).tmUpdateTask_Tick(null, EventArgs.Empty));
+        }
+
+        void Quiet()
+        {
+            Type panel = typeof(panelDownLoad);
+            for (int i = 0; i < 150 && new[] { "bIsTagsRun", "bIsUrlListRun" }.Any(f => (bool)panel.GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)); i++)
+                Thread.Sleep(200);
+        }
+
+        // An appSettings value of the client's config, "" when missing (read on the UI thread, after the sync threads
+        // that write it).
         public string Setting(string key)
         {
+            Quiet();
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.Load(config);
+            Ui(() => doc.Load(config));
             System.Xml.XmlElement e = (System.Xml.XmlElement)doc.SelectSingleNode("//appSettings/add[@key='" + key + "']");
             return e == null ? "" : e.GetAttribute("value");
         }

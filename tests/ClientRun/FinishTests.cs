@@ -53,7 +53,7 @@ namespace Tests.ClientRun
                     new MySqlParameter("@t", ClientFixture.Torrent("finish.rmvb", ClientFixture.Movie)),
                     new MySqlParameter("@u", panelDownLoad.Encrypt("http://127.0.0.1:9887/finish.rmvb", ClientFixture.Resource("sKey"), ClientFixture.Resource("sLV"))),
                     new MySqlParameter("@f", FileId));
-                c.Ui(() => panel.tmUpdateTask_Tick(null, EventArgs.Empty));
+                c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select count(*) from downloadnew where FileID=@f", new MySqlParameter("@f", FileId)).ToString() == "1", 20));
                 c.Ui(() =>
                 {

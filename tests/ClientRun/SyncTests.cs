@@ -19,7 +19,7 @@ namespace Tests.ClientRun
             ClientFixture.Sql("moviedbd", "insert into videoplayurllist(movieid,episode,videoUrl,videoPlayUrl,updateTime,webSite,videoPlayUrl_,tagstime) values(@m,'1','http://v.example/1','http://v.example/p1',now(),'clientrun','',now())", m);
             try
             {
-                c.Ui(() => ((panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1")).tmUpdateTask_Tick(null, EventArgs.Empty));
+                c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select videoPlayUrl from videoplayurllist where movieid=@m and episode='1'",
                     new MySqlParameter("@m", ClientFixture.MovieId)) as string == "http://v.example/p1", 20));
             }
@@ -39,7 +39,7 @@ namespace Tests.ClientRun
             ClientFixture.Sql("moviedbd", "insert into movieinfo(Id,MovieName,Tags,TagsTime,MovieRecommendLevel) values(@id,'客户端标签片','动作;经典',now(),5)", new MySqlParameter("@id", "clientrun-tags-1"));
             try
             {
-                c.Ui(() => ((panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1")).tmUpdateTask_Tick(null, EventArgs.Empty));
+                c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select concat(Tags,'/',MovieRecommendLevel) from movie where MovieID=@id",
                     new MySqlParameter("@id", "clientrun-tags-1")) as string == "动作;经典/5", 20));
             }
