@@ -63,7 +63,14 @@ namespace Tests.ClientRun
                     {
                         System.Net.HttpListenerContext x = web.GetContext();
                         x.Response.ContentLength64 = Movie.Length;
-                        x.Response.OutputStream.Write(Movie, 0, Movie.Length);
+                        // A "slow" file comes in ten parts, 0.6 s apart: a download that runs for a while.
+                        int part = x.Request.Url.AbsolutePath.Contains("slow") ? Movie.Length / 10 : Movie.Length;
+                        for (int i = 0; i < Movie.Length; i += part)
+                        {
+                            x.Response.OutputStream.Write(Movie, i, Math.Min(part, Movie.Length - i));
+                            x.Response.OutputStream.Flush();
+                            if (part < Movie.Length) Thread.Sleep(600);
+                        }
                         x.Response.Close();
                     }
                     catch { }

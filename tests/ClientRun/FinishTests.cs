@@ -32,7 +32,7 @@ namespace Tests.ClientRun
         // as DownPath writes it) are absolute paths, whose backslashes MONO_IOMAP maps. Such a download folder counts as
         // outside the library's drives, where a start needs a library movie that may be deleted for room.
         [Fact]
-        public void AServerTaskIsDownloadedFromItsHttpSourceAndFinishedIntoTheLibrary()
+        public void AServerTaskIsDownloadedFromItsHttpSourceWithItsPeersShownAndFinishedIntoTheLibrary()
         {
             c.BehindLogin();
             FieldInfo downPath = typeof(panelDownLoad).GetField("sDownPath", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -51,7 +51,7 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("taskd", "insert into newdownloadtask(MovieID,MovieName,MovieClassID,Torrent,FileUrl,TaskJoinTime,FileID,RealName,FileType,MovieLevel,MovieAge,MoviePlayer,MovieAreaID,D,W)"
                     + " values(@m,'客户端完成片',1,@t,@u,now(),@f,'','rmvb','A',2009,'',2,1,1)", new MySqlParameter("@m", MovieId),
                     new MySqlParameter("@t", ClientFixture.Torrent("finish.rmvb", ClientFixture.Movie)),
-                    new MySqlParameter("@u", panelDownLoad.Encrypt("http://127.0.0.1:9887/finish.rmvb", ClientFixture.Resource("sKey"), ClientFixture.Resource("sLV"))),
+                    new MySqlParameter("@u", panelDownLoad.Encrypt("http://127.0.0.1:9887/slow-finish.rmvb", ClientFixture.Resource("sKey"), ClientFixture.Resource("sLV"))),
                     new MySqlParameter("@f", FileId));
                 c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select count(*) from downloadnew where FileID=@f", new MySqlParameter("@f", FileId)).ToString() == "1", 20));
@@ -66,6 +66,17 @@ namespace Tests.ClientRun
                     ((ToolStripButton)ClientFixture.Get(panel, "tsbtnTaskStart")).PerformClick();
                     downPath.SetValue(panel, "");
                 });
+                // While it runs, the toolbar's details button shows its downloader's peers (the stand-in engine has none).
+                Assert.True(c.WaitFor(() => ((ListView)ClientFixture.Get(panel, "lvMain")).Items[FileId].SubItems[7].Text != "", 10));
+                int peers = c.Ui(() =>
+                {
+                    ClientFixture.Click(panel, "toolStripLabel1");
+                    Form info = Application.OpenForms.OfType<ShowInfo>().Single();
+                    Assert.Equal("显示详细信息", info.Text);
+                    info.Close();
+                    return ((ListView)ClientFixture.Get(info, "listView1")).Items.Count;
+                });
+                Assert.Equal(0, peers);
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select State from downloadnew where FileID=@f", new MySqlParameter("@f", FileId)).ToString() == "4", 30));
                 DataRow movie = MySqlHelper.ExecuteDataRow(ClientFixture.Net + "netclientdb", "select * from movie where MovieID=@m", new MySqlParameter("@m", MovieId));
                 Assert.Equal("客户端完成片", movie["MovieName"]);
