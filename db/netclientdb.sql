@@ -337,6 +337,17 @@ CREATE TABLE networkcardinfo (
   ip varchar(40)
 );
 
+-- P_Set_DelRule (the download rules window's delete, with the ID of the rule after the deleted one): the rules
+-- from that one on move up one place in RuleID order.
+DELIMITER //
+CREATE PROCEDURE P_Set_DelRule(IN pID int)
+BEGIN
+  DECLARE r int;
+  SELECT RuleID INTO r FROM downloadrule WHERE ID = pID;
+  UPDATE downloadrule SET RuleID = RuleID - 1 WHERE RuleID >= r;
+END //
+DELIMITER ;
+
 -- P_Set_MovieLevel (the download list's menus and search, view movies): the movie's download level in downloadext,
 -- which the waiting list reads (levels above 0, ascending); a flag of '1' puts the movie back into that list (off
 -- "never download", its deleted tasks waiting again), as 加入等待下载 asks.

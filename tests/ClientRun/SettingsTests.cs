@@ -174,6 +174,36 @@ namespace Tests.ClientRun
         }
 
         [Fact]
+        public void ARuleDeletedInTheDownloadRulesWindowMovesTheRulesAfterItUp()
+        {
+            c.BehindLogin();
+            ClientFixture.Sql("netclientdb", "insert into downloadrule(RuleID,MovieClassID,MovieAreaID,MovieAgeB,MovieAgeE,MoviePlayer,MovieLevel,IsAdd) values " +
+                "(901,'','','','','客户端删规则1','1','0'),(902,'','','','','客户端删规则2','1','0')");
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("ds");
+                    ((Button)ClientFixture.Get(page, "btnRule")).PerformClick();
+                    Form rules = ClientFixture.Open("SetDownRule");
+                    DataGridView grid = (DataGridView)ClientFixture.Get(rules, "dgvRule");
+                    grid.ClearSelection();
+                    foreach (DataGridViewRow r in grid.Rows)
+                        if (r.Cells["RuleID"].Value != null && r.Cells["RuleID"].Value.ToString() == "901") r.Selected = true;
+                    ClientFixture.Click(rules, "tsmiDel");
+                    rules.Close();
+                    page.FindForm().Close();
+                });
+                Assert.Equal(0L, Convert.ToInt64(ClientFixture.Sql("netclientdb", "select count(*) from downloadrule where MoviePlayer='客户端删规则1'")));
+                Assert.Equal("901", ClientFixture.Sql("netclientdb", "select RuleID from downloadrule where MoviePlayer='客户端删规则2'").ToString());
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from downloadrule where MoviePlayer like '客户端删规则%'");
+            }
+        }
+
+        [Fact]
         public void TheMissingEpisodesWindowPutsASeriesWaitingEpisodeFirst()
         {
             c.BehindLogin();
