@@ -19,6 +19,7 @@ namespace Tests.WebMain
 
         public MainSiteTests()
         {
+            web.Get("lanbedexAdmin/Default.aspx"); // the site's start creates the member tables
             Dispose();
             string movie = "insert into movie (MovieID,MovieName,MovieClassID,MovieAreaID,MovieDirector,MoviePlayer,MovieDefinition,MovieBrief,MovieJoinTime,MoviePlacard,MovieAge,Recommended,Tags,AlbumIDs,HitCount,MonthHit,IsDelete,isAll,userLevelID)" +
                 " values (@p0,@p1,@p2,2,'导演','网测演员','清晰','简介',date_add(now(),interval 1 day),'D:\\\\pic\\\\a.jpg',2010,@p3,@p4,@p5,5,3,0,0,@p6)";

@@ -10,6 +10,11 @@ namespace Tests.WebMobile
         static readonly string Tag = "mob" + Guid.NewGuid().ToString("N").Substring(0, 8);
         static readonly string AlbumID = "alb" + Tag + "-0000-0000-0000-000000";
 
+        public MobileSiteTests()
+        {
+            new WebSession().Get("lanbedexAdmin/Default.aspx"); // the site's start creates the member and level tables
+        }
+
         static string AddMovie(string name, int classID, int areaID = 1, int age = 2010, int hits = 0, int minutes = 0)
         {
             string id = Guid.NewGuid().ToString();
