@@ -15,24 +15,12 @@ public partial class wapPlayList : System.Web.UI.Page
     public string num = "";
 	protected void Page_Load(object sender, EventArgs e)
 	{
-        string iniFilePath = System.Environment.ExpandEnvironmentVariables("%ProgramFiles%");
-        iniFilePath = Path.Combine(iniFilePath, "lanbedex", "log", "temp.dat");
+        string strNGinxIni = new LanbeDexConnMySqlDB().getNgInfo();
 
         string playListString = "<list>";
 
-        if (File.Exists(iniFilePath))
+        if (strNGinxIni.Length > 0)
         {
-            FileStream fs = new FileStream(iniFilePath, FileMode.Open);
-            StreamReader sr = new StreamReader(fs, System.Text.Encoding.GetEncoding("GB2312"));
-
-                string strNGinxIni = sr.ReadToEnd();
-                sr.Close();
-                fs.Close();
-
-                strNGinxIni = strNGinxIni.Replace("/r/n", "");
-                strNGinxIni = strNGinxIni.Replace("/n", "");
-                strNGinxIni = strNGinxIni.Replace("  ", " ");
-
                 string netBarIP = "";
                 int netBarPort = 0;
                 int.TryParse(getKeyValue(strNGinxIni, "listen"),out netBarPort);
@@ -156,15 +144,12 @@ public partial class wapPlayList : System.Web.UI.Page
 
     private string getKeyValue(string str, string key)
     {
-        str = str.Substring(str.IndexOf(key) + key.Length + 1);
-        str = str.Substring(0, str.IndexOf(";"));
-        return str;
+        return new LanbeDexConnMySqlDB().getKeyValue(str, key);
     }
 
     private string getRadomNumber()
     {
-        Random ran = new Random();
-        return ran.Next(1, 99).ToString();
+        return new LanbeDexConnMySqlDB().getRadomNumber();
     }
 
     private string escapeSqlValue(string value)
