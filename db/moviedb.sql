@@ -33,5 +33,11 @@ CREATE TABLE movie (
 CREATE TABLE childmoive (PartNumber int, SavePath varchar(200), MovieID varchar(200));
 -- CDays: one day less on the account's LeftDays (read back by CheckUserDays).
 CREATE PROCEDURE dda(IN pUserId varchar(100)) UPDATE user SET LeftDays = LeftDays - 1 WHERE Name = pUserId;
--- UpdateMovieCT: the movie's completed state (read as movieinfo.iscompleted by GetMovieIsCompleted).
-CREATE PROCEDURE UpdateMovieCT(IN pState int, IN pMovieID varchar(50)) UPDATE movieinfo SET iscompleted = pState WHERE Id = pMovieID;
+-- UpdateMovieCT: the movie's completed state, in the two libraries GetMovieIsCompletedd/w read (movieinfo.iscompleted).
+DELIMITER //
+CREATE PROCEDURE UpdateMovieCT(IN pState int, IN pMovieID varchar(50))
+BEGIN
+  UPDATE moviedbd.movieinfo SET iscompleted = pState WHERE Id = pMovieID;
+  UPDATE moviedbw.movieinfo SET iscompleted = pState WHERE Id = pMovieID;
+END //
+DELIMITER ;

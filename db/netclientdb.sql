@@ -42,6 +42,9 @@ CREATE TABLE movielanguage (
   MovieLanguageID int NOT NULL PRIMARY KEY,
   MovieLanguage varchar(50)
 );
+INSERT INTO movielanguage VALUES
+  (1, '国语'), (2, '粤语'), (3, '英语'), (4, '日语'), (5, '韩语'), (6, '法语'), (7, '德语'), (8, '泰语'),
+  (9, '印度语'), (10, '西班牙语'), (11, '闽南语'), (12, '其他');
 
 CREATE TABLE movie (
   MovieID varchar(36) NOT NULL PRIMARY KEY,
@@ -76,7 +79,7 @@ CREATE TABLE movie (
   HitCount int DEFAULT 0,
   MonthHit int DEFAULT 0,
   DownCount int DEFAULT 0,
-  IsDelete BOOLEAN DEFAULT false,
+  IsDelete int DEFAULT 0,
   isAll BOOLEAN DEFAULT false,
   userLevelID int DEFAULT 0,
   ServerID int DEFAULT 0,
@@ -203,7 +206,8 @@ CREATE TABLE videoplayurllist (
   videoPlayUrl text,
   videoPlayUrl_ text,
   webSite varchar(100),
-  updateTime datetime
+  updateTime datetime,
+  UNIQUE KEY (movieid, episode)
 );
 
 -- Time windows: config '0' hidden-class window, '2' daily restart time.

@@ -3,6 +3,7 @@
 #   bash scripts/service.sh start|stop          FastMovieItemServers under mono-service
 #   bash scripts/service.sh DetectUpdateD       the update detector
 #   bash scripts/service.sh UpdateSD <part>     the updater (part: FastMovieItem, FastMovieWebSite...)
+# They run under the Chinese culture, as the client does (scripts/client.sh).
 # UPDATE_SERVER=http://host:port sets the update server (DownloadThings.serverURL) of DetectUpdateD and UpdateSD.
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 DIR=$ROOT/build/FastMovieItem
@@ -25,11 +26,13 @@ fi
 cd "$DIR"
 case "${1:-start}" in
 start)
-  # A copy of mono-service.exe in this folder makes it the service's Application.StartupPath.
+  # A copy of mono-service.exe in this folder makes it the service's Application.StartupPath; the service reads its
+  # settings from Application.ExecutablePath + ".config".
   ln -f /usr/lib/mono/4.5/mono-service.exe mono-service.exe
-  (./FastMovieItemServers mono-service.exe -l:"$DIR/FastMovieItemServers.lock" FastMovieItemServers.exe </dev/null >/dev/null 2>&1 &) ;;
+  cp -f FastMovieItemServers.exe.config mono-service.exe.config
+  (LC_ALL=zh_CN.UTF-8 ./FastMovieItemServers mono-service.exe -l:"$DIR/FastMovieItemServers.lock" FastMovieItemServers.exe </dev/null >/dev/null 2>&1 &) ;;
 stop)
   [ -f FastMovieItemServers.lock ] && kill "$(cat FastMovieItemServers.lock)" ;;
 *)
-  exec "./$1" "$1.exe" "${@:2}" ;;
+  exec env LC_ALL=zh_CN.UTF-8 "./$1" "$1.exe" "${@:2}" ;;
 esac

@@ -18,7 +18,8 @@ if [ -z "$DISPLAY" ]; then
   trap 'kill $XVFB 2>/dev/null; bash scripts/site.sh stop' EXIT
 fi
 set +e
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe build/Tests/Tests.dll -noshadow -parallel none "$@" | tee build/test.log
+# under the Chinese culture, as the scripts run the programs whose code the tests run
+LC_ALL=zh_CN.UTF-8 mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe build/Tests/Tests.dll -noshadow -parallel none "$@" | tee build/test.log
 rc=${PIPESTATUS[0]}
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' build/test.log | tail -1 |
   { read t e f s && echo "$((t-f-s)) passed, $((f+e)) failed, $s skipped"; }

@@ -126,14 +126,16 @@ namespace UpdateSD
         /// <summary>
         /// Starts p. Under Mono a program runs under the runtime binary of the program that starts
         /// it and is listed under that file's name: where a hard link of the runtime named after
-        /// the program stands beside it (scripts/service.sh makes them), p runs through it.
+        /// the program stands beside it (scripts/service.sh makes them), p runs through it, given
+        /// its path with this system's separator (the runtime takes the program's folder from it).
         /// </summary>
         public static void Start(Process p)
         {
-            string link = Path.ChangeExtension(p.StartInfo.FileName, null);
+            string file = p.StartInfo.FileName.Replace('\\', Path.DirectorySeparatorChar);
+            string link = Path.ChangeExtension(file, null);
             if (File.Exists(link))
             {
-                p.StartInfo.Arguments = "\"" + p.StartInfo.FileName + "\" " + p.StartInfo.Arguments;
+                p.StartInfo.Arguments = "\"" + file + "\" " + p.StartInfo.Arguments;
                 p.StartInfo.FileName = link;
             }
             p.Start();

@@ -145,9 +145,8 @@ namespace Tests.ClientRun
         {
             c.BehindLogin();
             const string id = "clientrun-edit-1", name = "客户端修改片";
-            ClientFixture.Sql("netclientdb", "insert into movielanguage(MovieLanguageID,MovieLanguage) values(9876,'客户端语言')");
             ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieOtherName,MovieClassID,MovieClassID1,MovieAreaID,MovieLanguageID,MovieRecommendLevel,MovieAge,MovieDirector,MoviePlayer,MovieSize,MovieBrief,Tags,HitCount,IsDelete,MovieJoinTime)"
-                + " values(@id,@n,'旧别名',1,1,2,9876,3,2009,'导演丙','演员丙',100,'简介','动作',3,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
+                + " values(@id,@n,'旧别名',1,1,2,2,3,2009,'导演丙','演员丙',100,'简介','动作',3,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
             try
             {
                 c.Ui(() =>
@@ -181,7 +180,6 @@ namespace Tests.ClientRun
             finally
             {
                 ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
-                ClientFixture.Sql("netclientdb", "delete from movielanguage where MovieLanguageID=9876");
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
@@ -92,7 +93,12 @@ namespace Tests.ClientRun
                 Assert.Equal("/\\/LANBEDEX", ClientFixture.Sql("netclientdb", "select Classpath from movieclass where MovieClassID=1"));
                 Assert.Equal(new[] { "/\\/LANBEDEX" }, panelDownLoad._saveDirPath);
                 Assert.True(Directory.Exists("/LANBEDEX/Z"));
-                Assert.True(File.Exists(Path.Combine(c.Dir, "nginx", "conf", "nginx.conf")));
+                // nginx serves the library folder at the path the site's players put in their stream URLs
+                string conf = Path.Combine(c.Dir, "nginx", "conf", "nginx.conf");
+                Assert.Contains("location /LANBEDEX/ { alias /LANBEDEX/; }", File.ReadAllText(conf));
+                Process nginx = Process.Start(new ProcessStartInfo("nginx", "-t -q -p " + c.Dir + " -c " + conf) { UseShellExecute = false });
+                nginx.WaitForExit();
+                Assert.Equal(0, nginx.ExitCode);
             }
             finally
             {

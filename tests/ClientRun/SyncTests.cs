@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Win32;
 using FastMovieItem;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -22,6 +26,11 @@ namespace Tests.ClientRun
                 c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select videoPlayUrl from videoplayurllist where movieid=@m and episode='1'",
                     new MySqlParameter("@m", ClientFixture.MovieId)) as string == "http://v.example/p1", 20));
+                // a later change on the server replaces the episode's row on the next run
+                ClientFixture.Sql("moviedbd", "update videoplayurllist set videoPlayUrl='http://v.example/p2',updateTime=now() + interval 1 minute where movieid=@m", m);
+                c.UpdateTick();
+                Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select group_concat(videoPlayUrl) from videoplayurllist where movieid=@m and episode='1'",
+                    new MySqlParameter("@m", ClientFixture.MovieId)) as string == "http://v.example/p2", 20));
             }
             finally
             {
@@ -42,6 +51,11 @@ namespace Tests.ClientRun
                 c.UpdateTick();
                 Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select concat(Tags,'/',MovieRecommendLevel) from movie where MovieID=@id",
                     new MySqlParameter("@id", "clientrun-tags-1")) as string == "动作;经典/5", 20));
+                // the tags time it stored is read back on the next run, which brings the server's later tags
+                ClientFixture.Sql("moviedbd", "update movieinfo set Tags='动作;新片',TagsTime=now() + interval 1 minute where Id=@id", new MySqlParameter("@id", "clientrun-tags-1"));
+                c.UpdateTick();
+                Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select Tags from movie where MovieID=@id",
+                    new MySqlParameter("@id", "clientrun-tags-1")) as string == "动作;新片", 20));
             }
             finally
             {
@@ -50,6 +64,38 @@ namespace Tests.ClientRun
             }
         }
     
+        // The start's repair pass (ReOperDB, on a thread of its own as the panel starts it): a library movie whose poster
+        // file is missing gets the server's picture in the site's pic folder under the install root.
+        [Fact]
+        public void TheStartsRepairPassFetchesAMissingPosterFromTheServer()
+        {
+            c.BehindLogin();
+            MySqlParameter id = new MySqlParameter("@id", "clientrun-pic-1");
+            string poster = Path.Combine(c.Dir, "server-poster.jpg");
+            File.WriteAllBytes(poster, new byte[] { 1, 2, 3 });
+            RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\lanbedex\path");
+            object oldPath = reg.GetValue("path");
+            reg.SetValue("path", c.Dir);
+            Directory.CreateDirectory(Path.Combine(c.Dir, "FastMovieWebSite", "pic"));
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,MoviePlacard,IsDelete) values(@id,'客户端海报片',1,'/clientrun/none.jpg',0)", id);
+            ClientFixture.Sql("moviedbd", "insert into movieinfo(Id,MovieName,MoviePlacard) values(@id,'客户端海报片',@p)", new MySqlParameter("@id", id.Value), new MySqlParameter("@p", poster));
+            try
+            {
+                panelDownLoad panel = c.Ui(() => (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1"));
+                Thread pass = new Thread(() => typeof(panelDownLoad).GetMethod("ReOperDB", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null));
+                pass.Start();
+                Assert.True(pass.Join(60000));
+                string saved = ClientFixture.Sql("netclientdb", "select MoviePlacard from movie where MovieID=@id", new MySqlParameter("@id", id.Value)).ToString();
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(saved.Replace('\\', '/')));
+            }
+            finally
+            {
+                if (oldPath == null) reg.DeleteValue("path", false); else reg.SetValue("path", oldPath);
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id.Value));
+                ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", new MySqlParameter("@id", id.Value));
+            }
+        }
+
         [Fact]
         public void TheStartBringsTheServersAlbums()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -216,12 +217,39 @@ namespace Tests.Hello
             }
         }
 
+        // The host as scripts/hello.sh starts it, from a shell without Mono's path mapping: Hello's error log is in its folder.
+        [Fact]
+        public void TheHostScriptKeepsHellosLogInItsFolder()
+        {
+            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+            string log = Path.Combine(root, "build", "HelloHost", "出错.log");
+            File.Delete(log);
+            Sql("searchmovie", "insert into movieinfo(Id,MovieName) values(?p0,?p1)", id, name);
+            ProcessStartInfo start = new ProcessStartInfo("bash", "scripts/hello.sh") { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables.Remove("MONO_IOMAP");
+            Process script = Process.Start(start);
+            try
+            {
+                script.StandardOutput.ReadLine(); // printed once Hello is published
+                Obdeza.Remoting.Hello hello = (Obdeza.Remoting.Hello)Activator.GetObject(typeof(Obdeza.Remoting.Hello), "tcp://localhost:8086/Hello");
+                Assert.False(hello.insertTorrentPhone(id, new byte[0], "", "", "xyz", "A", "u", "", "", "", "", true));
+                Assert.Contains("格式错误 xyz", File.ReadAllText(log));
+            }
+            finally
+            {
+                script.Kill();
+                script.WaitForExit();
+                Sql("searchmovie", "delete from movieinfo where Id=?p0", id);
+                File.Delete(log);
+            }
+        }
+
         [Fact]
         public void ClientReportsAndDaysAreKeptOnTheAccount()
         {
             string user = "u" + id;
             Sql("moviedb", "insert into user(Name,LeftDays) values(?p0,5)", user);
-            Sql("moviedb", "insert into movieinfo(Id) values(?p0)", id);
+            Sql("moviedbd", "insert into movieinfo(Id) values(?p0)", id);
             try
             {
                 host.Hello.UpdateVersion(user, "2.0", "cpu", "1", "1", "1", "p", 1, true, 2, 3, 4, false);
@@ -231,13 +259,13 @@ namespace Tests.Hello
                 Assert.Equal(1, host.Hello.CDays(user));
                 Assert.Equal(4, host.Hello.CheckUserDays(user));
                 Assert.True(host.Hello.UpdateMovieCT(id, 1));
-                Assert.Equal(1, Convert.ToInt32(Sql("moviedb", "select iscompleted from movieinfo where Id=?p0", id)));
+                Assert.Single(host.Hello.GetMovieIsCompletedd().Tables[0].Select("id='" + id + "'"));
             }
             finally
             {
                 Sql("moviedb", "delete from user where Name=?p0", user);
                 Sql("moviedb", "delete from monthhit where name=?p0", user);
-                Sql("moviedb", "delete from movieinfo where Id=?p0", id);
+                Sql("moviedbd", "delete from movieinfo where Id=?p0", id);
             }
         }
     }

@@ -53,6 +53,35 @@ namespace Tests.Servers
             Assert.True(p.WaitForExit(5000));
         }
 
+        // The service as scripts/service.sh starts it under mono-service: it reads its own settings (ImportTimeSpan).
+        [Fact]
+        public void TheServiceScriptStartsTheServiceWithItsSettings()
+        {
+            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+            string dir = Path.Combine(root, "build", "FastMovieItem"), log = Path.Combine(dir, "FastMovieItem.log");
+            foreach (string f in new[] { log, Path.Combine(dir, "FastMovie.log"), Path.Combine(dir, "mono-service.exe.config") })
+                File.Delete(f);
+            // a running client (a hard link of sleep named FastMovieItem), so the service's first check starts nothing
+            string client = Path.Combine(Path.GetTempPath(), "FastMovieItem");
+            Process.Start("ln", "-f /bin/sleep " + client).WaitForExit();
+            Process running = Process.Start(client, "60");
+            Process.Start(new ProcessStartInfo("bash", "scripts/service.sh start") { WorkingDirectory = root, UseShellExecute = false }).WaitForExit();
+            try
+            {
+                // the heartbeat file is written once the service has started
+                for (int i = 0; i < 200 && !File.Exists(Path.Combine(dir, "FastMovie.log")); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.True(File.Exists(Path.Combine(dir, "FastMovie.log")));
+                Assert.DoesNotContain("得到信息出错", File.Exists(log) ? File.ReadAllText(log) : "");
+            }
+            finally
+            {
+                Process.Start(new ProcessStartInfo("bash", "scripts/service.sh stop") { WorkingDirectory = root, UseShellExecute = false }).WaitForExit();
+                running.Kill();
+                running.WaitForExit();
+            }
+        }
+
         [Fact]
         public void DetectorIsStartedWhenNoClientRuns()
         {

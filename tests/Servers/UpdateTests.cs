@@ -1,6 +1,7 @@
 extern alias updatesd;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -120,6 +121,37 @@ namespace Tests.Servers
             File.WriteAllText(server, Xml("<FastMovieItem>0.0.0.0.</FastMovieItem>"));
             Assert.Equal("", choose.Invoke(null, new object[] { local, server }));
             Directory.Delete(dir, true);
+        }
+
+        // The detector as scripts/service.sh runs it, against an update server whose version.xml names no part: it starts
+        // the client, which stays up at its login window.
+        [Fact]
+        public void TheDetectorStartsTheClientWhenNoPartDiffers()
+        {
+            Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+            files["/version.xml"] = Encoding.UTF8.GetBytes(Xml(""));
+            HttpListener server = Serve(9383, files, new List<string>());
+            ProcessStartInfo start = new ProcessStartInfo("bash", "scripts/service.sh DetectUpdateD") { UseShellExecute = false };
+            start.WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+            start.EnvironmentVariables["UPDATE_SERVER"] = "http://127.0.0.1:9383";
+            try
+            {
+                Assert.True(Process.Start(start).WaitForExit(30000));
+                Process[] client = new Process[0];
+                for (int i = 0; i < 100 && client.Length == 0; i++, Thread.Sleep(100))
+                    client = Process.GetProcessesByName("FastMovieItem");
+                Assert.Single(client);
+                Thread.Sleep(5000);
+                Assert.Contains(Process.GetProcessesByName("FastMovieItem"), p => p.Id == client[0].Id);
+            }
+            finally
+            {
+                server.Stop();
+                foreach (Process p in Process.GetProcessesByName("FastMovieItem"))
+                    p.Kill();
+                for (int i = 0; i < 50 && Process.GetProcessesByName("FastMovieItem").Length > 0; i++)
+                    Thread.Sleep(100);
+            }
         }
 
         [Fact]

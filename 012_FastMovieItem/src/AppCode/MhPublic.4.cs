@@ -401,7 +401,8 @@ namespace FastMovieItem.AppCode
         }
 
         /// <summary>
-        /// 写nginx配置：每个下载盘一个以盘符命名的目录
+        /// 写nginx配置：每个下载盘的影片库目录(盘符 + "LANBEDEX"，DownPath 建的)一个 location，在站点播放地址
+        /// 所用的路径下(保存路径去掉头两个字符，"D:\DLANBEDEX\..." 为 /DLANBEDEX/...)
         /// </summary>
         public static bool SetNginxConf(List<string> paths, string sysDrive)
         {
@@ -415,13 +416,17 @@ namespace FastMovieItem.AppCode
                 sb.AppendLine("http {");
                 sb.AppendLine("    server {");
                 sb.AppendLine("        listen 8080;");
-                sb.AppendLine("        server_name " + GetInformationIP() + ";");
+                string ip = GetInformationIP();
+                if (ip != "")
+                    sb.AppendLine("        server_name " + ip + ";");
                 foreach (string p in paths)
                 {
-                    string letter = p.Substring(0, 1).ToUpper();
-                    if (letter == sysDrive.Substring(0, 1).ToUpper())
+                    if (p.Substring(0, 1).ToUpper() == sysDrive.Substring(0, 1).ToUpper())
                         continue;
-                    sb.AppendLine("        location /" + letter + "/ { alias " + letter + ":/; }");
+                    // "D:\" gives D, this system's root "/" none
+                    string letter = p.ToUpper().Replace(":\\", "").TrimEnd('/');
+                    string url = "/" + letter + "LANBEDEX/";
+                    sb.AppendLine("        location " + url + " { alias " + (p.Contains(":") ? letter + ":" : "") + url + "; }");
                 }
                 sb.AppendLine("    }");
                 sb.AppendLine("}");
