@@ -240,7 +240,7 @@ public class _4_mvlist_tag_mv : System.Web.UI.Page
             {
                 // The keyword goes into a URL and then into a JS string, so it is URL-encoded
                 // first and JS-encoded second. The shown copy is HTML-encoded instead.
-                downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(keyWord)), HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(keyWord)));
+                downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", HttpUtility.JavaScriptStringEncode(Server.UrlEncode(keyWord)), HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(keyWord)));
             }
             ViewState.Add("downloadFirstInfo", downloadFirstInfo);
 
@@ -421,7 +421,7 @@ public class _4_mvlist_tag_mv : System.Web.UI.Page
         string strUrl = "&typeID={0}&areaID={1}&timeID={2}&sortID={3}&keyWord={4}&albumID={5}&albumName={6}&starLevel={7}";
         // Keyword and album values are URL-encoded because they are free text. The ids are
         // integers.
-        strUrl = string.Format(strUrl, typeID, areaID, timeID, sortID, HttpUtility.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), HttpUtility.UrlEncode(albumName), starLevel);
+        strUrl = string.Format(strUrl, typeID, areaID, timeID, sortID, Server.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), Server.UrlEncode(albumName), starLevel);
         PagingBar pb = new PagingBar("quotes");
         pb.LeftSize = 4;
         pb.PageCount = pageCount;

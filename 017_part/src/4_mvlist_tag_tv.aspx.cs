@@ -212,7 +212,7 @@ public class _4_mvlist_tag_tv : System.Web.UI.Page
             // totalCount is set by bindMovies above, so the tip must come after it.
             if (keyWord != "" && keyWord != "undefined" && totalCount == 0)
             {
-                downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(keyWord)), HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(keyWord)));
+                downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", HttpUtility.JavaScriptStringEncode(Server.UrlEncode(keyWord)), HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(keyWord)));
             }
             ViewState.Add("downloadFirstInfo", downloadFirstInfo);
         }
@@ -327,7 +327,7 @@ public class _4_mvlist_tag_tv : System.Web.UI.Page
             pageCount++;
         }
         string strUrl = "&typeID={0}&areaID={1}&timeID={2}&sortID={3}&keyWord={4}&albumID={5}&albumName={6}";
-        strUrl = string.Format(strUrl, typeID, areaID, timeID, sortID, HttpUtility.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), HttpUtility.UrlEncode(albumName));
+        strUrl = string.Format(strUrl, typeID, areaID, timeID, sortID, Server.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), Server.UrlEncode(albumName));
         PagingBar pb = new PagingBar("quotes");
         pb.LeftSize = 4;
         pb.PageCount = pageCount;

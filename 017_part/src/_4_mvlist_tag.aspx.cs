@@ -208,7 +208,7 @@ public partial class _4_mvlist_tag : System.Web.UI.Page
              string downloadFirstInfo = "";
              if (keyWord != "" && keyWord != "undefined" && m==0)
              {
-                 downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", escapeJs(HttpUtility.UrlEncode(keyWord)), escapeJs(HttpUtility.HtmlEncode(keyWord)));
+                 downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>", escapeJs(Server.UrlEncode(keyWord)), escapeJs(HttpUtility.HtmlEncode(keyWord)));
                 
              }
               ViewState.Add("downloadFirstInfo",downloadFirstInfo);
@@ -386,7 +386,7 @@ public partial class _4_mvlist_tag : System.Web.UI.Page
 
         #region 分页
         string parameter = "&typeID={0}&areaID={1}&timeID={2}&sortID={3}&keyWord={4}&albumID={5}&albumName={6}&starLevel={7}";//url参数
-        parameter = string.Format(parameter, typeID, areaID, timeID, sortID, HttpUtility.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), HttpUtility.UrlEncode(albumName), starLevel);
+        parameter = string.Format(parameter, typeID, areaID, timeID, sortID, Server.UrlEncode(keyWord), HttpUtility.UrlEncode(albumID), Server.UrlEncode(albumName), starLevel);
         PagingBar pbFilm = new PagingBar("quotes");
         pbFilm.LeftSize = 4;
         pbFilm.PageCount = filmPageCount;//总页数

@@ -234,7 +234,7 @@ public partial class mvlist : System.Web.UI.Page
             if (keyWord != "" && keyWord != "undefined" && filmsCount == 0)
             {
                 downloadFirstInfo = string.Format("<script type=\"text/javascript\">setTipInfo('DBis0','没有查到数据！<a style=\"color:Red; font-size:14px;\" href=\"downloadFirst.aspx?keyWord={0}\">点我设置\"{1}\"优先下载,等下次来的时候可以观看！</font></a>')</script>",
-             HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(keyWord)),
+             HttpUtility.JavaScriptStringEncode(Server.UrlEncode(keyWord)),
              HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(keyWord)));
             }
             ViewState.Add("downloadFirstInfo", downloadFirstInfo);
@@ -359,7 +359,7 @@ public partial class mvlist : System.Web.UI.Page
         string tempStr = "&typeID={0}&areaID={1}&timeID={2}&sortID={3}&keyWord={4}&albumID={5}&albumName={6}";
         string urlParameter = string.Format(tempStr,
             typeID,areaID,timeID,sortID,
-            HttpUtility.UrlEncode(keyWord),HttpUtility.UrlEncode(albumID),HttpUtility.UrlEncode(albumName));
+            Server.UrlEncode(keyWord),HttpUtility.UrlEncode(albumID),Server.UrlEncode(albumName));
 
         #region 获取分页字符串
         PagingBar pb = new PagingBar("quotes");

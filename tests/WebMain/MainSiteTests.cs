@@ -106,11 +106,12 @@ namespace Tests.WebMain
             {
                 Db.Run("insert into movie (MovieID,MovieName,MovieClassID,MovieAreaID,MovieJoinTime,IsDelete) values (@p0,@p1,1,2,now(),0)", "webmainP-0000-0000-0000-0000000000" + i.ToString("00"), "网测分页" + i);
             }
-            string page2 = web.Get(template + "/mvlist_tag_mv.aspx?keyWord=" + Browser.Q("网测分页") + "&pageIndex=2");
+            string page1 = web.Get(template + "/mvlist_tag_mv.aspx?keyWord=" + Browser.Q("网测分页"));
+            string page2 = web.Get(template + "/" + Regex.Match(page1, "mvlist_tag_mv.aspx\\?pageIndex=2[^\"]*").Value);
             Assert.Single(Regex.Matches(page2, "class=\"movieListOne\""));
             Assert.Contains("<a href=\"mvlist_tag_mv.aspx?pageIndex=1&typeID=0", page2);
             Assert.Contains("<span class=\"current\">2</span>", page2);
-            Assert.Contains("setTipInfo('DBis0'", web.Get(template + "/mvlist.aspx?keyWord=" + Browser.Q("网测无此片")));
+            Assert.Contains("downloadFirst.aspx?keyWord=" + Browser.Q("网测无此片"), web.Get(template + "/mvlist.aspx?keyWord=" + Browser.Q("网测无此片")));
         }
 
         [Fact]
