@@ -22,7 +22,7 @@ public partial class MoviePlayPage : System.Web.UI.Page
              5,视频播放器
              6,用户登录播放器
              */
-            string playType = Request.QueryString["playType"] != null ? Request.QueryString["playType"] : "1";
+            string playType = !string.IsNullOrEmpty(Request.QueryString["playType"]) ? Request.QueryString["playType"] : "1";
             string iconPath = "";//小图片路径
             string movieName = "";//电影名称
             string movieClassId = "";

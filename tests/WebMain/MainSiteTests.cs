@@ -313,7 +313,7 @@ namespace Tests.WebMain
             {
                 string url = template + "/mv.aspx?movieID=" + Series + "&playType=1";
                 Assert.Contains("此影片需要登陆后观看", web.Get(url));
-                Assert.Contains("../cmpPlay2.aspx?movieID=" + Film, web.Get(template + "/mv.aspx?movieID=" + Film + "&playType=1"));
+                Assert.Contains("../cmpPlay2.aspx?movieID=" + Film, web.Get(template + "/mv.aspx?movieID=" + Film + "&playType="));
                 Assert.Contains("请先&nbsp;&nbsp;<a href='../login.aspx'>登录</a>", web.Get(template + "/Default.aspx"));
                 Login(web, "webmainT4");
                 Assert.Contains("会员级别在二级包月及以上的级别才能看此电影", web.Get(url));
