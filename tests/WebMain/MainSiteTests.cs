@@ -112,6 +112,8 @@ namespace Tests.WebMain
             Assert.Contains("<a href=\"mvlist_tag_mv.aspx?pageIndex=1&typeID=0", page2);
             Assert.Contains("<span class=\"current\">2</span>", page2);
             Assert.Contains("downloadFirst.aspx?keyWord=" + Browser.Q("网测无此片"), web.Get(template + "/mvlist.aspx?keyWord=" + Browser.Q("网测无此片")));
+            string area = Db.Value("select MovieAreaName from moviearea where MovieAreaID=2").ToString();
+            Assert.Contains("网测电影甲", web.Get(template + "/" + Regex.Match(web.Get(template + "/mvlist.aspx"), "href=\"([^\"]*)\">" + area + "</a>").Groups[1].Value));
         }
 
         [Fact]
