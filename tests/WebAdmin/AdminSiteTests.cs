@@ -148,8 +148,10 @@ namespace Tests.WebAdmin
             try
             {
                 var web = WebSession.Admin();
-                web.Get("lanbedexAdmin/movieDelete.aspx?delID=" + ids[0] + "," + ids[1] + "&pageIndex=1&movieClassID=0&movieInfoIndex=0&searchStr=");
+                // searchStr as listArgs() sends it, in the page's encoding, comes back in the list's address
+                web.Get("lanbedexAdmin/movieDelete.aspx?delID=" + ids[0] + "," + ids[1] + "&pageIndex=1&movieClassID=0&movieInfoIndex=0&searchStr=" + WebSession.Encode(Tag + "影片"));
                 Assert.Contains("删除成功", web.Html);
+                Assert.Contains("&searchStr=" + Tag + "影片';", web.Html);
                 Assert.Equal(1L, WebSession.Scalar("select count(*) from movie where MovieName like @0", Tag + "%"));
                 web.Get("lanbedexAdmin/movieDelete.aspx");
                 Assert.Contains("请先登录", web.Html);

@@ -186,16 +186,17 @@ namespace Tests.WebCache
         {
             for (int i = 0; i < 3; i++)
             {
-                AddHit(AddFile(tag + i + ".mp4", 1, DateTime.Now.AddMinutes(-i), i), DateTime.Now.AddMinutes(-i));
-                AddDownload(tag + "d" + i + ".mp4", 1, DateTime.Now.AddMinutes(-i));
+                AddHit(AddFile(tag + "缓存" + i + ".mp4", 1, DateTime.Now.AddMinutes(-i), i), DateTime.Now.AddMinutes(-i));
+                AddDownload(tag + "缓存d" + i + ".mp4", 1, DateTime.Now.AddMinutes(-i));
             }
             foreach (string list in new[] { "getDB_getFileInfo", "getDB_getHitInfo", "getDB_getCacheInfo" })
             {
-                XmlDocument first = web.Xml(list + ".aspx?showNum=2&pageNum=1&fileName=" + tag);
+                // the file-name filter as cache.js q() sends it, in the page's encoding
+                XmlDocument first = web.Xml(list + ".aspx?showNum=2&pageNum=1&fileName=" + tag + "%BB%BA%B4%E6");
                 Assert.Equal("3", Text(first, "/root/result2/count"));
-                Assert.Equal(tag + (list == "getDB_getCacheInfo" ? "d0" : "0") + ".mp4", Text(first, "/root/result/fileName"));
+                Assert.Equal(tag + "缓存" + (list == "getDB_getCacheInfo" ? "d0" : "0") + ".mp4", Text(first, "/root/result/fileName"));
                 Assert.Equal(2, first.SelectNodes("/root/result").Count);
-                Assert.Equal(1, web.Xml(list + ".aspx?showNum=2&pageNum=2&fileName=" + tag).SelectNodes("/root/result").Count);
+                Assert.Equal(1, web.Xml(list + ".aspx?showNum=2&pageNum=2&fileName=" + tag + "%BB%BA%B4%E6").SelectNodes("/root/result").Count);
             }
         }
 

@@ -138,12 +138,12 @@ namespace Tests.WebMobile
         {
             try
             {
-                string id = AddMovie(Tag + "搜索片", 1);
+                string id = AddMovie(Tag + "搜索+片", 1);
                 var web = new WebSession();
-                web.Get("m/hiddenSearch.aspx?txt=" + WebSession.Encode(Tag + "搜索"));
+                web.Get("m/hiddenSearch.aspx?txt=" + WebSession.Encode(Tag + "搜索") + "%252B"); // "+" as sou.aspx sends it
                 Assert.Equal("text/xml; charset=gb2312", web.ContentType);
                 Assert.Contains("<movieID>" + id + "</movieID>", web.Html);
-                Assert.Contains("<movieName>" + Tag + "搜索片</movieName>", web.Html);
+                Assert.Contains("<movieName>" + Tag + "搜索+片</movieName>", web.Html);
                 web.Get("m/hiddenSearch.aspx?txt=" + WebSession.Encode(Tag + "搜索片12345678"));
                 Assert.DoesNotContain("<movie>", web.Html);
             }

@@ -5,7 +5,7 @@
 function listArgs() {
     var m = /[?&]pageIndex=(\d+)/.exec(location.search);
     return '&pageIndex=' + (m ? m[1] : 1) + '&movieClassID=' + document.getElementById('ddlMovieClass').selectedIndex +
-        '&movieInfoIndex=' + document.getElementById('ddlMovieInfo').selectedIndex + '&searchStr=' + encodeURIComponent(document.getElementById('txtMovieInfo').value);
+        '&movieInfoIndex=' + document.getElementById('ddlMovieInfo').selectedIndex + '&searchStr=' + document.getElementById('txtMovieInfo').value.replace(/%/g, '%25').replace(/&/g, '%26').replace(/#/g, '%23').replace(/\+/g, '%2B');
 }
 function editMovies() { var ids = checkedIDs(); if (ids) ops('movieEdit.aspx?editID=' + ids + listArgs(), '260', '360'); }
 function deleteMovies() { var ids = checkedIDs(); if (ids && confirm('确定删除选中的影片？')) ops('movieDelete.aspx?delID=' + ids + listArgs(), '110', '230'); }

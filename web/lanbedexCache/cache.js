@@ -24,7 +24,8 @@ function rowsHtml(xml, tag, fields) {
 }
 function fillTable(id, xml, tag, fields) { document.getElementById(id).innerHTML = rowsHtml(xml, tag, fields); }
 function showMsg(xml) { alert(val(xml, "msg")); }
-function q(id) { return encodeURIComponent(document.getElementById(id).value); }
+// the text goes unescaped but for %&#+, so the browser sends it in the page's encoding (gb2312), as the site reads it
+function q(id) { return document.getElementById(id).value.replace(/%/g, "%25").replace(/&/g, "%26").replace(/#/g, "%23").replace(/\+/g, "%2B"); }
 // Paged lists: page p of the list that load(p) asks; <result2><count> is the total.
 function pager(id, xml, p, size, load) {
     var pages = Math.max(1, Math.ceil(val(xml, "count") / size));

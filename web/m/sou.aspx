@@ -7,8 +7,8 @@ function sou() {
     var txt = document.getElementById('txt').value.replace(/^\s+|\s+$/g, ''), list = document.getElementById('list');
     if (txt.length == 0 || txt.length > 19) { alert('请输入1到19个字'); return false; }
     list.innerHTML = '';
-    // the query is sent in the page's encoding (gb2312), as the site reads it
-    getXml('hiddenSearch.aspx?txt=' + txt.replace(/%/g, '%25').replace(/&/g, '%26').replace(/#/g, '%23').replace(/\+/g, '%2B'), function (xml) {
+    // the query is sent in the page's encoding (gb2312); the page decodes it twice (Request and Server.UrlDecode)
+    getXml('hiddenSearch.aspx?txt=' + txt.replace(/%/g, '%2525').replace(/&/g, '%26').replace(/#/g, '%23').replace(/\+/g, '%252B'), function (xml) {
         if (showMovies(xml, list) == 0) list.innerHTML = '<a href="#">没有找到</a>';
     });
     return false;
