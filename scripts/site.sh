@@ -20,6 +20,8 @@ bash "$ROOT/scripts/db.sh" start || exit 1
 export MONO_IOMAP=all
 # where the pages read the stream server's settings (%ProgramFiles%\lanbedex\log\temp.dat)
 export ProgramFiles=${ProgramFiles:-$ROOT/conf/ProgramFiles}
+# getUserInfo.aspx reads FastMovie\key.xml beside the site folder: the client writes it in its own folder
+ln -sfn build/FastMovieItem "$ROOT/FastMovie"
 DETECT=$ROOT/build/DetectService/DetectService.exe
 if [ -f "$DETECT" ] && ! (exec 3<>/dev/tcp/127.0.0.1/12321) 2>/dev/null; then
   (cd "$ROOT/build/DetectService" && exec mono DetectService.exe >"$RUN/detect.log" 2>&1) & echo $! >"$RUN/detect.pid"

@@ -307,6 +307,16 @@ namespace Tests.WebMain
         }
 
         [Fact]
+        public void UserInfoGivesTheLicenseeNameTheClientStored()
+        {
+            string key = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "FastMovieItem", "key.xml");
+            object name = typeof(FastMovieItem.AboutDialog).Assembly.GetType("FastMovieItem.AppCode.MhPublic").GetMethod("OnCode").Invoke(null, new object[] { "网测网吧", "abcdefgh12345678" });
+            File.WriteAllText(key, "<key><name>" + name + "</name></key>");
+            try { Assert.Equal("网测网吧", web.Get("getUserInfo.aspx")); }
+            finally { File.Delete(key); }
+        }
+
+        [Fact]
         public void MemberFunctionGatesTitlesByLevelAndExpiry()
         {
             AddUser("webmainT4", 1, 10);
