@@ -307,6 +307,25 @@ namespace Tests.WebMain
         }
 
         [Fact]
+        public void InnerPagesCarryTheTemplateHeader()
+        {
+            Db.WithInformation("Name", "网测网吧", () =>
+            {
+                foreach (string t in new[] { "4", "5" })
+                {
+                    string page = web.Get(t + "/mvlist.aspx");
+                    Assert.Matches("<title>\\s*网测网吧\\s*</title>", page);
+                    Assert.Contains("在线活动人数：", page);
+                }
+            });
+            Db.WithInformation("homepage", 1, () =>
+            {
+                web.Get(template + "/dianying.aspx");
+                Assert.EndsWith("/" + template + "/Expired.aspx?qk=1", web.Location);
+            });
+        }
+
+        [Fact]
         public void UserInfoGivesTheLicenseeNameTheClientStored()
         {
             string key = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "FastMovieItem", "key.xml");

@@ -1,11 +1,5 @@
-<%@ Page Language="C#" Inherits="_4_mvlist_tag" %>
-<!DOCTYPE html>
-<html>
-<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>影视</title>
-<link href="../css/site.css" rel="stylesheet" type="text/css" /><script type="text/javascript" src="../js/site.js"></script></head>
-<body>
-<div class="top nav"><a href="Default.aspx">首页</a><a href="dianying.aspx">电影</a><a href="dianshiju.aspx">电视剧</a><a href="mvlist_tag_mv.aspx">电影列表</a><a href="mvlist_tag_tv.aspx">电视剧列表</a><a href="mvlist_tag.aspx">全部影视</a><a href="mvlist.aspx">分类</a><a href="albumClass.aspx">专辑</a><a href="album.aspx">系列</a><a href="allmv.aspx">排行</a>
-<form action="mvlist_tag.aspx" method="get" style="display:inline"><input type="text" name="keyWord" /><input type="submit" value="搜索" /></form></div>
+<%@ Page Language="C#" MasterPageFile="HomeMasterPage.Master" Inherits="_4_mvlist_tag" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <div class="box filter">
 <div class="filterContentOne"><div class="filterContentOneTitle">按类型</div><div id="type" class="filterContentOneInfo"><a id="type0" href="mvlist_tag.aspx?typeID=0">全部</a> | <a id="type1" href="mvlist_tag.aspx?typeID=1">动作片</a> | <a id="type2" href="mvlist_tag.aspx?typeID=2">爱情片</a> | <a id="type3" href="mvlist_tag.aspx?typeID=3">动漫</a> | <a id="type4" href="mvlist_tag.aspx?typeID=4">音乐</a> | <a id="type5" href="mvlist_tag.aspx?typeID=5">综艺</a> | <a id="type6" href="mvlist_tag.aspx?typeID=6">其他</a> | <a id="type7" href="mvlist_tag.aspx?typeID=7">高清</a> | <a id="type8" href="mvlist_tag.aspx?typeID=8">粤语</a> | <a id="type9" href="mvlist_tag.aspx?typeID=9">推荐</a> | <a id="type10" href="mvlist_tag.aspx?typeID=10">3D</a></div></div>
 <div class="filterContentOne"><div class="filterContentOneTitle">按地区</div><div id="area" class="filterContentOneInfo"><a id="area0" href="mvlist_tag.aspx?areaID=0">全部</a> | <a id="area1" href="mvlist_tag.aspx?areaID=1">内地</a> | <a id="area2" href="mvlist_tag.aspx?areaID=2">香港</a> | <a id="area3" href="mvlist_tag.aspx?areaID=3">台湾</a> | <a id="area4" href="mvlist_tag.aspx?areaID=4">美国</a> | <a id="area5" href="mvlist_tag.aspx?areaID=5">韩国</a> | <a id="area6" href="mvlist_tag.aspx?areaID=6">日本</a> | <a id="area7" href="mvlist_tag.aspx?areaID=7">英国</a> | <a id="area8" href="mvlist_tag.aspx?areaID=8">泰国</a> | <a id="area9" href="mvlist_tag.aspx?areaID=9">法国</a> | <a id="area10" href="mvlist_tag.aspx?areaID=10">德国</a> | <a id="area11" href="mvlist_tag.aspx?areaID=11">印度</a> | <a id="area12" href="mvlist_tag.aspx?areaID=12">新加坡</a> | <a id="area13" href="mvlist_tag.aspx?areaID=13">马来西亚</a> | <a id="area14" href="mvlist_tag.aspx?areaID=14">其他</a> | <a id="area15" href="mvlist_tag.aspx?areaID=15">内地港台</a> | <a id="area16" href="mvlist_tag.aspx?areaID=16">欧美</a> | <a id="area17" href="mvlist_tag.aspx?areaID=17">港台</a> | <a id="area18" href="mvlist_tag.aspx?areaID=18">日韩</a></div></div>
@@ -19,5 +13,4 @@
 <%= ViewState["js_filter"] %>
 <script type="text/javascript"><%= ViewState["js_selected"] %></script>
 <%= ViewState["downloadFirstInfo"] %>
-</body>
-</html>
+</asp:Content>

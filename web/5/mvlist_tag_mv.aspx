@@ -1,11 +1,5 @@
-<%@ Page Language="C#" Inherits="_4_mvlist_tag_mv" %>
-<!DOCTYPE html>
-<html>
-<head><meta http-equiv="Content-Type" content="text/html; charset=gb2312" /><title>电影</title>
-<link href="../css/site.css" rel="stylesheet" type="text/css" /><script type="text/javascript" src="../js/site.js"></script></head>
-<body>
-<div class="top nav"><a href="Default.aspx">首页</a><a href="dianying.aspx">电影</a><a href="dianshiju.aspx">电视剧</a><a href="mvlist_tag_mv.aspx">电影列表</a><a href="mvlist_tag_tv.aspx">电视剧列表</a><a href="mvlist_tag.aspx">全部影视</a><a href="mvlist.aspx">分类</a><a href="albumClass.aspx">专辑</a><a href="album.aspx">系列</a><a href="allmv.aspx">排行</a>
-<form action="mvlist_tag.aspx" method="get" style="display:inline"><input type="text" name="keyWord" /><input type="submit" value="搜索" /></form></div>
+<%@ Page Language="C#" MasterPageFile="HomeMasterPage.Master" Inherits="_4_mvlist_tag_mv" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <div class="box filter">
 <div class="filterContentOne"><div class="filterContentOneTitle">按类型</div><div id="type" class="filterContentOneInfo"><a id="type0" href="mvlist_tag_mv.aspx?typeID=0">全部</a> | <a id="type1" href="mvlist_tag_mv.aspx?typeID=1">动作</a> | <a id="type2" href="mvlist_tag_mv.aspx?typeID=2">爱情</a> | <a id="type3" href="mvlist_tag_mv.aspx?typeID=3">喜剧</a> | <a id="type4" href="mvlist_tag_mv.aspx?typeID=4">科幻</a> | <a id="type5" href="mvlist_tag_mv.aspx?typeID=5">恐怖</a> | <a id="type6" href="mvlist_tag_mv.aspx?typeID=6">战争</a> | <a id="type7" href="mvlist_tag_mv.aspx?typeID=7">伦理</a> | <a id="type8" href="mvlist_tag_mv.aspx?typeID=8">剧情</a> | <a id="type9" href="mvlist_tag_mv.aspx?typeID=9">犯罪</a> | <a id="type10" href="mvlist_tag_mv.aspx?typeID=10">冒险</a> | <a id="type11" href="mvlist_tag_mv.aspx?typeID=11">惊悚</a> | <a id="type12" href="mvlist_tag_mv.aspx?typeID=12">悬疑</a> | <a id="type13" href="mvlist_tag_mv.aspx?typeID=13">奇幻</a> | <a id="type14" href="mvlist_tag_mv.aspx?typeID=14">传记</a> | <a id="type15" href="mvlist_tag_mv.aspx?typeID=15">历史</a> | <a id="type16" href="mvlist_tag_mv.aspx?typeID=16">古装</a> | <a id="type17" href="mvlist_tag_mv.aspx?typeID=17">武侠</a> | <a id="type18" href="mvlist_tag_mv.aspx?typeID=18">警匪</a> | <a id="type19" href="mvlist_tag_mv.aspx?typeID=19">枪战</a> | <a id="type20" href="mvlist_tag_mv.aspx?typeID=20">灾难</a> | <a id="type21" href="mvlist_tag_mv.aspx?typeID=21">偶像</a> | <a id="type22" href="mvlist_tag_mv.aspx?typeID=22">歌舞</a> | <a id="type23" href="mvlist_tag_mv.aspx?typeID=23">文艺</a> | <a id="type24" href="mvlist_tag_mv.aspx?typeID=24">儿童</a> | <a id="type25" href="mvlist_tag_mv.aspx?typeID=25">微电影</a> | <a id="type26" href="mvlist_tag_mv.aspx?typeID=26">纪录片</a></div></div>
 <div class="filterContentOne"><div class="filterContentOneTitle">按地区</div><div id="area" class="filterContentOneInfo"><a id="area0" href="mvlist_tag_mv.aspx?areaID=0">全部</a> | <a id="area1" href="mvlist_tag_mv.aspx?areaID=1">内地</a> | <a id="area2" href="mvlist_tag_mv.aspx?areaID=2">香港</a> | <a id="area3" href="mvlist_tag_mv.aspx?areaID=3">台湾</a> | <a id="area4" href="mvlist_tag_mv.aspx?areaID=4">美国</a> | <a id="area5" href="mvlist_tag_mv.aspx?areaID=5">韩国</a> | <a id="area6" href="mvlist_tag_mv.aspx?areaID=6">日本</a> | <a id="area7" href="mvlist_tag_mv.aspx?areaID=7">英国</a> | <a id="area8" href="mvlist_tag_mv.aspx?areaID=8">泰国</a> | <a id="area9" href="mvlist_tag_mv.aspx?areaID=9">法国</a> | <a id="area10" href="mvlist_tag_mv.aspx?areaID=10">德国</a> | <a id="area11" href="mvlist_tag_mv.aspx?areaID=11">印度</a> | <a id="area12" href="mvlist_tag_mv.aspx?areaID=12">新加坡</a> | <a id="area13" href="mvlist_tag_mv.aspx?areaID=13">马来西亚</a> | <a id="area14" href="mvlist_tag_mv.aspx?areaID=14">其他</a> | <a id="area15" href="mvlist_tag_mv.aspx?areaID=15">内地港台</a> | <a id="area16" href="mvlist_tag_mv.aspx?areaID=16">欧美</a> | <a id="area17" href="mvlist_tag_mv.aspx?areaID=17">港台</a> | <a id="area18" href="mvlist_tag_mv.aspx?areaID=18">日韩</a></div></div>
@@ -19,5 +13,4 @@
 <%= ViewState["js_filter"] %>
 <script type="text/javascript"><%= ViewState["js_selected"] %></script>
 <%= ViewState["downloadFirstInfo"] %>
-</body>
-</html>
+</asp:Content>
