@@ -106,11 +106,14 @@ namespace Tests.WebMain
             {
                 Db.Run("insert into movie (MovieID,MovieName,MovieClassID,MovieAreaID,MovieJoinTime,IsDelete) values (@p0,@p1,1,2,now(),0)", "webmainP-0000-0000-0000-0000000000" + i.ToString("00"), "网测分页" + i);
             }
-            string page2 = web.Get(template + "/mvlist_tag_mv.aspx?keyWord=" + Browser.Q("网测分页") + "&pageIndex=2");
+            string page1 = web.Get(template + "/mvlist_tag_mv.aspx?keyWord=" + Browser.Q("网测分页"));
+            string page2 = web.Get(template + "/" + Regex.Match(page1, "mvlist_tag_mv.aspx\\?pageIndex=2[^\"]*").Value);
             Assert.Single(Regex.Matches(page2, "class=\"movieListOne\""));
             Assert.Contains("<a href=\"mvlist_tag_mv.aspx?pageIndex=1&typeID=0", page2);
             Assert.Contains("<span class=\"current\">2</span>", page2);
-            Assert.Contains("setTipInfo('DBis0'", web.Get(template + "/mvlist.aspx?keyWord=" + Browser.Q("网测无此片")));
+            Assert.Contains("downloadFirst.aspx?keyWord=" + Browser.Q("网测无此片"), web.Get(template + "/mvlist.aspx?keyWord=" + Browser.Q("网测无此片")));
+            string area = Db.Value("select MovieAreaName from moviearea where MovieAreaID=2").ToString();
+            Assert.Contains("网测电影甲", web.Get(template + "/" + Regex.Match(web.Get(template + "/mvlist.aspx"), "href=\"([^\"]*)\">" + area + "</a>").Groups[1].Value));
         }
 
         [Fact]
@@ -304,6 +307,35 @@ namespace Tests.WebMain
         }
 
         [Fact]
+        public void InnerPagesCarryTheTemplateHeader()
+        {
+            Db.WithInformation("Name", "网测网吧", () =>
+            {
+                foreach (string t in new[] { "4", "5" })
+                {
+                    string page = web.Get(t + "/mvlist.aspx");
+                    Assert.Matches("<title>\\s*网测网吧\\s*</title>", page);
+                    Assert.Contains("在线活动人数：", page);
+                }
+            });
+            Db.WithInformation("homepage", 1, () =>
+            {
+                web.Get(template + "/dianying.aspx");
+                Assert.EndsWith("/" + template + "/Expired.aspx?qk=1", web.Location);
+            });
+        }
+
+        [Fact]
+        public void UserInfoGivesTheLicenseeNameTheClientStored()
+        {
+            string key = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "FastMovieItem", "key.xml");
+            object name = typeof(FastMovieItem.AboutDialog).Assembly.GetType("FastMovieItem.AppCode.MhPublic").GetMethod("OnCode").Invoke(null, new object[] { "网测网吧", "abcdefgh12345678" });
+            File.WriteAllText(key, "<key><name>" + name + "</name></key>");
+            try { Assert.Equal("网测网吧", web.Get("getUserInfo.aspx")); }
+            finally { File.Delete(key); }
+        }
+
+        [Fact]
         public void MemberFunctionGatesTitlesByLevelAndExpiry()
         {
             AddUser("webmainT4", 1, 10);
@@ -312,7 +344,7 @@ namespace Tests.WebMain
             {
                 string url = template + "/mv.aspx?movieID=" + Series + "&playType=1";
                 Assert.Contains("此影片需要登陆后观看", web.Get(url));
-                Assert.Contains("../cmpPlay2.aspx?movieID=" + Film, web.Get(template + "/mv.aspx?movieID=" + Film + "&playType=1"));
+                Assert.Contains("../cmpPlay2.aspx?movieID=" + Film, web.Get(template + "/mv.aspx?movieID=" + Film + "&playType="));
                 Assert.Contains("请先&nbsp;&nbsp;<a href='../login.aspx'>登录</a>", web.Get(template + "/Default.aspx"));
                 Login(web, "webmainT4");
                 Assert.Contains("会员级别在二级包月及以上的级别才能看此电影", web.Get(url));
