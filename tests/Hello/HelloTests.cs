@@ -221,11 +221,11 @@ namespace Tests.Hello
         [Fact]
         public void TheHostScriptKeepsHellosLogInItsFolder()
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
-            string log = Path.Combine(root, "build", "HelloHost", "出错.log");
+            string log = Path.Combine(Tests.Servers.UpdateTests.Root, "build", "HelloHost", "出错.log");
             File.Delete(log);
             Sql("searchmovie", "insert into movieinfo(Id,MovieName) values(?p0,?p1)", id, name);
-            ProcessStartInfo start = new ProcessStartInfo("bash", "scripts/hello.sh") { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true };
+            ProcessStartInfo start = Tests.Servers.UpdateTests.Script("hello.sh");
+            start.RedirectStandardOutput = true;
             start.EnvironmentVariables.Remove("MONO_IOMAP");
             Process script = Process.Start(start);
             try

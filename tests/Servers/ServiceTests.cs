@@ -36,13 +36,19 @@ namespace Tests.Servers
             File.Delete(log);
         }
 
+        // a process listed as FastMovieItem (a hard link of sleep) that runs for the seconds given
+        static Process Client(int seconds)
+        {
+            string client = Path.Combine(Path.GetTempPath(), "FastMovieItem");
+            Process.Start("ln", "-f /bin/sleep " + client).WaitForExit();
+            return Process.Start(client, seconds.ToString());
+        }
+
         [Fact]
         public void ClientSilentForSixteenChecksIsKilled()
         {
-            // a silent client: a process listed as FastMovieItem (a hard link of sleep) that never deletes FastMovie.log
-            string client = Path.Combine(Path.GetTempPath(), "FastMovieItem");
-            Process.Start("ln", "-f /bin/sleep " + client).WaitForExit();
-            Process p = Process.Start(client, "120");
+            // a silent client, that never deletes FastMovie.log
+            Process p = Client(120);
             File.Delete(Path.Combine(Application.StartupPath, "FastMovie.log"));
             Service1 s = new Service1();
             s.Stop();
@@ -57,15 +63,12 @@ namespace Tests.Servers
         [Fact]
         public void TheServiceScriptStartsTheServiceWithItsSettings()
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
-            string dir = Path.Combine(root, "build", "FastMovieItem"), log = Path.Combine(dir, "FastMovieItem.log");
+            string dir = Path.Combine(UpdateTests.Root, "build", "FastMovieItem"), log = Path.Combine(dir, "FastMovieItem.log");
             foreach (string f in new[] { log, Path.Combine(dir, "FastMovie.log"), Path.Combine(dir, "mono-service.exe.config") })
                 File.Delete(f);
-            // a running client (a hard link of sleep named FastMovieItem), so the service's first check starts nothing
-            string client = Path.Combine(Path.GetTempPath(), "FastMovieItem");
-            Process.Start("ln", "-f /bin/sleep " + client).WaitForExit();
-            Process running = Process.Start(client, "60");
-            Process.Start(new ProcessStartInfo("bash", "scripts/service.sh start") { WorkingDirectory = root, UseShellExecute = false }).WaitForExit();
+            // a running client, so the service's first check starts nothing
+            Process running = Client(60);
+            Process.Start(UpdateTests.Script("service.sh start")).WaitForExit();
             try
             {
                 // the heartbeat file is written once the service has started
@@ -76,7 +79,7 @@ namespace Tests.Servers
             }
             finally
             {
-                Process.Start(new ProcessStartInfo("bash", "scripts/service.sh stop") { WorkingDirectory = root, UseShellExecute = false }).WaitForExit();
+                Process.Start(UpdateTests.Script("service.sh stop")).WaitForExit();
                 running.Kill();
                 running.WaitForExit();
             }

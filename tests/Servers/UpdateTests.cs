@@ -49,6 +49,14 @@ namespace Tests.Servers
             return listener;
         }
 
+        // the repository's root, and a script of scripts/ run from there as a user runs it
+        internal static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+
+        internal static ProcessStartInfo Script(string args)
+        {
+            return new ProcessStartInfo("bash", "scripts/" + args) { WorkingDirectory = Root, UseShellExecute = false };
+        }
+
         static uint Crc32(byte[] b)
         {
             uint c = 0xFFFFFFFF;
@@ -131,8 +139,7 @@ namespace Tests.Servers
             Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
             files["/version.xml"] = Encoding.UTF8.GetBytes(Xml(""));
             HttpListener server = Serve(9383, files, new List<string>());
-            ProcessStartInfo start = new ProcessStartInfo("bash", "scripts/service.sh DetectUpdateD") { UseShellExecute = false };
-            start.WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+            ProcessStartInfo start = Script("service.sh DetectUpdateD");
             start.EnvironmentVariables["UPDATE_SERVER"] = "http://127.0.0.1:9383";
             try
             {
