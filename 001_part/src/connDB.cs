@@ -198,7 +198,7 @@ public class connDB
         string strTemp = "select * from " + table + " where "+ tiaojian;
         DataSet ds = new DataSet();
         ds=this.getDS(strTemp);
-        if (ds != null)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
             return ds.Tables[0].Rows[0][ziduan].ToString();
         }
