@@ -93,7 +93,6 @@ using System.Data;
             DateTime time = DateTime.Now;
             HttpContext.Current.Application.Lock();
             SetApplication("Removing", "y");
-            HttpContext.Current.Application.UnLock();
             string userIDs = "";
             for (int i = TheDataTable.Rows.Count - 1; i >= 0; i--)
             {
@@ -109,12 +108,9 @@ using System.Data;
                 }
             }
              
-            HttpContext.Current.Application.Lock();
             SetApplication("Removing", "n");
             SetApplication("LastRemove", DateTime.Now.ToString());
-            HttpContext.Current.Application.UnLock();
             TheDataTable.AcceptChanges();
-            HttpContext.Current.Application.Lock();
             HttpContext.Current.Application["DataTalbeOnline"] = TheDataTable;
             HttpContext.Current.Application.UnLock();
             users.updateUserOnLine(true, userIDs);
@@ -140,14 +136,11 @@ using System.Data;
             {
                 HttpContext.Current.Application.Lock();
                 SetApplication("Removing", "y");
-                HttpContext.Current.Application.UnLock();
-                h_homedatatable.Rows.Remove(thedatarow);
-                HttpContext.Current.Application.Lock();
+                if (thedatarow.RowState != DataRowState.Detached)
+                    h_homedatatable.Rows.Remove(thedatarow);
                 SetApplication("Removing", "n");
                 SetApplication("LastRemove", DateTime.Now.ToString());
-                HttpContext.Current.Application.UnLock();
                 h_homedatatable.AcceptChanges();
-                HttpContext.Current.Application.Lock();
                 HttpContext.Current.Application["DataTalbeOnline"] = h_homedatatable;
                 HttpContext.Current.Application.UnLock();
             }
