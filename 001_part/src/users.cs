@@ -114,7 +114,7 @@ public class users
                 sb.Append("<tr>");
                 sb.Append("<td><input class=\"chk\" name=\"chkbox\" value=\"" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "\" type=\"checkbox\" /></td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "</td>");
-                sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userName"].ToString() + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dsTemp.Tables[0].Rows[i]["userName"].ToString()) + "</td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userLevelName"].ToString() + "</td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userUpTime"].ToString() + "</td>");
                 sb.Append("<td>" + dsTemp.Tables[0].Rows[i]["userEndTime"].ToString() + "</td>");
@@ -135,8 +135,8 @@ public class users
                     sb.Append("<td><font color='green'>√</font></td>");
                 }
                 else { sb.Append("<td>×</td>"); }
-                sb.Append("<td><a href='#' onclick=\"javascript:ops('userEdit.aspx?userID=" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "&pageIndex=" + pageIndex + "&userLevelID=" + userLevelID + "&sortID=" + sortID + "&searchStr=" + searchStr + "','255','400')\">编辑</a>，");
-                sb.Append("<a href='#' onclick=\"javascript:ops('userDelete.aspx?delID=" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "&pageIndex=" + pageIndex + "&userLevelID=" + userLevelID + "&sortID=" + sortID + "&searchStr=" + searchStr + "','110','230')\">删除</a></td>");
+                sb.Append("<td><a href='#' onclick=\"javascript:ops('userEdit.aspx?userID=" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "&pageIndex=" + pageIndex + "&userLevelID=" + userLevelID + "&sortID=" + sortID + "&searchStr=" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.Server.UrlEncode(searchStr)) + "','255','400')\">编辑</a>，");
+                sb.Append("<a href='#' onclick=\"javascript:ops('userDelete.aspx?delID=" + dsTemp.Tables[0].Rows[i]["userID"].ToString() + "&pageIndex=" + pageIndex + "&userLevelID=" + userLevelID + "&sortID=" + sortID + "&searchStr=" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.Server.UrlEncode(searchStr)) + "','110','230')\">删除</a></td>");
                 sb.Append("</tr>");
                 }
             if (dsTemp.Tables[0].Rows.Count == 0)
