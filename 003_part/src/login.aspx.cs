@@ -81,7 +81,7 @@ public partial class login : System.Web.UI.Page
                                 }
                                 lanbedexConnMySqlDB.excuteSqlStr(str2);
 
-                                onLine.CheckOnline(Session["userID"].ToString(), Session["userName"].ToString(), Request.UrlReferrer.ToString(), Request.UserHostAddress);
+                                onLine.CheckOnline(Session["userID"].ToString(), Session["userName"].ToString(), Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : "", Request.UserHostAddress);
                             
                                 if (chkboxRememberMe.Checked)
                                 {
