@@ -78,9 +78,9 @@ public partial class vodPlay : System.Web.UI.Page
                     Age = dt.Tables[0].Rows[0]["MovieAge"].ToString();
 
                     sb.Append("<ul class=\"mrList\" style=\"height:358px; overflow:hidden;\">");
-                    sb.AppendFormat("<li class=\"mrListOne\"><div class=\"imgDiv\"><a href=\"mv.aspx?movieID={0}&playType=2\" title=\"{1}\">", HttpUtility.UrlEncode(movieid), Name);
-                    sb.AppendFormat("<img src=\"{0}\" alt=\"{1}\" onerror=\"src='images/nopicture.jpg'\" /></a> </div>", Img, Name);
-                    sb.AppendFormat("<p class=\"mrListOneName\"><a href=\"mv.aspx?movieID={0}&playType=2\" title=\"{1}\">{2}</a></p>", HttpUtility.UrlEncode(movieid), Name, Name);
+                    sb.AppendFormat("<li class=\"mrListOne\"><div class=\"imgDiv\"><a href=\"mv.aspx?movieID={0}&playType=2\" title=\"{1}\">", HttpUtility.UrlEncode(movieid), HttpUtility.HtmlEncode(Name));
+                    sb.AppendFormat("<img src=\"{0}\" alt=\"{1}\" onerror=\"src='images/nopicture.jpg'\" /></a> </div>", HttpUtility.HtmlEncode(Img), HttpUtility.HtmlEncode(Name));
+                    sb.AppendFormat("<p class=\"mrListOneName\"><a href=\"mv.aspx?movieID={0}&playType=2\" title=\"{1}\">{2}</a></p>", HttpUtility.UrlEncode(movieid), HttpUtility.HtmlEncode(Name), HttpUtility.HtmlEncode(Name));
                     sb.AppendFormat("<p>地区：{0}</p>", Area);
                     sb.AppendFormat("<p>类型：{0}</p>", MovieClassName);
                     sb.AppendFormat("<p>播放：{0}次</p></li>", hitCount);
