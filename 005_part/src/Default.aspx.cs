@@ -14,8 +14,8 @@ public partial class m_Default : System.Web.UI.Page
 
         string sqlStr = "select name,ad from information limit 1;";
         ds = myConn.getMySqlDataSet(sqlStr);
-        netBarName = ds.Tables[0].Rows[0]["name"].ToString();
-        gg = ds.Tables[0].Rows[0]["ad"].ToString();
+        netBarName = ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0]["name"].ToString() : "";
+        gg = ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0]["ad"].ToString() : "";
         if (netBarName == "") { netBarName = "迅捷宽屏"; }
         if (gg.Trim() == "") { gg = netBarName + "祝您看片愉快！！！"; }
         ViewState.Add("netBarName", netBarName);
@@ -50,8 +50,8 @@ public partial class m_Default : System.Web.UI.Page
 
 
                 resultStr += "<div class=\"movieListOne\">";
-                resultStr += string.Format("<p class=\"moviePic\"><a href=\"mv.aspx?movieID={0}\"><img alt=\"{1}\" src=\"{2}\" /></a></p>", movieID, movieName, pic);
-                resultStr += string.Format("<p class=\"movieName\"><a href=\"mv.aspx?movieID={0}\">{1}</a></p>", movieID, movieName);
+                resultStr += string.Format("<p class=\"moviePic\"><a href=\"mv.aspx?movieID={0}\"><img alt=\"{1}\" src=\"{2}\" /></a></p>", movieID, System.Web.HttpUtility.HtmlEncode(movieName), System.Web.HttpUtility.HtmlEncode(pic));
+                resultStr += string.Format("<p class=\"movieName\"><a href=\"mv.aspx?movieID={0}\">{1}</a></p>", movieID, System.Web.HttpUtility.HtmlEncode(movieName));
                 resultStr += "</div>";
 
             }
