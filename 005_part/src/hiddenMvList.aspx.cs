@@ -50,7 +50,7 @@ public partial class m_hiddenMvList : System.Web.UI.Page
                 sqlStr += string.Format(" and MovieAge={0}",id_timeID);
 
             }
-            else if (id_timeID > 1900)
+            else if (id_timeID > 1989)
             {
                 sqlStr += string.Format(" and MovieAge>1989 and MovieAge<2000");
             }
@@ -88,7 +88,7 @@ public partial class m_hiddenMvList : System.Web.UI.Page
                 movieID = ds.Tables[0].Rows[i]["movieID"].ToString();
                 sb.AppendLine(string.Format("<movieID>{0}</movieID>", movieID));
                 movieName = ds.Tables[0].Rows[i]["movieName"].ToString();
-                sb.AppendLine(string.Format("<movieName>{0}</movieName>", movieName));
+                sb.AppendLine(string.Format("<movieName>{0}</movieName>", System.Security.SecurityElement.Escape(movieName)));
                 pic = ds.Tables[0].Rows[i]["MoviePlacard"].ToString();
                 if (pic.Contains("\\"))
                 {
