@@ -43,7 +43,7 @@ public partial class m_hiddenSearch : System.Web.UI.Page
                     sb.AppendLine(string.Format("<movieID>{0}</movieID>", movieID));
 
                     movieName = ds.Tables[0].Rows[i]["movieName"].ToString();
-                    sb.AppendLine(string.Format("<movieName>{0}</movieName>", movieName));
+                    sb.AppendLine(string.Format("<movieName>{0}</movieName>", System.Security.SecurityElement.Escape(movieName)));
 
                     sb.AppendLine("</movie>");
                 }
