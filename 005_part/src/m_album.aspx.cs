@@ -37,7 +37,7 @@ public partial class m_album : System.Web.UI.Page
                     albumID=ds.Tables[0].Rows[i]["albumID"].ToString();
                     albumName=ds.Tables[0].Rows[i]["albumName"].ToString();
 
-                    sb.AppendFormat("<a href=\"albumList.aspx?albumID={0}&albumName={1}\"><span class=\"al\">{1}</span><span class=\"ar\">》</span></a>", albumID, albumName);
+                    sb.AppendFormat("<a href=\"albumList.aspx?albumID={0}&albumName={1}\"><span class=\"al\">{2}</span><span class=\"ar\">》</span></a>", HttpUtility.UrlEncode(albumID), Server.UrlEncode(albumName), HttpUtility.HtmlEncode(albumName));
                 }
                 
             }
