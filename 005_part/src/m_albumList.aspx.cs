@@ -47,12 +47,12 @@ public partial class m_albumList : System.Web.UI.Page
                     hitCount = ds.Tables[0].Rows[i]["hitCount"].ToString();
 
                     resultStr += "<a href=\"mv.aspx?movieID=" + movieID + "\">";
-                    resultStr += "    <img src=\"" + pic + "\" alt=\"" + movieName + "\" />";
+                    resultStr += "    <img src=\"" + HttpUtility.HtmlEncode(pic) + "\" alt=\"" + HttpUtility.HtmlEncode(movieName) + "\" />";
                     resultStr += "    <span class=\"mvInfo\">";
-                    resultStr += "        <h3>" + movieName + "</h3><br />";
-                    resultStr += "        <span>演员：" + player + "</span><br />";
-                    resultStr += "        <span>更新：" + joinTime + "</span><br />";
-                    resultStr += "        <span>播放：" + hitCount + "次</span>";
+                    resultStr += "        <h3>" + HttpUtility.HtmlEncode(movieName) + "</h3><br />";
+                    resultStr += "        <span>演员：" + HttpUtility.HtmlEncode(player) + "</span><br />";
+                    resultStr += "        <span>更新：" + HttpUtility.HtmlEncode(joinTime) + "</span><br />";
+                    resultStr += "        <span>播放：" + HttpUtility.HtmlEncode(hitCount) + "次</span>";
                     resultStr += "    </span>";
                     resultStr += "    <span class=\"playBtn\"></span>";
                     resultStr += "</a>";
