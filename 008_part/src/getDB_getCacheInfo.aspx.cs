@@ -88,17 +88,17 @@ public partial class getDB_getCacheInfo : System.Web.UI.Page
             for (int k = 0, n = ds.Tables[0].Rows.Count; k < n; k++)
             {
                 result += "<result>";
-                result += string.Format("<fileName>{0}</fileName>", ds.Tables[0].Rows[k]["filename"].ToString());
-                result += string.Format("<fileSize>{0}</fileSize>", ds.Tables[0].Rows[k]["movieSize"].ToString());
-                result += string.Format("<siteName>{0}</siteName>", ds.Tables[0].Rows[k]["siteName"].ToString());
+                result += string.Format("<fileName>{0}</fileName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[k]["filename"].ToString()));
+                result += string.Format("<fileSize>{0}</fileSize>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[k]["movieSize"].ToString()));
+                result += string.Format("<siteName>{0}</siteName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[k]["siteName"].ToString()));
                 disk=ds.Tables[0].Rows[k]["disk"].ToString();
                 if (disk == "")
                 {
                     disk = " ";
                 }
-                result += string.Format("<disk>{0}</disk>", disk);
+                result += string.Format("<disk>{0}</disk>", System.Security.SecurityElement.Escape(disk));
                 result += string.Format("<type>{0}</type>", ds.Tables[0].Rows[k]["type"].ToString());
-                result += string.Format("<userIP>{0}</userIP>", ds.Tables[0].Rows[k]["userIP"].ToString());
+                result += string.Format("<userIP>{0}</userIP>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[k]["userIP"].ToString()));
                 result += string.Format("<logTime>{0}</logTime>", ds.Tables[0].Rows[k]["logTime"].ToString());  
                 result += "</result>";
             }  
