@@ -98,10 +98,10 @@ public class getDB_getFileInfo : System.Web.UI.Page
             for (int i = 0; i < rowCount; i++)
             {
                 xmlStr += "<result>";
-                xmlStr += string.Format("<fileName>{0}</fileName>", ds.Tables[0].Rows[i]["fileName"].ToString());
+                xmlStr += string.Format("<fileName>{0}</fileName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["fileName"].ToString()));
                 xmlStr += string.Format("<fileSize>{0}</fileSize>", ds.Tables[0].Rows[i]["fileSize"].ToString());
-                xmlStr += string.Format("<siteName>{0}</siteName>", ds.Tables[0].Rows[i]["siteName"].ToString());
-                xmlStr += string.Format("<disk>{0}</disk>", ds.Tables[0].Rows[i]["disk"].ToString());
+                xmlStr += string.Format("<siteName>{0}</siteName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["siteName"].ToString()));
+                xmlStr += string.Format("<disk>{0}</disk>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["disk"].ToString()));
                 xmlStr += string.Format("<cacheType>{0}</cacheType>", ds.Tables[0].Rows[i]["cacheType"].ToString());
                 xmlStr += string.Format("<hitCount>{0}</hitCount>", ds.Tables[0].Rows[i]["hitCount"].ToString());
                 xmlStr += string.Format("<cacheTime>{0}</cacheTime>", ds.Tables[0].Rows[i]["cacheTime"].ToString());
