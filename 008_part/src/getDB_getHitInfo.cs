@@ -87,10 +87,10 @@ public class getDB_getHitInfo : System.Web.UI.Page
             for (int i = 0; i < rowCount; i++)
             {
                 xmlStr += "<result>";
-                xmlStr += string.Format("<fileName>{0}</fileName>", ds.Tables[0].Rows[i]["fileName"].ToString());
+                xmlStr += string.Format("<fileName>{0}</fileName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["fileName"].ToString()));
                 xmlStr += string.Format("<fileSize>{0}</fileSize>", ds.Tables[0].Rows[i]["fileSize"].ToString());
-                xmlStr += string.Format("<siteName>{0}</siteName>", ds.Tables[0].Rows[i]["siteName"].ToString());
-                xmlStr += string.Format("<userIP>{0}</userIP>", ds.Tables[0].Rows[i]["userIP"].ToString());
+                xmlStr += string.Format("<siteName>{0}</siteName>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["siteName"].ToString()));
+                xmlStr += string.Format("<userIP>{0}</userIP>", System.Security.SecurityElement.Escape(ds.Tables[0].Rows[i]["userIP"].ToString()));
                 xmlStr += string.Format("<hitTime>{0}</hitTime>", ds.Tables[0].Rows[i]["hitTime"].ToString());
                 xmlStr += "</result>";
             }
