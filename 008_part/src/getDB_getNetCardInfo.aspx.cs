@@ -66,8 +66,10 @@ public partial class lanbedexCache_getDB_getNetCardInfo : System.Web.UI.Page
                     {
                         ip = p.UnicastAddresses[0].Address.ToString();//IP地址
 
+                        int addrIndex = 0;
                         if (p.UnicastAddresses.Count > 1 && ip.Contains(":"))
                         {
+                            addrIndex = 1;
                             ip = p.UnicastAddresses[1].Address.ToString();//IP地址
                         }
                         if (ip.Contains(":"))
@@ -75,7 +77,7 @@ public partial class lanbedexCache_getDB_getNetCardInfo : System.Web.UI.Page
                             ip = "请设置IPV4地址";
 
                         }
-                        mask = p.UnicastAddresses[0].IPv4Mask.ToString();//子网掩码
+                        mask = p.UnicastAddresses[addrIndex].IPv4Mask.ToString();//子网掩码
                         if (p.GatewayAddresses.Count > 0)//有网关地址
                         {
                             gateway = p.GatewayAddresses[0].Address.ToString();//网关地址
