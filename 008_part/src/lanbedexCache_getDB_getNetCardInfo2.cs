@@ -112,9 +112,8 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
                             ip = "请设置IPV4地址";
                         }
 
-                        // The mask is taken from address 0 even when the IP came from address 1,
-                        // so it may not match the reported IP.
-                        sunBoard = ipprop.UnicastAddresses[0].IPv4Mask.ToString();
+                        // The mask is taken from the same address entry as the reported IP.
+                        sunBoard = ipprop.UnicastAddresses[ipprop.UnicastAddresses.Count > 1 && ipprop.UnicastAddresses[0].Address.ToString().Contains(":") ? 1 : 0].IPv4Mask.ToString();
                         if (ipprop.GatewayAddresses.Count > 0)
                         {
                             gateway = ipprop.GatewayAddresses[0].Address.ToString();
