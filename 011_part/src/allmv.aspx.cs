@@ -32,8 +32,12 @@ public partial class allmv : System.Web.UI.Page
     protected void alllist_ItemCreated(object sender, DataListItemEventArgs e)
     {
         // DataItem is only available while data binding is running. When items are recreated
-        // without binding, row is null and the indexer below throws.
+        // without binding, row is null and the item is left as it is.
         DataRowView row = e.Item.DataItem as DataRowView;
+        if (row == null)
+        {
+            return;
+        }
         string classID = row["MovieClassID"].ToString();
         DataList innerDataList = e.Item.FindControl("dlTextName") as DataList;
         // All undeleted titles of the class are listed, most played first, and that list includes
