@@ -47,7 +47,7 @@ public partial class dianying : System.Web.UI.Page
             int localVersionID = Convert.ToInt32(versionDs.Tables[0].Rows[0]["versionID"].ToString());
 
             ///最近更新下载
-            sqlStr = "select MovieID,MovieName,RealName,FinishTime from (select MovieID,MovieName,RealName,FinishTime from downloadNew where MovieClassID<10 and FinishTime > '00-00-00' and State='4' group by movieid) as temp order by FinishTime desc limit 15";
+            sqlStr = "select MovieID,MovieName,RealName,FinishTime from (select MovieID,max(MovieName) as MovieName,max(RealName) as RealName,max(FinishTime) as FinishTime from downloadNew where MovieClassID<10 and FinishTime > '00-00-00' and State='4' group by movieid) as temp order by FinishTime desc limit 15";
             // The inner query groups by movieid so each film appears once. The outer query then
             // sorts those films by FinishTime and keeps at most 15.
             ds = lanbedexConnMySqlDB.getMySqlDataSet(sqlStr);
