@@ -185,16 +185,15 @@ public partial class MoviePlayPage : System.Web.UI.Page, IRequiresSessionState
 
             try
             {
-                strUrl = Request.UrlReferrer.ToString();
+                strUrl = Request.Url.ToString();
             }
             catch
             {
                 strUrl = Request.Url.ToString();
             }       
-            if (strUrl != null && strUrl != "" && strUrl.Contains("http://"))
+            if (strUrl != null && strUrl != "" && (strUrl.StartsWith("http://") || strUrl.StartsWith("https://")))
             {
-                subStrUrl = strUrl.Substring(7);
-                subStrUrl = subStrUrl.Remove(subStrUrl.IndexOf("/"));
+                subStrUrl = Request.Url.Authority;
             }
             else
             {
