@@ -372,9 +372,8 @@ namespace FastMovieItem
                 }
                     catch
                     {
-                        // AddLocalMovieInfoPhone catches its own errors. Failures inside it only
-                        // reach DownloadError.log, so this message is shown only if the call
-                        // itself throws.
+                        // AddLocalMovieInfoPhone logs its own errors to DownloadError.log and
+                        // rethrows them, so this message is shown whenever the save fails.
                         MessageBox.Show("发生异常,信息没有保存成功");
                         return;
                     }
@@ -456,8 +455,8 @@ namespace FastMovieItem
         /// <summary>
         /// Saves the film and its episodes to the main tables, or to the _m tables when bphone is
         /// true. An existing MovieId only gets any new episode files added. A new MovieId gets the
-        /// film row, album counters and episodes inside one transaction. All errors are logged and
-        /// nothing is thrown to the caller.
+        /// film row, album counters and episodes inside one transaction. Errors that stop the save
+        /// are logged and rethrown to the caller.
         /// </summary>
         public void AddLocalMovieInfoPhone(MovieInfo mi, string connectionString,bool bphone)
         {
@@ -621,8 +620,8 @@ namespace FastMovieItem
                     }
                     try
                     {
-                        // A failed film insert is logged, but the transaction continues. The album
-                        // update and episode inserts still run after it.
+                        // A failed film insert is logged, the transaction is rolled back and the
+                        // error is rethrown.
                         cmd1.ExecuteNonQuery();
                     }
                     catch
@@ -631,6 +630,9 @@ namespace FastMovieItem
                         {
                             writer.WriteLine(DateTime.Now.ToString() + " " + mi.MovieName + "数据没加入");
                         }
+                        trans.Rollback();
+                        connection.Close();
+                        throw;
                     }
                     //改变专辑信息
                     string loc = "";
@@ -727,6 +729,7 @@ namespace FastMovieItem
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " " + e.Message + "wefs234sdfd32assdfw23sdkdf234f");
                 }
+                throw;
             }
 
         }
