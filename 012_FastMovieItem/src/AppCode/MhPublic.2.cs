@@ -465,13 +465,12 @@ namespace FastMovieItem.AppCode
             // lower-cased name.
             string extension = szMovieName.Substring(szMovieName.LastIndexOf(".") + 1).ToLower();
             string types = "rm|rmvb|wav|mpg|mpeg|mpv|mps|m2v|m1v|mpe|mpa|avi|mp4|m4e|asf|asx|wm|wmx|mkv|3gp|mov|wmv|ts|dat|vob|m2ts|flv|tp|";
-            // Three or more characters are required, so a two-letter extension such as "rm"
-            // returns false.
-            if (extension.Length > 2)
+            // Two or more characters are required, so a two-letter extension such as "rm"
+            // is accepted.
+            if (extension.Length > 1)
             {
-                // Because the extension has no leading dot, this skips its first letter. For
-                // example, "rmvb" is tested as "mvb", which still matches by substring.
-                if (types.IndexOf(extension.Substring(1, extension.Length - 1)) >= 0)
+                // The extension has no leading dot, so it is tested whole.
+                if (types.IndexOf(extension) >= 0)
                 {
                     return true;
                 }
