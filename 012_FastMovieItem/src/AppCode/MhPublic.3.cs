@@ -51,17 +51,32 @@ namespace FastMovieItem.AppCode
                 {
                     // Matches folders named exactly movieName anywhere on the drive. Wildcards in
                     // movieName are applied by GetDirectories. An inaccessible folder, such as a
-                    // protected system folder, throws, and nothing here catches it.
-                    listFolder.AddRange(Directory.GetDirectories(drive.RootDirectory.FullName, movieName, System.IO.SearchOption.AllDirectories));
+                    // protected system folder, is skipped.
+                    AddLocalMatches(drive.RootDirectory.FullName, movieName, true, listFolder);
                     foreach (string sFile in sFiles)
                     {
                         // Each pattern is movieName.extension. Example: "Alien" and "MKV" search
                         // for "Alien.MKV". Folder hits come before file hits for each drive.
-                        listFolder.AddRange(Directory.GetFiles(drive.RootDirectory.FullName, movieName + "." + sFile, System.IO.SearchOption.AllDirectories));
+                        AddLocalMatches(drive.RootDirectory.FullName, movieName + "." + sFile, false, listFolder);
                     }
                 }
             }
             return listFolder.ToArray();
+        }
+
+        private static void AddLocalMatches(string dir, string pattern, bool folders, List<string> list)
+        {
+            try
+            {
+                list.AddRange(folders ? Directory.GetDirectories(dir, pattern) : Directory.GetFiles(dir, pattern));
+                foreach (string sub in Directory.GetDirectories(dir))
+                {
+                    AddLocalMatches(sub, pattern, folders, list);
+                }
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
         }
         #endregion
 
@@ -908,8 +923,8 @@ namespace FastMovieItem.AppCode
                     try
                     {
                         // This runs only when downloadrule has at least one row. It compares the
-                        // stored level with ruleid, while the level written above is the rule's
-                        // position, so the two agree only when RuleIDs run 1, 2, 3 in order.
+                        // stored level with the number of rules, matching the position-based
+                        // level written above.
                         ReUpdateLevel_RuleNotIn();//将下载库中不属于已经设定等级列表的设置为0
                     }
                     catch { }
@@ -928,7 +943,7 @@ namespace FastMovieItem.AppCode
         }
 
         /// <summary>
-        /// Resets to 0 the level of any downloadext row whose level matches no RuleID. Rows already
+        /// Resets to 0 the level of any downloadext row whose level exceeds the rule count. Rows already
         /// at 0 are left alone. Errors are logged to a relative path, which resolves against the
         /// current working directory rather than StartupPath.
         /// </summary>
@@ -936,9 +951,9 @@ namespace FastMovieItem.AppCode
         {
             try
             {
-                // With no rows in downloadrule, "not in" an empty set is true, so every nonzero
+                // With no rows in downloadrule, the count is 0, so every nonzero
                 // level becomes 0.
-                string sql = "update downloadext set movielevel=0 where movielevel not in (select ruleid from downloadrule) and movielevel<>'0'";
+                string sql = "update downloadext set movielevel=0 where movielevel > (select count(*) from downloadrule) and movielevel<>'0'";
                 MySqlHelper.ExecuteNonQuery(Program.connectionString, sql);
             }
             catch (Exception ex)
