@@ -520,16 +520,18 @@ namespace FastMovieItem
                 int num = pageCurrent;
                 Bind_ds(combMovieType.SelectedIndex);
                 // Marked titles leave the list, which can shrink pageCount. When the saved page is
-                // now past the end, the view steps back one page.
-                if (num > pageCount && pageCount>1)
+                // now past the end, the view moves to the last page.
+                if (num > pageCount)
                 {
-                    num--;
-                    pageCount = num;
-                    pageCurrent = num;
+                    num = pageCount;
                 }
-                pageCurrent = num;
-                // Reopens the chosen page at offset (num - 1) * 14 instead of the first page.
-                InitDataSet(num);
+                // Reopens the chosen page at offset (num - 1) * 14 instead of the first page. An
+                // emptied list stays as Bind_ds left it.
+                if (num > 0 && dtInfo.Rows.Count > 0)
+                {
+                    pageCurrent = num;
+                    InitDataSet(num);
+                }
             }
             catch (Exception crap)
             {
