@@ -55,11 +55,9 @@ namespace FastMovieItem
                 Bind_Lanvage();
                 // The combo boxes are bound first so that the SelectedValue assignments in
                 // Bind_Movie can find matching items.
-                Bind_Movie();
-
-                // Bind_Movie has already run by now, so it saw iIndex at its initial 0 and read
-                // from the movie table.
+                // iIndex is set before Bind_Movie so that it reads from the selected table.
                 iIndex = ModifyMovie.iIndex;
+                Bind_Movie();
             }
             catch (Exception ex)
             {
@@ -590,19 +588,21 @@ namespace FastMovieItem
                         }
                         catch
                         {
+                            throw;
                         }
 
                         // This rewrite works only while the SQL text starts with exactly "update
                         // movie set".
                         strSql = strSql.Replace("update movie set", "update movie_m set");
-                        // Each write swallows its own exception, so the movie_m update runs even
-                        // if the movie update fails, and the success message follows either way.
+                        // Each write passes its exception to the outer handler, so the movie_m update
+                        // is skipped if the movie update fails, and success shows only when both run.
                         try
                         {
                             MySqlHelper.ExecuteNonQuery(connectionString, strSql, parameters);
                         }
                         catch
                         {
+                            throw;
                         }
 
                         MessageBox.Show("信息更新成功！", "提示");
