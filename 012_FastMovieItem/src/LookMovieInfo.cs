@@ -417,7 +417,7 @@ namespace FastMovieItem
                 InitializeComponent();
 
                 // The lookup lists must be bound before BindInfo, which selects entries in them by
-                // value or index.
+                // value.
                 BindArea();
                 BindMovieClass();
                 BindLanguage();
@@ -505,11 +505,9 @@ namespace FastMovieItem
                 {
                     this.txtMovieName.Text = dt.Rows[0]["MovieName"].ToString();
                     this.txtMovieOtherName.Text = dt.Rows[0]["MovieOtherName"].ToString();
-                    // MovieClassID is used as a list position, not a value, so it matches only if
-                    // the ids in movieclass start at 0 and have no gaps; with ids 1,2,3, id 2
-                    // selects the third entry. A non-numeric id throws here and the record stops
-                    // loading at this field.
-                    this.combMovieClass.SelectedIndex = int.Parse(dt.Rows[0]["MovieClassID"].ToString());
+                    // MovieClassID is matched against the MovieClassID values bound in
+                    // BindMovieClass; if nothing matches, the combo keeps the -1 selection.
+                    this.combMovieClass.SelectedValue = dt.Rows[0]["MovieClassID"];
                     this.txtMovieDirector.Text = dt.Rows[0]["MovieDirector"].ToString();
                     this.txtPlayer.Text = dt.Rows[0]["MoviePlayer"].ToString();
                     // SelectedValue matches against MovieLanguageID from BindLanguage; if nothing
