@@ -168,6 +168,7 @@ namespace FastMovieItem
             }
             // Bind_ds updates pageCount, so the page list must be rebuilt after it. Doing it
             // before would list the previous result's pages.
+            pageCurrent = 1;
             Bind_ds();
             // The search always starts on page 1. The page box text is set before its items are
             // refilled.
@@ -1105,7 +1106,7 @@ namespace FastMovieItem
                         if (dgwSelMovie.Rows[i].Selected)
                         {
                             string movieID = dgwSelMovie.Rows[i].Cells["movieid"].Value.ToString();
-                            string sql = "update  downloadnew set state='0',IfPause='6' where id='" + MySqlHelper.EscapeString(movieID) + "'";
+                            string sql = "update  downloadnew set state='0',IfPause='6' where movieid='" + MySqlHelper.EscapeString(movieID) + "'";
                             MySqlHelper.ExecuteNonQuery(connectionString, sql);
                         }
                     }
