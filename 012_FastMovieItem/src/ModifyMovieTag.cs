@@ -87,10 +87,10 @@ namespace FastMovieItem
 					sql = sql + " where movieid=@movieid ";
 
                     // All three parameters are passed even when the SQL names only some of them.
-                    // An error here is ignored, and the backup update and the success message
-                    // still follow.
+                    // An error here goes to the outer handler, which logs it and reports the
+                    // failure.
                     try { MySqlHelper.ExecuteNonQuery(this.sconn, sql, BuildUpdateParameters()); }
-                    catch { ;}
+                    catch { throw; }
                     // The backup table gets the same SET and WHERE clauses. Only the table name in
                     // the prefix is swapped.
                     sql = sql.Replace("update movie set", "update movie_ set");
@@ -152,11 +152,11 @@ namespace FastMovieItem
 						this.richTextBox1.Text = this.sTags;
 						try
 						{
-							// sHitCount is set before the control is. If the parse fails or the
-							// value exceeds the 99999 maximum, the control keeps its value, and OK
-							// then sees the hit count as changed.
+							// sHitCount is set only after the control is. If the parse fails or the
+							// value exceeds the 99999 maximum, both keep their values, and OK
+							// does not see the hit count as changed.
+							this.numHitCount.Value = new decimal(int.Parse(dr["HitCount"].ToString()));
 							this.sHitCount = dr["HitCount"].ToString();
-							this.numHitCount.Value = new decimal(int.Parse(this.sHitCount));
 						}
 						catch
 						{
@@ -175,8 +175,8 @@ namespace FastMovieItem
 	                    this.richTextBox1.Text = this.sTags;
 	                    try
 	                    {
+	                        this.numHitCount.Value = new decimal(int.Parse(dr["HitCount"].ToString()));
 	                        this.sHitCount = dr["HitCount"].ToString();
-	                        this.numHitCount.Value = new decimal(int.Parse(this.sHitCount));
 	                    }
 	                    catch
 	                    {
