@@ -98,9 +98,8 @@ namespace MyCheckLib
             // A malformed or relative URL throws UriFormatException here, before any ping is sent.
             Uri myUri = new Uri(URL);
 
-            // Authority keeps any port from the URL, which is then passed to Ping as part of the
-            // host name.
-            PingReply pingReply = ping.Send(myUri.Authority, timeout);//发送一个ping数据包到指定ip地址，这是个阻塞线程的方法，timeout为发送等待时间，单位为毫秒
+            // Only the host part of the URL is passed to Ping; any port is left out.
+            PingReply pingReply = ping.Send(myUri.Host, timeout);//发送一个ping数据包到指定ip地址，这是个阻塞线程的方法，timeout为发送等待时间，单位为毫秒
             if (pingReply.Status == IPStatus.Success)
             {
                 return true;
