@@ -22,9 +22,7 @@ namespace MyCheckLib
             sbr.Append("\"");
             sbr.Append(" -u ");
             sbr.Append(QuoteBatchArgument(MySqlUserName));
-            // No space after -p, because the password is taken from the same argument.
-            sbr.Append(" -p");
-            sbr.Append(QuoteBatchArgument(MySqlUserPwd));
+            // The password is handed to mysql through the MYSQL_PWD variable of the process below.
             // The mysql client reads the backup through input redirection, so the script runs its
             // statements as given.
             sbr.Append(" < \"");
@@ -33,11 +31,12 @@ namespace MyCheckLib
 
 
             //清空整个bat
-            FileStream fs = File.Create("c:\\temp.bat");
+            string batPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bat");
+            FileStream fs = File.Create(batPath);
             fs.Close();
 
             //写整个Bat
-            TextWriter tw = new StreamWriter("c:\\temp.bat", false, Encoding.Default);
+            TextWriter tw = new StreamWriter(batPath, false, Encoding.Default);
             tw.WriteLine("@echo off");
             tw.WriteLine("echo 数据库没有找到!");
             // After 30 seconds with no key, the default N is chosen and the script goes to :exit.
@@ -66,7 +65,9 @@ namespace MyCheckLib
             // disk.
             subProc.EnableRaisingEvents = true;//当该进程终止时引发
             subProc.Exited += new EventHandler(p_Exited);
-            subProc.StartInfo.FileName = "c:\\temp.bat";
+            subProc.StartInfo.FileName = batPath;
+            subProc.StartInfo.UseShellExecute = false;
+            subProc.StartInfo.EnvironmentVariables["MYSQL_PWD"] = MySqlUserPwd ?? string.Empty;
             subProc.Start();//启动子进程  
         }
 
@@ -74,7 +75,7 @@ namespace MyCheckLib
         {
 
             // Runs once the batch window closes, whichever branch was taken.
-            File.Delete("c:\\temp.bat");
+            File.Delete(((Process)sender).StartInfo.FileName);
         }
 
         // 路径在bat里只需转义%
