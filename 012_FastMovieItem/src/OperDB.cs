@@ -769,20 +769,17 @@ namespace FastMovieItem
                                 }
                             }
 
-                            // The WHERE clause uses the part exactly as it was passed, padded, and
-                            // not the other spellings FileIsExist accepts. A row stored under
-                            // another spelling is found by FileIsExist but is not touched by this
-                            // update.
-                            partnumber = partnumber.PadLeft(80, ' ');
-
+                            // The WHERE clause matches the row by the stored path that FileIsExist
+                            // returned, so a row stored under another spelling of the part is
+                            // updated as well.
                             MySqlParameter[] parm = {
                                                         new MySqlParameter("?SavePath", savaPath),
                                                         new MySqlParameter("?FileID", fID),
                                                         new MySqlParameter("?randomNumber", randomNumber.ToString()),
                                                         new MySqlParameter("?MovieID", mID),
-                                                        new MySqlParameter("?PartNumber", partnumber)
+                                                        new MySqlParameter("?OldPath", find)
                                                     };
-                            strSQL = "update childmovie set SavePath=?SavePath, FileID=?FileID,randomNumber=?randomNumber where MovieID=?MovieID and PartNumber=?PartNumber";
+                            strSQL = "update childmovie set SavePath=?SavePath, FileID=?FileID,randomNumber=?randomNumber where MovieID=?MovieID and SavePath=?OldPath";
                             MySqlHelper.ExecuteNonQuery(connectionString, strSQL, parm);
                         }
 
@@ -892,18 +889,14 @@ namespace FastMovieItem
                                 }
                             }
 
-                            // Must match the 80-character padding that FileIsExistPhone uses, as
-                            // in IntoChilldMovie.
-                            partnumber = partnumber.PadLeft(80, ' ');
-
                             MySqlParameter[] parm = {
                                                         new MySqlParameter("?SavePath", savaPath),
                                                         new MySqlParameter("?FileID", fID),
                                                         new MySqlParameter("?randomNumber", randomNumber.ToString()),
                                                         new MySqlParameter("?MovieID", mID),
-                                                        new MySqlParameter("?PartNumber", partnumber)
+                                                        new MySqlParameter("?OldPath", find)
                                                     };
-                            strSQL = "update childmovie_m set SavePath=?SavePath, FileID=?FileID,randomNumber=?randomNumber where MovieID=?MovieID and PartNumber=?PartNumber";
+                            strSQL = "update childmovie_m set SavePath=?SavePath, FileID=?FileID,randomNumber=?randomNumber where MovieID=?MovieID and SavePath=?OldPath";
                             MySqlHelper.ExecuteNonQuery(connectionString, strSQL, parm);
                         }
 
