@@ -697,7 +697,7 @@ namespace FastMovieItem
                     #endregion
                 }
                 dt2_down.Dispose();
-                if (dt != null)
+                if (dt != null || movieid_zero != "")
                 {
                     try
                     {
@@ -763,7 +763,7 @@ namespace FastMovieItem
                     try
                     {
                         
-                        dt.Dispose();
+                        if (dt != null) dt.Dispose();
                     }
                     catch (Exception e1)
                     {
@@ -1946,6 +1946,10 @@ namespace FastMovieItem
                 if (textBox1.Text.Trim().Length < 1)
                 {
                     MessageBox.Show("请先选择要恢复的文件");
+                    startP();
+                    runS("VIEWGOOD MediaService", "start");
+                    runS("IIS Admin Service", "start");
+                    runS("World Wide Web Publishing Service", "start");
                     return;
                 }
                 string ps = Application.StartupPath;
@@ -2034,6 +2038,8 @@ namespace FastMovieItem
             }
             startP();
             runS("VIEWGOOD MediaService", "start");
+            runS("IIS Admin Service", "start");
+            runS("World Wide Web Publishing Service", "start");
         }
         #endregion
 
