@@ -310,7 +310,7 @@ namespace FastMovieItem
             try
             {
                 list[i].Location = new Point(pp[i - 1].X, pp[i - 1].Y - this.Height - 5);
-                list[i].Name = list[i - 1].Name;
+                list[i].Name = i.ToString();
                 if (i == list.Count - 1)
                 {
 
