@@ -1083,8 +1083,10 @@ namespace FastMovieItem
                                 try
                                 {
                                     // The success message depends only on the process having
-                                    // exited, not on its exit code. The grid is not rebound
+                                    // exited, not on its exit code. The grid is rebound
                                     // afterwards.
+                                    iIsUP = 1;
+                                    BindRuleLvg();
                                     File.Delete(Application.StartupPath + "\\Bak.bat");
                                     MessageBox.Show("恢复成功！");
                                 }
