@@ -726,6 +726,8 @@ namespace FastMovieItem
 					child.Enabled=false;
 				}
 
+				try
+				{
 					// The update has no filter, so every row of information gets the new address.
 					// The playlist files are then rewritten to use it.
 					MySqlHelper.ExecuteNonQuery(connectionString,CommandStr,new MySqlParameter("@clientip",fangwen.ToString()));
@@ -739,10 +741,13 @@ namespace FastMovieItem
 					MhPublic.EditSmplFiles(MhPublic.GetWebSitePath()+"\\FastMovieWebSite\\movieqd",fangwen.ToString());
 					//改m3u文件里的名称
 					MhPublic.EditM3uFiles(MhPublic.GetWebSitePath()+"\\FastMovieWebSite\\movieqd",fangwen.ToString());
-
-				foreach(Form child in Application.OpenForms)
+				}
+				finally
 				{
-					child.Enabled=true;
+					foreach(Form child in Application.OpenForms)
+					{
+						child.Enabled=true;
+					}
 				}
 			}
 
