@@ -109,7 +109,7 @@ namespace FastMovieItem
                                 // querySQL already holds the join conditions plus any year, actor
                                 // and level filters, each ending in "and", so the class test is
                                 // appended after them.
-                                strSQL1 = strSQL1 + querySQL;
+                                strSQL1 = querySQL;
                                 // Class id 15 is not stored in downloadnew; it matches every class
                                 // id up to 9.
                                 if (mClassID1 == "15")
@@ -170,7 +170,7 @@ namespace FastMovieItem
                                         strSQL1 = strSQL1.Substring(0, strSQL1.Length - 3);
                                     }
                                     strSQL1 = strSQL1 + " or";
-                                    strSQL11 = strSQL1;
+                                    strSQL11 = strSQL11 + strSQL1;
                                 }
                             }
                             // Class and area clauses are joined with " or" and have no
