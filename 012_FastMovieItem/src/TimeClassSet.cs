@@ -154,14 +154,15 @@ namespace FastMovieItem
         {
             if (lboxHideClass.Items.Count > 0)
             {
-                string sSQL = "update movieclass set serverid='10'"; ;
-                MySqlHelper.ExecuteNonQuery(connectString, sSQL);
-                // Nothing is written past the reset when no time window is listed; the user is
+                // Nothing is written when no time window is listed; the user is
                 // told to add one.
                 if (al_time.Count > 0)
                 {
+                    string sSQL = "update movieclass set serverid='10'"; ;
+                    MySqlHelper.ExecuteNonQuery(connectString, sSQL);
                     bool flag = true;
                     bool chk_flag = true;
+                    timelist = MySqlHelper.ExecuteDataset(connectString, "select starttime,endtime from timetask where config='0'");
                     string starttime, endtime;
                     for (int i = 0; i < al_time.Count; i++)
                     {
@@ -170,7 +171,7 @@ namespace FastMovieItem
                         string[] str_time = al_time[i].ToString().Split('|');
                         starttime = str_time[0].ToString().Trim();
                         endtime = str_time[1].ToString().Trim();
-                        // timelist holds the windows read when the form opened, so windows already
+                        // timelist holds the windows stored when OK was pressed, so windows already
                         // stored are skipped and not inserted again.
                         for (int j = 0; j < timelist.Tables[0].Rows.Count; j++) //判断该条时间段在数据库中是否存在
                         {
@@ -320,11 +321,11 @@ namespace FastMovieItem
             try
             {
                 this.lboxClass.Items.Add(this.lboxHideClass.SelectedItem);
-                this.lboxHideClass.Items.RemoveAt(this.lboxHideClass.SelectedIndex);
                 if (this.lboxHideClass.SelectedItems.Count > 0)
                 {
                     MySqlHelper.ExecuteNonQuery(connectString, "update movieclass set serverid='10' where movieclassname=@movieclassname", new MySqlParameter("@movieclassname", this.lboxHideClass.SelectedItem.ToString()));
                 }
+                this.lboxHideClass.Items.RemoveAt(this.lboxHideClass.SelectedIndex);
             }
             catch (Exception ex)
             {
