@@ -553,6 +553,11 @@ namespace FastMovieItem
             }
             else
             {
+                for (int i = 0; i < threadCount; i++)
+                {
+                    threadb[i] = true;
+                }
+                listAllNum_ = 0;
                 b = true;
             }
         }
@@ -661,6 +666,11 @@ namespace FastMovieItem
             }
             else
             {
+                for (int i = 0; i < threadCount; i++)
+                {
+                    threadb[i] = true;
+                }
+                listAllNum_ = 0;
                 b = true;
             }
         }
@@ -698,10 +708,13 @@ namespace FastMovieItem
             // Only the first thread to get here sets the shared remaining counter to the total.
             // The timer treats the import as finished once this counter is back at 0 and every
             // threadb flag is set.
-            if (!isGetAll)
+            lock (listAllNum_o)
             {
-                isGetAll = true ;
-                listAllNum_ = num;
+                if (!isGetAll)
+                {
+                    isGetAll = true ;
+                    listAllNum_ = num;
+                }
             }
             try
             {
@@ -1776,11 +1789,14 @@ namespace FastMovieItem
                 // The last thread also takes the remainder of the integer division.
                 end = num;
             }
-            // Unlocked first-writer check, the same as in importMovieList.
-            if (!isGetAll)
+            // First-writer check under the counter lock, the same as in importMovieList.
+            lock (listAllNum_o)
             {
-                isGetAll = true;
-                listAllNum_ = num;
+                if (!isGetAll)
+                {
+                    isGetAll = true;
+                    listAllNum_ = num;
+                }
             }
             try
             {
