@@ -696,8 +696,11 @@ namespace FastMovieItem
                 if (!ilocalCanDel)
                 {
                     string iMessage = "硬盘空间已满\n且全部是不自动删除的经典大片\n请添加硬盘或手动删除";
-                    PopForm iPopForm = new PopForm(iMessage);
-                    iPopForm.Show();
+                    this.BeginInvoke((MethodInvoker)delegate
+                    {
+                        PopForm iPopForm = new PopForm(iMessage);
+                        iPopForm.Show();
+                    });
                 }
                 // Playtype is "7" unless the information table gives a value.
                 string Playtype = "7";
