@@ -436,7 +436,7 @@ namespace FastMovieItem
                     }
                     dt.Dispose();
 
-                    if (dtNew != null)
+                    if (dtNew != null || strNoImportMovieID != "")
                     {
                         try
                         {
@@ -474,7 +474,7 @@ namespace FastMovieItem
                                 sw.Close();
                             }
 
-                            dtNew.Dispose();
+                            if (dtNew != null) dtNew.Dispose();
                         }
                         catch (Exception ex) {
                             using (var sw = File.AppendText("panelDownLoad.log"))
@@ -513,6 +513,7 @@ namespace FastMovieItem
                             sw.Flush();
                             sw.Close();
                         }
+                        bIsUpTaskRun = false;
                     }
                     obj = null;
                 }
