@@ -590,7 +590,7 @@ namespace FastMovieItem
 					}
 					Invoke((MethodInvoker)delegate { _frmRM.notifyIcon1.ShowBalloonTip(1000, "提示", "更新下载列表成功!", ToolTipIcon.Info); });
 					dtIDNew.Dispose();
-					if (dtIDOpen != null)
+					if ((dtIDOpen != null) || (strClassLevels != ""))
 					{
 						#region 更新电影等级
 						try
@@ -646,7 +646,10 @@ namespace FastMovieItem
 									streamWriter12.Dispose();
 								}
 							}
-							dtIDOpen.Dispose();
+							if (dtIDOpen != null)
+							{
+								dtIDOpen.Dispose();
+							}
 						}
 						catch (Exception ex)
 						{
