@@ -117,14 +117,17 @@ namespace FastMovieItem
                         {
                             if (row["movieid"].ToString() != "")
                             {
-                                str.Replace("'" + row["movieid"].ToString() + "'", "").Replace(",,", ",");
+                                str = str.Replace("'" + row["movieid"].ToString() + "'", "").Replace(",,", ",");
                             }
                         }
 
                         // Removes leading and trailing commas so the IN list is well formed.
                         str = str.TrimEnd(new char[] { ',' }).TrimStart(new char[] { ',' });
 
-                        MySqlHelper.ExecuteNonQuery(connectionString, "update downloadext set movielevel=9 where movieid in (" + str + ")", null);
+                        if (str != "")
+                        {
+                            MySqlHelper.ExecuteNonQuery(connectionString, "update downloadext set movielevel=9 where movieid in (" + str + ")", null);
+                        }
 
 
                         // The remote call is made only for a positive surplus, together with the
