@@ -375,6 +375,16 @@ namespace FastMovieItem
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
+        private static bool HasAlbumId(string albumIds, string albumId)
+        {
+            foreach (string s in albumIds.Split('|'))
+            {
+                if (s.Trim() == albumId)
+                    return true;
+            }
+            return false;
+        }
+
         /// <summary>
         /// Syncs albums from the service, then album memberships and counts, then missing movie
         /// pictures, then re-imports finished downloads. Each row has its own try, so one bad row
@@ -517,12 +527,14 @@ namespace FastMovieItem
                                     if (dr["albumid"].ToString() != "")//这个专辑id不为空
                                     {
                                         // The album id is matched as a substring, so id "12" also
-                                        // selects movies whose albumids text is "3,112". Any movie
-                                        // found here is checked again against the local row before
-                                        // the count changes.
+                                        // selects movies whose albumids text is "3|112". Any movie
+                                        // found here is checked again for the whole id before the
+                                        // count changes.
                                         DataRow[] dra11 = dtAlbumIds.Select("albumids like '%" + dr["albumid"].ToString() + "%'");   //在网站影片中遍历  影片的专辑ID
                                         foreach (DataRow dr11 in dra11)
                                         {
+                                            if (!HasAlbumId(dr11["albumids"].ToString(), dr["albumid"].ToString()))
+                                                continue;
                                             // The movie must exist locally. Service memberships
                                             // for movies not in the local catalogue are ignored.
                                             DataRow[] dra111 = dtb11.Select("movieid='" + dr11["id"].ToString() + "'");   //在本地影片中遍历  影片ID
@@ -532,7 +544,7 @@ namespace FastMovieItem
                                                 // raised only when the local albumids lacks the id.
                                                 // Running the pass twice therefore does not add 1
                                                 // twice for the same movie.
-                                                if (!dra111[0]["albumids"].ToString().Contains(dr["albumid"].ToString()))//如果本地数据库影片对应专辑ID不包含 专辑id
+                                                if (!HasAlbumId(dra111[0]["albumids"].ToString(), dr["albumid"].ToString()))//如果本地数据库影片对应专辑ID不包含 专辑id
                                                 {
                                                     try
                                         {
@@ -568,6 +580,8 @@ namespace FastMovieItem
                                         DataRow[] dra = dtb11.Select("albumids like '%" + dr["albumid"].ToString() + "%'");   //在本地影片中遍历  影片ID
                                         foreach (DataRow dr1 in dra)
                                         {
+                                            if (!HasAlbumId(dr1["albumids"].ToString(), dr["albumid"].ToString()))
+                                                continue;
                                             DataRow[] dra1 = dtAlbumIds.Select("id='" + dr1["movieid"].ToString() + "'");//在网站影片中遍历  影片的专辑ID
                                             if (dra1.Length > 0)
                                             {
@@ -575,7 +589,7 @@ namespace FastMovieItem
                                                 // knows the movie but its albumids no longer hold
                                                 // this album. Movies missing from the service data
                                                 // are left alone.
-                                                if (!dra1[0]["albumids"].ToString().Contains(dr["albumid"].ToString()))
+                                                if (!HasAlbumId(dra1[0]["albumids"].ToString(), dr["albumid"].ToString()))
                                                 {
                                                     try
                                                     {
