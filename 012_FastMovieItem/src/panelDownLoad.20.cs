@@ -100,7 +100,7 @@ namespace FastMovieItem
                             {
                                 //插入
                                 MySqlHelper.ExecuteNonQuery(connectionString, "insert into album_m(albumID, albumName, albumIntroduced, albumPic, albumClass, updateTime, letters,albumClass1,albumClass2,albumClass_Order) values(@albumID,@albumName,@albumIntroduced,@albumPic,@albumClass,@updateTime,@letters,@albumClass1,@albumClass2,@albumClass_Order)", GetAlbumParameters(dr));
-                                ReOperalbumPIC(dr["albumid"].ToString());
+                                ReOperalbumPICPhone(dr["albumid"].ToString());
                                 // The flag marks that album data changed. Only then does the
                                 // movie-to-album linking pass below run.
                                 if (!bQueryAlbum)
