@@ -328,7 +328,7 @@ namespace FastMovieItem
                             this.DeleteALLMovie(dr, false);
                         }
                     }
-                    MySqlHelper.ExecuteNonQuery(connectionString, "update downloadnew set state=3 where movieid=@movieid", new MySqlParameter("@movieid", smoviename));
+                    MySqlHelper.ExecuteNonQuery(connectionString, "update downloadnew set state=3 where movieid=@movieid", new MySqlParameter("@movieid", smovieid));
                 }
             }
             catch (System.Exception e)
@@ -387,7 +387,7 @@ namespace FastMovieItem
                             this.DeleteALLMoviePhone(dr);
                         }
                     }
-                    MySqlHelper.ExecuteNonQuery(connectionString, "update downloadnew_m set state=3 where movieid=@movieid", new MySqlParameter("@movieid", smoviename));
+                    MySqlHelper.ExecuteNonQuery(connectionString, "update downloadnew_m set state=3 where movieid=@movieid", new MySqlParameter("@movieid", smovieid));
                 }
             }
             catch (System.Exception e)
