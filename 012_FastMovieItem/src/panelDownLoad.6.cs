@@ -533,6 +533,8 @@ namespace FastMovieItem
                     if (i >= 6)
                     {
                         setDeleteLog("panelDownload.log", " 开始下载出错,磁盘空间不足，请手动删除！");
+                        FTKernelAPI.FTK_Downloader_Close(k_downer);
+                        FTKernelAPI.FTK_Torrent_Close(k_torrent);
                         return;
                     }
                 }
@@ -550,6 +552,8 @@ namespace FastMovieItem
                             sw.Flush();
                             sw.Close();
                         }
+                        FTKernelAPI.FTK_Downloader_Close(k_downer);
+                        FTKernelAPI.FTK_Torrent_Close(k_torrent);
                         return;
                     }
                     bool ifcan = GetIfCanDel();
@@ -561,6 +565,8 @@ namespace FastMovieItem
                             sw.Flush();
                             sw.Close();
                         }
+                        FTKernelAPI.FTK_Downloader_Close(k_downer);
+                        FTKernelAPI.FTK_Torrent_Close(k_torrent);
                         return;
                     }
                 }
