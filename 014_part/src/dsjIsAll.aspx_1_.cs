@@ -91,7 +91,7 @@ public partial class lanbedexAdmin_dsjIsAll : System.Web.UI.Page
                 string dengji = "级别：" + dt.Tables[0].Rows[i]["userLevelName"].ToString();
                 string name = dt.Tables[0].Rows[i]["movieName"].ToString();
                 sb.Append("<td><div>\n<script language=\"JavaScript\">\n");
-                sb.AppendFormat("writeTip('{0}','{1}','{2}','{3}','{4}','{5}','{6}');\n", id, zhuyan, caidi, niandai, fenlei, dengji, name);
+                sb.AppendFormat("writeTip('{0}','{1}','{2}','{3}','{4}','{5}','{6}');\n", jsEncode(id), jsEncode(zhuyan), jsEncode(caidi), jsEncode(niandai), jsEncode(fenlei), jsEncode(dengji), jsEncode(name));
                 sb.Append("</script>\n</div></td>");
                 sb.Append("<td>" + dt.Tables[0].Rows[i]["HitCount"].ToString() + "</td>");
                 sb.Append("<td>" + dt.Tables[0].Rows[i]["MovieJoinTime"].ToString() + "</td>");
@@ -137,6 +137,18 @@ public partial class lanbedexAdmin_dsjIsAll : System.Web.UI.Page
         return sb.ToString();
     }
     #endregion
+    private static string jsEncode(string s)
+    {
+        StringBuilder r = new StringBuilder();
+        foreach (char c in s)
+        {
+            if (c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' || c == '&' || c < ' ' || c == '\u2028' || c == '\u2029')
+                r.AppendFormat("\\u{0:x4}", (int)c);
+            else
+                r.Append(c);
+        }
+        return r.ToString();
+    }
     protected void Button1_Click(object sender, EventArgs e)
     {
         if (this.txtMovieInfo.Text.Trim() != "")
