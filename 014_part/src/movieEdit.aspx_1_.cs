@@ -191,8 +191,8 @@ public partial class lanbedexAdmin_movieEdit : System.Web.UI.Page
         {
             lanbedexConnMySqlDB.excuteSqlStr(updateSqlstr);
             Response.Write("<script>alert('成功！');self.close();window.dialogArguments.location='moviesRun.aspx?pageIndex=" +
-                pageIndex + "&movieClassID=" + _movieClassID + "&movieInfoIndex=" + _movieInfoIndex +
-                "&searchStr=" + searchStr + "'</script>");
+                HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(pageIndex)) + "&movieClassID=" + _movieClassID + "&movieInfoIndex=" + _movieInfoIndex +
+                "&searchStr=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(searchStr)) + "'</script>");
         }
         catch
         {
