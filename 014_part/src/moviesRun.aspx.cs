@@ -115,7 +115,7 @@ public class lanbedexAdmin_moviesRun : System.Web.UI.Page
                 string movieTipName = ds.Tables[0].Rows[i]["movieName"].ToString();
                 sb.Append("<td><div>\n" +
                 "<script language=\"JavaScript\">\n");
-                sb.AppendFormat("writeTip('{0}','{1}','{2}','{3}','{4}','{5}','{6}');\n", movieTipID, movieTipPlayer, movieTipArea, movieTipAge, movieTipClass, movieTipLevel, movieTipName);
+                sb.AppendFormat("writeTip('{0}','{1}','{2}','{3}','{4}','{5}','{6}');\n", HttpUtility.JavaScriptStringEncode(movieTipID), HttpUtility.JavaScriptStringEncode(movieTipPlayer), HttpUtility.JavaScriptStringEncode(movieTipArea), HttpUtility.JavaScriptStringEncode(movieTipAge), HttpUtility.JavaScriptStringEncode(movieTipClass), HttpUtility.JavaScriptStringEncode(movieTipLevel), HttpUtility.JavaScriptStringEncode(movieTipName));
                 sb.Append("</script>\n" +
                 "</div></td>");
                 sb.Append("<td>" + ds.Tables[0].Rows[i]["HitCount"].ToString() + "</td>");
