@@ -12,9 +12,9 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
     LanbeDexConnMySqlDB lanbedexConnMySqlDB = new LanbeDexConnMySqlDB();
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();
         if (!IsPostBack)
         {
-            Class1.isAdmin();
             string adminInfo = "您上次登录时间是："
                 + Session["adminEndTime"].ToString()
                 + " 登录ip是：" + Session["adminEndIP"].ToString()
@@ -70,8 +70,8 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
                 {
                     sb.Append("<tr>");
                     sb.AppendFormat("<td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td><a href='{4}' target='_blank'>{4}</a></td>",
-                        dt.Rows[j]["UserName"].ToString(), dt.Rows[j]["UserAddress"].ToString(), dt.Rows[j]["LoginTime"].ToString(),
-                        dt.Rows[j]["LastActiveTime"].ToString(), dt.Rows[j]["LastActiveURL"].ToString());
+                        HttpUtility.HtmlEncode(dt.Rows[j]["UserName"].ToString()), HttpUtility.HtmlEncode(dt.Rows[j]["UserAddress"].ToString()), HttpUtility.HtmlEncode(dt.Rows[j]["LoginTime"].ToString()),
+                        HttpUtility.HtmlEncode(dt.Rows[j]["LastActiveTime"].ToString()), HttpUtility.HtmlEncode(dt.Rows[j]["LastActiveURL"].ToString()));
                     sb.Append("</tr>");
                 }
                 sb.AppendFormat("<tr><td colspan=\"5\">总共在线人数：{0}&nbsp;&nbsp;&nbsp;&nbsp;<a href='usersOnLine.aspx'>查看更多</a></td></tr>", dt.Rows.Count.ToString());
