@@ -58,8 +58,8 @@ public partial class lanbedexAdmin_userDelete : System.Web.UI.Page
                         lanbedexConnMySqlDB.excuteSqlStr(updateSqlstr);
                         delInfo = "删除成功！";
                         jsStr += "self.close(); " +
-                            "window.dialogArguments.location='usersRun.aspx?pageIndex=" + pageIndex +
-                                "&userLevelID=" + userLevelID + "&sortID=" + sortID + "&searchStr=" + searchStr + "';";
+                            "window.dialogArguments.location='usersRun.aspx?pageIndex=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(pageIndex)) +
+                                "&userLevelID=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(userLevelID)) + "&sortID=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(sortID)) + "&searchStr=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(searchStr)) + "';";
                     }
                     catch
                     {
