@@ -27,6 +27,7 @@ public class lanbedexAdmin_userEdit : System.Web.UI.Page
         this.Page.Response.Expires = 0;
         if (!IsPostBack)
         {
+            Class1.isAdmin();
             string userID = Request.QueryString["userID"] ?? "";
             if (userID != "")
             {
