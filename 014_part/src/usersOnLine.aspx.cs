@@ -28,7 +28,7 @@ public class lanbedexAdmin_usersOnLine : System.Web.UI.Page
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     sb.Append("<tr>");
-                    sb.AppendFormat("<td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td><a href='{4}' target='_blank'>{4}</a></td>", dt.Rows[i]["UserName"].ToString(), dt.Rows[i]["UserAddress"].ToString(), dt.Rows[i]["LoginTime"].ToString(), dt.Rows[i]["LastActiveTime"].ToString(), dt.Rows[i]["LastActiveURL"].ToString());
+                    sb.AppendFormat("<td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td><a href=\"{4}\" target='_blank'>{4}</a></td>", HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString()), HttpUtility.HtmlEncode(dt.Rows[i]["UserAddress"].ToString()), HttpUtility.HtmlEncode(dt.Rows[i]["LoginTime"].ToString()), HttpUtility.HtmlEncode(dt.Rows[i]["LastActiveTime"].ToString()), HttpUtility.HtmlEncode(dt.Rows[i]["LastActiveURL"].ToString()));
                     sb.Append("</tr>");
                 }
                 sb.AppendFormat("<tr><td colspan=\"5\">总共在线人数：{0}</td></tr>", dt.Rows.Count.ToString());
