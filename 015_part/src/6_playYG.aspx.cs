@@ -18,7 +18,7 @@ public partial class playYG : System.Web.UI.Page
             string url = "";
             try
             {
-                url = Request.UrlReferrer.ToString();
+                url = Request.Url.ToString();
             }
             catch
             {
