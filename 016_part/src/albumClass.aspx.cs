@@ -32,13 +32,13 @@ public partial class albumClass : System.Web.UI.Page
                 album_count = ds.Tables[0].Rows.Count;
                 if (album_count > 0)
                 {
-                    movieClass += (albumClass + ":");
+                    movieClass += (Server.HtmlEncode(albumClass) + ":");
                     for (int j = 0; j < album_count; j++)
                     {
 
                         albumID = ds.Tables[0].Rows[j]["albumID"].ToString();
                         albumName = ds.Tables[0].Rows[j]["albumName"].ToString();
-                        movieClass += string.Format("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\">{2}</a>&nbsp;&nbsp;", albumID, albumName, albumName);
+                        movieClass += string.Format("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\">{2}</a>&nbsp;&nbsp;", Server.UrlEncode(albumID), Server.UrlEncode(albumName), Server.HtmlEncode(albumName));
                     }
                     movieClass += "<br /><br />";
                 }
@@ -57,13 +57,13 @@ public partial class albumClass : System.Web.UI.Page
                 album_count = ds.Tables[0].Rows.Count;
                 if (album_count > 0)
                 {
-                    tvClass += (albumClass + ":");
+                    tvClass += (Server.HtmlEncode(albumClass) + ":");
                     for (int j = 0; j < album_count; j++)
                     {
 
                         albumID = ds.Tables[0].Rows[j]["albumID"].ToString();
                         albumName = ds.Tables[0].Rows[j]["albumName"].ToString();
-                        tvClass += string.Format("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\">{2}</a>&nbsp;&nbsp;", albumID, albumName, albumName);
+                        tvClass += string.Format("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\">{2}</a>&nbsp;&nbsp;", Server.UrlEncode(albumID), Server.UrlEncode(albumName), Server.HtmlEncode(albumName));
                     }
                     tvClass += "<br /><br />";
                 }
