@@ -48,8 +48,8 @@ public partial class album : System.Web.UI.Page
                     // backslash is treated as missing and shows the placeholder image.
                     albumPic = albumPic.Contains("\\") ? "../pic/" + albumPic.Substring(albumPic.LastIndexOf("\\") + 1) : "images/nopicture.jpg";
                     
-                    str.AppendFormat("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\"><img alt=\"{2}\" src=\"{3}\" onerror=\"src='images/nopicture.jpg'\" /></a>", albumId, albumName, albumName, albumPic);
-                    str.AppendFormat("<h3><a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\" title=\"{2}\">{3}</a></h3>", albumId, albumName, albumName, albumName);
+                    str.AppendFormat("<a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\"><img alt=\"{2}\" src=\"{3}\" onerror=\"src='images/nopicture.jpg'\" /></a>", albumId, Server.UrlEncode(albumName), HttpUtility.HtmlEncode(albumName), albumPic);
+                    str.AppendFormat("<h3><a href=\"mvlist_tag.aspx?albumID={0}&albumName={1}\" title=\"{2}\">{3}</a></h3>", albumId, Server.UrlEncode(albumName), HttpUtility.HtmlEncode(albumName), HttpUtility.HtmlEncode(albumName));
                     str.Append("</div>");
                 }
             }
