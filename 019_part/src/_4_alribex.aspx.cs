@@ -50,9 +50,9 @@ public partial class _4_alribex : System.Web.UI.Page
 
                     returnValue += "<div class=\"mDisplayOne zhanweiW\"><div class=\"picDiv\">";
                     returnValue += string.Format("<a target=\"_blank\" href=\"../turn.aspx?movieID={0}\" title=\"{1}\" target=\"_blank\"><img src=\"{2}\" alt=\"{3}\" onerror=\"src='images/nopicture.jpg'\" /><span class=\"mTipBottom\">{4}</span></a>",
-                                movieID, movieName, moviePlacard, movieName, movieClassName);
+                                movieID, HttpUtility.HtmlEncode(movieName), HttpUtility.HtmlEncode(moviePlacard), HttpUtility.HtmlEncode(movieName), movieClassName);
                     returnValue += string.Format("</div><span><a target=\"_blank\" href=\"../turn.aspx?movieID={0}\" target=\"_blank\" title=\"{1}\">{2}</a></span></div>",
-                            movieID, movieName, movieName);
+                            movieID, HttpUtility.HtmlEncode(movieName), HttpUtility.HtmlEncode(movieName));
                 }
             }
             else
