@@ -944,6 +944,7 @@ namespace ImportProgram
                         {
                             sw.WriteLine(DateTime.Now.ToString() + " " + mi.MovieName + "数据没加入:" + ee.Message);
                         }
+                        return;
                     }
                     
                     //对album表进行修改
@@ -958,8 +959,8 @@ namespace ImportProgram
                         // skipped, and parameter names are numbered only over non-empty pieces,
                         // e.g. "|a|b|" gives ?albumID1 for a and ?albumID2 for b.
                         string[] ddd = mi.AlbumIDs.Split('|');
-                        // Each listed album gets movieCount raised by one even if the movie insert
-                        // above failed, because that failure is only logged.
+                        // Each listed album gets movieCount raised by one; this is reached only
+                        // when the movie insert above succeeded.
                         sql1 = string.Format("update album set localUpdateTime='{0}',movieCount=movieCount+1 where",DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                         int ii = 0;
                         foreach(string dd in ddd)
@@ -1189,8 +1190,8 @@ namespace ImportProgram
                         foreach (MySqlParameter parm in spt)
                             mycmd.Parameters.Add(parm);
                     }
-                    // A failed movie insert is only logged and the transaction continues, so the
-                    // album and child inserts can still be committed without the movie row.
+                    // A failed movie insert is logged, the transaction is rolled back and no
+                    // album or child rows are written.
                     try
                     {                  
                         mycmd.ExecuteNonQuery();
@@ -1201,6 +1202,9 @@ namespace ImportProgram
                         {
                             sw.WriteLine(DateTime.Now.ToString() + " " + mi.MovieName + "数据没加入");
                         }
+                        sqlTrans.Rollback();
+                        mycon.Close();
+                        return;
                     }
                     
                     //对album表进行修改
@@ -1252,6 +1256,8 @@ namespace ImportProgram
                     IDictionaryEnumerator idicEnumerator = hashTable.GetEnumerator();
                     if(hashTable.Count>0)
                     {
+                        try
+                        {
                         while(idicEnumerator.MoveNext())
                         {
                             string partNumber = idicEnumerator.Value.ToString().Replace(@"\", @"\\");
@@ -1266,10 +1272,16 @@ namespace ImportProgram
                             mycmd11.Parameters.AddWithValue("?PartNumber", partNumber1);
                             mycmd11.Parameters.AddWithValue("?SavePath", idicEnumerator.Value.ToString());
                             mycmd11.Parameters.AddWithValue("?MovieID", theMovieId);
-                            // An exception here skips the commit and reaches the outer catch,
-                            // which logs it without rolling back or closing the connection opened
-                            // above.
+                            // An exception here skips the commit; the transaction is rolled back
+                            // and the connection closed before the outer catch logs it.
                             mycmd11.ExecuteNonQuery();
+                        }
+                        }
+                        catch
+                        {
+                            sqlTrans.Rollback();
+                            mycon.Close();
+                            throw;
                         }
                     }
 
