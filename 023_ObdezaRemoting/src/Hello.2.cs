@@ -539,9 +539,9 @@ namespace Obdeza.Remoting
             //中文标点符号
             if (moviename.Contains("《") && moviename.Contains("》"))
             {
-                // Only the last 《 and the last 》 are used.
-                int startI = moviename.LastIndexOf('《') + 1;
+                // Only the last 》 and the last 《 before it are used.
                 int endI = moviename.LastIndexOf('》');
+                int startI = moviename.LastIndexOf('《', endI) + 1;
                 int len = endI - startI;
                 string chinese = moviename.Substring(startI, len);
                 // Each space-separated word is tried on its own, and the first word that matches
@@ -619,7 +619,7 @@ namespace Obdeza.Remoting
                                             // A bracketed span that contains a key.txt word is
                                             // removed whole. For example, with the key "hd",
                                             // "film[hd]" becomes "film".
-                                            if (srt.Contains(keys2[k].ToString().ToLower()))
+                                            if (keys2[k].Length > 0 && srt.Contains(keys2[k].ToString().ToLower()))
                                             {
                                                 YESNO++;
                                                 moviename = moviename.Remove(jsu, lenn);
