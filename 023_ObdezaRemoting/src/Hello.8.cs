@@ -372,6 +372,8 @@ namespace Obdeza.Remoting
         /// <returns></returns>
         public byte[] GetFile(string filePath)
         {
+            if (!IsPicturePath(filePath))
+                return null;
             if (File.Exists(filePath))
             {
                 FileInfo fileInfo = new FileInfo(filePath);
@@ -383,6 +385,28 @@ namespace Obdeza.Remoting
                 }
             }
             return null;
+        }
+
+        // Only the poster and album picture paths that the movie databases hold are read.
+        private bool IsPicturePath(string filePath)
+        {
+            string[] sqls = { "select count(*) from movieinfo where MoviePlacard = ?path", "select count(*) from album where albumPic = ?path" };
+            string[][] conns = { new string[] { connectionString, connectionStringd, connectionStringw }, new string[] { connSearchMovie, connectionStringd, connectionStringw } };
+            for (int i = 0; i < sqls.Length; i++)
+            {
+                foreach (string conn in conns[i])
+                {
+                    try
+                    {
+                        if (Convert.ToInt32(MySqlHelper.ExecuteScalar(conn, sqls[i], new MySqlParameter("?path", filePath))) > 0)
+                            return true;
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            return false;
         }
         /// <summary>
         /// 从服务端获取封面文件
