@@ -167,7 +167,7 @@ namespace Obdeza.Remoting
         {
             try
             {
-                string sql = "select MovieID from " + table + " where MovieID =?MovieID";
+                string sql = "select MovieID from `" + (table ?? "").Replace("`", "``") + "` where MovieID =?MovieID";
                 DataSet _dataset = MySqlHelper.ExecuteDataset(connectionString, sql, new MySqlParameter("?MovieID", movieID ?? ""));
                 if (_dataset.Tables[0].Rows.Count > 0)
                 { return true; }
