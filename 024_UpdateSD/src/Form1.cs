@@ -22,6 +22,7 @@ namespace UpdateSD
         string ProvisionalTorrent = Application.StartupPath + @"\UpdateSD.torrent";
         private Common c = new Common();
         private ServiceController detectService = new ServiceController("Detect Service");
+        private static FTKernelAPI.FTK_CALLBACK_FUNC s_cntFunc;
         
 
         public Form1()
@@ -90,7 +91,7 @@ namespace UpdateSD
                 {
                     FTKernelAPI.FTK_Context_Run();
                     Debug.Assert(FTKernelAPI.FTK_FTK_Context_IsRunning());
-                    FTKernelAPI.FTK_CALLBACK_FUNC func = ftk_cnt_func;
+                    FTKernelAPI.FTK_CALLBACK_FUNC func = s_cntFunc = ftk_cnt_func;
                     FTKernelAPI.FTK_Context_NotifyCB(func);
 
                 }
