@@ -87,7 +87,7 @@ namespace FastMovieItem
             Match m = reg.Match(_url);
             if (m.Success)
             {
-                videoId = m.Groups[1].Value;
+                videoId = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
                 return true;
             }
             else
