@@ -95,8 +95,8 @@ namespace FastMovieItem
                 else if (string.Equals(item.Replace("-", "").Replace("/", ""), "stop"))
                 {
                     //退出程序
-                    IntPtr hwnd = Program.FindWindow("WindowsForms10.Window.8.app.0.378734a", "迅捷缓存下载");
-                    // If no window has that class and title, there is nothing to stop.
+                    IntPtr hwnd = Program.FindWindow(null, "迅捷缓存下载");
+                    // If no window has that title, there is nothing to stop.
                     if (hwnd == IntPtr.Zero)
                     {
                         return;
