@@ -17,9 +17,9 @@ public partial class m_Default : System.Web.UI.Page
 
         string sqlstr1 = "select name,ad,homepage from information limit 1;";
         dSet = LanbeDexConnDB.getMySqlDataSet(sqlstr1);
-        string netBarName = dSet.Tables[0].Rows[0]["name"].ToString();
-        string gg = dSet.Tables[0].Rows[0]["ad"].ToString();
-        string homepage = dSet.Tables[0].Rows[0]["homepage"].ToString();
+        string netBarName = dSet.Tables[0].Rows.Count > 0 ? dSet.Tables[0].Rows[0]["name"].ToString() : "";
+        string gg = dSet.Tables[0].Rows.Count > 0 ? dSet.Tables[0].Rows[0]["ad"].ToString() : "";
+        string homepage = dSet.Tables[0].Rows.Count > 0 ? dSet.Tables[0].Rows[0]["homepage"].ToString() : "";
 
         if (homepage == "1")
         {
@@ -78,8 +78,8 @@ public partial class m_Default : System.Web.UI.Page
                 }
 
                 str += "<div class=\"movieListOne\">";
-                str += string.Format("<p class=\"moviePic\"><a href=\"mv.aspx?movieID={0}\"><img alt=\"{1}\" src=\"{2}\" /></a></p>", movieID, movieName, pic);
-                str += string.Format("<p class=\"movieName\"><a href=\"mv.aspx?movieID={0}\">{1}</a></p>", movieID, movieName);
+                str += string.Format("<p class=\"moviePic\"><a href=\"mv.aspx?movieID={0}\"><img alt=\"{1}\" src=\"{2}\" /></a></p>", movieID, HttpUtility.HtmlEncode(movieName), HttpUtility.HtmlEncode(pic));
+                str += string.Format("<p class=\"movieName\"><a href=\"mv.aspx?movieID={0}\">{1}</a></p>", movieID, HttpUtility.HtmlEncode(movieName));
                 str += "</div>";
 
             }
