@@ -102,7 +102,7 @@ public partial class m_hiddenMvList : System.Web.UI.Page
                 sb.AppendLine(string.Format("<movieID>{0}</movieID>", movieID)); 
 
                 moviename = dSet.Tables[0].Rows[i]["movieName"].ToString();
-                sb.AppendLine(string.Format("<movieName>{0}</movieName>", moviename)); 
+                sb.AppendLine(string.Format("<movieName>{0}</movieName>", System.Security.SecurityElement.Escape(moviename))); 
 
                 MoviePlacard = dSet.Tables[0].Rows[i]["MoviePlacard"].ToString();
                 if (MoviePlacard.Contains(@"\"))
