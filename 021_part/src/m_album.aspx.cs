@@ -43,7 +43,7 @@ public partial class m_album : System.Web.UI.Page
                     albumClassID = dSet.Tables[0].Rows[i]["albumID"].ToString();
                     albumClassName = dSet.Tables[0].Rows[i]["albumName"].ToString();
 
-                    albumClassHtml.AppendFormat("<a href=\"albumList.aspx?albumID={0}&albumName={1}\"><span class=\"al\">{1}</span><span class=\"ar\">》</span></a>", albumClassID, albumClassName);
+                    albumClassHtml.AppendFormat("<a href=\"albumList.aspx?albumID={0}&albumName={1}\"><span class=\"al\">{2}</span><span class=\"ar\">》</span></a>", albumClassID, Server.UrlEncode(albumClassName), HttpUtility.HtmlEncode(albumClassName));
                 }
             }
             else {
