@@ -47,10 +47,10 @@ public partial class m_albumList : System.Web.UI.Page
                     hitCount = dSet.Tables[0].Rows[i]["hitCount"].ToString();
 
                     albumListStr += "<a href=\"mv.aspx?movieID=" + movieID + "\">";
-                    albumListStr += "    <img src=\"" + moviePlacard + "\" alt=\"" + movieName + "\" />";
+                    albumListStr += "    <img src=\"" + HttpUtility.HtmlEncode(moviePlacard) + "\" alt=\"" + HttpUtility.HtmlEncode(movieName) + "\" />";
                     albumListStr += "    <span class=\"mvInfo\">";
-                    albumListStr += "        <h3>" + movieName + "</h3><br />";
-                    albumListStr += "        <span>演员：" + moviePlayer + "</span><br />";
+                    albumListStr += "        <h3>" + HttpUtility.HtmlEncode(movieName) + "</h3><br />";
+                    albumListStr += "        <span>演员：" + HttpUtility.HtmlEncode(moviePlayer) + "</span><br />";
                     albumListStr += "        <span>更新：" + movieJoinTime + "</span><br />";
                     albumListStr += "        <span>播放：" + hitCount + "次</span>";
                     albumListStr += "    </span>";
