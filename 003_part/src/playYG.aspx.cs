@@ -18,7 +18,7 @@ public partial class playYG : System.Web.UI.Page
             string referFOrCur = "";
             try
             {
-                referFOrCur = Request.UrlReferrer.ToString();
+                referFOrCur = Request.Url.ToString();
             }
             catch
             {
