@@ -158,12 +158,12 @@ public partial class MoviePlayPage : System.Web.UI.Page
             {
                 Response.Redirect("Error.htm");
             }
-            /*截取上次访问连接*/
+            /*截取本次访问连接*/
 
             #region 判断访问来源，取得ip地址
             try
             {
-                netType = Request.UrlReferrer.ToString();
+                netType = Request.Url.ToString();
             }
             catch
             {
