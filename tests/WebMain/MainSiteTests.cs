@@ -120,7 +120,7 @@ namespace Tests.WebMain
         public void AlbumsListTheirTitles()
         {
             string albums = web.Get(template + "/album.aspx?albumClass=" + Browser.Q("经典系列"));
-            Assert.Contains("mvlist_tag.aspx?albumID=" + Album + "&albumName=网测系列", albums);
+            Assert.Contains("mvlist_tag.aspx?albumID=" + Album + "&albumName=" + Browser.Q("网测系列"), albums);
             Assert.Contains("src=\"../pic/al.jpg\"", albums);
             string list = web.Get(template + "/mvlist_tag.aspx?albumID=" + Album + "&albumName=" + Browser.Q("网测系列"));
             Assert.Contains("网测电影甲", list);
@@ -130,7 +130,7 @@ namespace Tests.WebMain
         [Fact]
         public void AlbumIndexIsShownOutsideEditionThree()
         {
-            Db.WithInformation("versionID", 1, () => Assert.Contains("经典系列:<a href=\"mvlist_tag.aspx?albumID=" + Album + "&albumName=网测系列\">", web.Get(template + "/albumClass.aspx")));
+            Db.WithInformation("versionID", 1, () => Assert.Contains("经典系列:<a href=\"mvlist_tag.aspx?albumID=" + Album + "&albumName=" + Browser.Q("网测系列") + "\">", web.Get(template + "/albumClass.aspx")));
             Db.WithInformation("versionID", 3, () => Assert.DoesNotContain("网测系列", web.Get(template + "/albumClass.aspx")));
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Tests.WebAdmin;
 using Xunit;
 
@@ -63,8 +64,8 @@ namespace Tests.WebMobile
                 WebSession.Exec("insert into album_m(albumID,albumName,albumClass,movieCount,letters) values(@0,@1,'国外明星',1,'a')", AlbumID, Tag + "专辑");
                 var web = new WebSession();
                 web.Get("m/album.aspx?albumClass=" + WebSession.Encode("国外明星"));
-                Assert.Contains("albumList.aspx?albumID=" + AlbumID + "&albumName=" + Tag + "专辑", web.Html);
-                web.Get("m/albumList.aspx?albumID=" + AlbumID + "&albumName=" + WebSession.Encode(Tag + "专辑"));
+                Assert.Contains("<span class=\"al\">" + Tag + "专辑</span>", web.Html);
+                web.Get("m/" + Regex.Match(web.Html, "albumList.aspx\\?albumID=" + AlbumID + "&albumName=[^\"]*").Value);
                 Assert.Contains("<h2>" + Tag + "专辑</h2>", web.Html);
                 Assert.Contains("mv.aspx?movieID=" + id, web.Html);
                 Assert.Contains("演员：演员甲", web.Html);
