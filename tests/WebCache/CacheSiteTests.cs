@@ -189,6 +189,8 @@ namespace Tests.WebCache
                 AddHit(AddFile(tag + "缓存" + i + ".mp4", 1, DateTime.Now.AddMinutes(-i), i), DateTime.Now.AddMinutes(-i));
                 AddDownload(tag + "缓存d" + i + ".mp4", 1, DateTime.Now.AddMinutes(-i));
             }
+            AddHit(AddFile(tag + " & f.mp4", 1, DateTime.Now, 0), DateTime.Now);
+            AddDownload(tag + " & d.mp4", 1, DateTime.Now);
             foreach (string list in new[] { "getDB_getFileInfo", "getDB_getHitInfo", "getDB_getCacheInfo" })
             {
                 // the file-name filter as cache.js q() sends it, in the page's encoding
@@ -197,6 +199,7 @@ namespace Tests.WebCache
                 Assert.Equal(tag + "缓存" + (list == "getDB_getCacheInfo" ? "d0" : "0") + ".mp4", Text(first, "/root/result/fileName"));
                 Assert.Equal(2, first.SelectNodes("/root/result").Count);
                 Assert.Equal(1, web.Xml(list + ".aspx?showNum=2&pageNum=2&fileName=" + tag + "%BB%BA%B4%E6").SelectNodes("/root/result").Count);
+                Assert.Equal(tag + " & " + (list == "getDB_getCacheInfo" ? "d" : "f") + ".mp4", Text(web.Xml(list + ".aspx?showNum=2&pageNum=1&fileName=" + tag + "%20%26"), "/root/result/fileName"));
             }
         }
 

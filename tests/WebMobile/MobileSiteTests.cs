@@ -130,6 +130,9 @@ namespace Tests.WebMobile
                 Assert.Equal(2, web.Html.Split(new[] { "<movie>" }, StringSplitOptions.None).Length - 1);
                 web.Get("m/hiddenMvList.aspx?typeID=15&areaID=12&timeID=2001");
                 Assert.Contains("<movieName>" + Tag + "x</movieName>", web.Html);
+                AddMovie(Tag + "y & z", 9, 12);
+                web.Get("m/hiddenMvList.aspx?typeID=9&areaID=12");
+                Assert.Contains("<movieName>" + Tag + "y &amp; z</movieName>", web.Html);
             }
             finally { Drop(); }
         }
