@@ -133,7 +133,7 @@ public class mv : System.Web.UI.Page
             }
             try
             {
-                strWjurl = Request.UrlReferrer.ToString();
+                strWjurl = Request.Url.ToString();
             }
             catch
             {
