@@ -18,9 +18,9 @@ public class lanbedexAdmin_adminRun : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();
         if (!IsPostBack)
         {
-            Class1.isAdmin();
             string adminInfo = "您上次登录时间是：" + Session["adminEndTime"].ToString() + " 登录ip是：" + Session["adminEndIP"].ToString() + " 总共登陆了 " + Session["adminLoginCount"].ToString() + " 次";
             this.ViewState.Add("adminInfo", adminInfo);
             txtName.Text = Session["adminName"].ToString();
