@@ -14,9 +14,9 @@ public partial class lanbedexAdmin_ipAreasRun : System.Web.UI.Page
     LanbeDexConnMySqlDB lanbedexConnMySqlDB = new LanbeDexConnMySqlDB();
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();//判断登录账号有没有权限操作这个页面
         if (!IsPostBack)
         {
-            Class1.isAdmin();//判断登录账号有没有权限操作这个页面
             ddlIpProperty.Items.Clear();
             ddlIpProperty.Items.Add("选择属性");
             ddlIpProperty.Items.Add("允许访问");
