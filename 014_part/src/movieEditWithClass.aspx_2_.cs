@@ -15,9 +15,9 @@ public partial class lanbedexAdmin_movieEditWithClass : System.Web.UI.Page
     //页面第一次加载
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();
         if (!IsPostBack)
         {
-            Class1.isAdmin();
             this.ddlMovieClass.Items.Clear();
             string sqlMovieClass = "select movieClassID,movieclassName from movieclass where movieclassid<15 order by movieClassID asc";
             //声明DataSet
