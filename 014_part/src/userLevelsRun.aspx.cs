@@ -29,9 +29,9 @@ public class lanbedexAdmin_userLevelsRun : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();
         if (!IsPostBack)
         {
-            Class1.isAdmin();
             string selectStr = "select * from userlevels";
             DataSet ds = new DataSet();
             ds = lanbedexConnMySqlDB.getMySqlDataSet(selectStr);
