@@ -48,9 +48,9 @@ public partial class lanbedexAdmin_usersRun : System.Web.UI.Page
     #endregion
     protected void Page_Load(object sender, EventArgs e)
     {
+        Class1.isAdmin();
         if (!IsPostBack)
         {
-            Class1.isAdmin();
             //加载会员级别清单
             userLevels.loadUserLevels(this.ddlUserLevels);
             loadUserInfo();
