@@ -237,5 +237,45 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID=@m", new MySqlParameter("@m", "clientrun-m4"));
             }
         }
+
+        // Fifteen waiting episodes of class 1 fill two pages of 14: marking the one on page 2 leaves one page, marking the
+        // rest leaves none, and the window shows what is left each time.
+        [Fact]
+        public void TheMissingEpisodesWindowShowsTheLastPageLeftAfterMarking()
+        {
+            c.BehindLogin();
+            ClientFixture.Sql("netclientdb", "insert into childmovie(MovieID,PartNumber,SavePath,FileID) values('clientrun-m5','1','x',''),('clientrun-m6','1','x','')");
+            for (int i = 0; i < 15; i++)
+                ClientFixture.Sql("netclientdb", "insert into downloadnew(MovieID,MovieName,RealName,State,IfPause,MovieClassID,TaskJoinTime,FileID) values(@m,@n,@r,0,'',1,now() - interval @r minute,'')",
+                    new MySqlParameter("@m", i < 14 ? "clientrun-m5" : "clientrun-m6"), new MySqlParameter("@n", i < 14 ? "客户端补集甲" : "客户端补集乙"), new MySqlParameter("@r", i + 2));
+            int boxes = c.Boxes.Count;
+            try
+            {
+                c.Ui(() =>
+                {
+                    Control page = Page("odb");
+                    page.GetType().GetMethod("btnAddPart_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(page, new object[] { null, EventArgs.Empty });
+                    Form f = ClientFixture.Open("BuJiShu");
+                    DataGridView list = (DataGridView)ClientFixture.Get(f, "dgvMovieList");
+                    ((Button)ClientFixture.Get(f, "btnXia")).PerformClick();
+                    Assert.Equal("客户端补集乙", list.Rows[0].Cells["MovieName"].Value);
+                    list.Rows[0].Selected = true;
+                    ((Button)ClientFixture.Get(f, "btnBuPian")).PerformClick();
+                    Assert.Equal(14, list.Rows.Count);
+                    list.Rows[0].Selected = true;
+                    ((Button)ClientFixture.Get(f, "btnBuPian")).PerformClick();
+                    Assert.Equal(0, list.Rows.Count);
+                    f.Close();
+                    page.FindForm().Close();
+                });
+                Assert.DoesNotContain("访问的页数没有数据", c.Boxes.GetRange(boxes, c.Boxes.Count - boxes));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from childmovie where MovieID in ('clientrun-m5','clientrun-m6')");
+                ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID in ('clientrun-m5','clientrun-m6')");
+            }
+        }
     }
 }
