@@ -1344,7 +1344,7 @@ namespace FastMovieItem
                     #endregion
                 }
                 dt2_down.Dispose();
-                if (dt != null)
+                if (dt != null || movieid_zero != "")
                 {
                     try
                     {
@@ -1409,7 +1409,7 @@ namespace FastMovieItem
                     }
                     try
                     {
-                        dt.Dispose();
+                        if (dt != null) dt.Dispose();
                     }
                     catch (Exception e1)
                     {
