@@ -182,5 +182,77 @@ namespace Tests.ClientRun
                 ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
             }
         }
+
+        // With the phone source chosen, the editor loads and saves the phone library's movie.
+        [Fact]
+        public void ViewMoviesEditsAPhoneMovie()
+        {
+            c.BehindLogin();
+            const string id = "clientrun-edit-3", name = "客户端手机片";
+            ClientFixture.Sql("netclientdb", "insert into movie_m(MovieID,MovieName,MovieOtherName,MovieClassID,MovieClassID1,MovieAreaID,MovieLanguageID,MovieRecommendLevel,MovieAge,MovieDirector,MoviePlayer,MovieSize,MovieBrief,IsDelete,MovieJoinTime)"
+                + " values(@id,@n,'旧别名',1,1,2,2,3,2009,'导演丁','演员丁',100,'简介',0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
+            try
+            {
+                c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("mm");
+                    s.Show();
+                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
+                    ((ComboBox)ClientFixture.Get(page, "cmbLanbeDex")).SelectedIndex = 1;
+                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
+                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
+                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
+                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
+                    Modal(page, "EditMovie", f =>
+                    {
+                        ((TextBox)ClientFixture.Get(f, "m_othername")).Text = "新别名";
+                        ((Button)ClientFixture.Get(f, "button1")).PerformClick();
+                        f.Close();
+                    }, () => ClientFixture.Click(page, "btnUpdate"));
+                    s.Close();
+                });
+                Assert.Equal("新别名", ClientFixture.Sql("netclientdb", "select MovieOtherName from movie_m where MovieID=@id", new MySqlParameter("@id", id)));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from movie_m where MovieID=@id", new MySqlParameter("@id", id));
+            }
+        }
+
+        // A movie played more often than the tags window's hit count box holds (99999) keeps its count when only its
+        // tags are edited.
+        [Fact]
+        public void ViewMoviesKeepsAHitCountAboveTheBoxWhenTheTagsAreEdited()
+        {
+            c.BehindLogin();
+            const string id = "clientrun-edit-2", name = "客户端热门片";
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,MovieAreaID,MovieLanguageID,Tags,HitCount,IsDelete,MovieJoinTime)"
+                + " values(@id,@n,1,2,2,'动作',150000,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
+            try
+            {
+                c.Ui(() =>
+                {
+                    settingInfoNew s = new settingInfoNew("mm");
+                    s.Show();
+                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
+                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
+                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
+                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
+                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
+                    Modal(page, "ModifyMovieTag", f =>
+                    {
+                        ((RichTextBox)ClientFixture.Get(f, "richTextBox1")).Text = "动作;热门";
+                        ((Button)ClientFixture.Get(f, "btnOK")).PerformClick();
+                        f.Close();
+                    }, () => ClientFixture.Click(page, "tsmiModifyTags"));
+                    s.Close();
+                });
+                Assert.Equal("150000|动作;热门", ClientFixture.Sql("netclientdb", "select concat(HitCount,'|',Tags) from movie where MovieID=@id", new MySqlParameter("@id", id)));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id));
+            }
+        }
     }
 }
