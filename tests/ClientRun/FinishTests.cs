@@ -94,5 +94,26 @@ namespace Tests.ClientRun
                 Clean();
             }
         }
+
+        // A finished episode whose part the library holds under another spelling ("01" for "1") takes over that row, as
+        // the row's old file is deleted.
+        [Fact]
+        public void AFinishedEpisodeTakesOverItsPartStoredUnderAnotherSpelling()
+        {
+            string old = c.Dir + "\\old\\01.rmvb", saved = c.Dir + "\\LANBEDEX\\01.rmvb";
+            Directory.CreateDirectory(Path.Combine(c.Dir, "old"));
+            File.WriteAllBytes(old.Replace('\\', '/'), new byte[1]);
+            ClientFixture.Sql("netclientdb", "insert into childmovie(MovieID,PartNumber,SavePath,FileID) values(@m,@p,@s,'')",
+                new MySqlParameter("@m", MovieId), new MySqlParameter("@p", "01".PadLeft(80, ' ')), new MySqlParameter("@s", old));
+            try
+            {
+                ClientFixture.Client.GetType("FastMovieItem.OperDB").GetMethod("IntoChilldMovie").Invoke(null, new object[] { MovieId, saved, FileId, "1" });
+                Assert.Equal(saved, ClientFixture.Sql("netclientdb", "select group_concat(SavePath) from childmovie where MovieID=@m", new MySqlParameter("@m", MovieId)));
+            }
+            finally
+            {
+                Clean();
+            }
+        }
     }
 }
