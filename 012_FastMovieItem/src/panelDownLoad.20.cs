@@ -185,10 +185,12 @@ namespace FastMovieItem
                                         // but the local albumids does not. The server's whole
                                         // albumIDs string is copied to the local row, and the
                                         // album's movieCount goes up by one.
+                                        if (!HasAlbumId(drr["albumids"].ToString(), dr["albumid"].ToString()))
+                                            continue;
                                         drowc = dto.Select("movieid='" + drr["id"].ToString() + "'");
                                         if (drowc.Length > 0)
                                         {
-                                            if (!drowc[0]["albumids"].ToString().Contains(dr["albumid"].ToString()))
+                                            if (!HasAlbumId(drowc[0]["albumids"].ToString(), dr["albumid"].ToString()))
                                             {
                                                 //如果当前收到的电影ID下对应的款ID字符串不包含当当前的款ID的话，就要加1
                                                 try
@@ -232,11 +234,13 @@ namespace FastMovieItem
 
                                         //检查这部电影中包含的这款ID是不是对应单前的款ID
 
+                                        if (!HasAlbumId(drr["albumids"].ToString(), dr["albumid"].ToString()))
+                                            continue;
                                         album = dttmp.Select("id='" + drr["movieid"].ToString() + "'");
                                         if (album.Length > 0)
                                         {
 
-                                            if (!album[0]["albumids"].ToString().Contains(dr["albumid"].ToString()))
+                                            if (!HasAlbumId(album[0]["albumids"].ToString(), dr["albumid"].ToString()))
 
                                             {  
                                                 try
