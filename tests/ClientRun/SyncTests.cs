@@ -96,6 +96,35 @@ namespace Tests.ClientRun
             }
         }
 
+        // The repair pass counts a library movie into the server albums that list it, by whole album id: the movie of album
+        // "clientrun-a20" is none of "clientrun-a2"'s.
+        [Fact]
+        public void TheStartsRepairPassCountsALibraryMovieIntoItsAlbumByTheWholeId()
+        {
+            c.BehindLogin();
+            MySqlParameter id = new MySqlParameter("@id", "clientrun-album-1");
+            ClientFixture.Sql("moviedbd", "insert into album(albumID,albumName,updateTime) values('clientrun-a2','客户端专辑二',now()),('clientrun-a20','客户端专辑二十',now())");
+            ClientFixture.Sql("moviedbd", "insert into movieinfo(Id,MovieName,albumIDs) values(@id,'客户端专辑片','|clientrun-a20|')", id);
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,albumIDs,IsDelete) values(@id,'客户端专辑片',1,'',1)", id);
+            try
+            {
+                panelDownLoad panel = c.Ui(() => (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1"));
+                Thread pass = new Thread(() => typeof(panelDownLoad).GetMethod("ReOperDB", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null));
+                pass.Start();
+                Assert.True(pass.Join(60000));
+                Assert.Equal("|clientrun-a20|", ClientFixture.Sql("netclientdb", "select albumIDs from movie where MovieID=@id", id));
+                Assert.Equal("clientrun-a2:0 clientrun-a20:1", ClientFixture.Sql("netclientdb",
+                    "select group_concat(albumID,':',movieCount order by albumID separator ' ') from album where albumID like 'clientrun-a2%'"));
+            }
+            finally
+            {
+                ClientFixture.Sql("moviedbd", "delete from album where albumID like 'clientrun-a2%'");
+                ClientFixture.Sql("netclientdb", "delete from album where albumID like 'clientrun-a2%'");
+                ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", id);
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", id);
+            }
+        }
+
         [Fact]
         public void TheStartBringsTheServersAlbums()
         {
