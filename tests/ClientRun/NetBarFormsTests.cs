@@ -56,6 +56,34 @@ namespace Tests.ClientRun
             }
         }
 
+        // A class moved back to the shown list is shown at once; OK without a time window changes no class.
+        [Fact]
+        public void TheClassHidingWindowShowsAClassAgainAndKeepsTheOthersWithoutATimeWindow()
+        {
+            c.BehindLogin();
+            ClientFixture.Sql("netclientdb", "update movieclass set ServerID=3 where MovieClassName in ('纪录片','微电影')");
+            try
+            {
+                c.Ui(() =>
+                {
+                    Form f = OpenFromCafePage("btnHideClass", "TimeClassSet");
+                    ((ListBox)ClientFixture.Get(f, "lboxHideClass")).SelectedItem = "纪录片";
+                    ((Button)ClientFixture.Get(f, "buttView")).PerformClick();
+                    ((Button)ClientFixture.Get(f, "buttOK")).PerformClick();
+                    f.Close();
+                    ClientFixture.Open("settingInfoNew").Close();
+                });
+                c.Pump(300);
+                Assert.Contains("您还没有设置您的委托时间段！", c.Boxes);
+                Assert.Equal("纪录片10,微电影3", ClientFixture.Sql("netclientdb",
+                    "select group_concat(MovieClassName,ServerID order by MovieClassID) from movieclass where MovieClassName in ('纪录片','微电影')"));
+            }
+            finally
+            {
+                ClientFixture.Sql("netclientdb", "update movieclass set ServerID=10");
+            }
+        }
+
         // The download paths window, opened when the weekly schedule closes with no library folder set. This machine's
         // one drive is "/": the window lists it, and OK makes its 36 library folders, stores the path for every class (the
         // panel reads it back) and writes the café web server's nginx.conf under the install root.
