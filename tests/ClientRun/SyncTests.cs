@@ -64,6 +64,32 @@ namespace Tests.ClientRun
             }
         }
     
+        // A task whose level alone changed on the server gets its download rule's level on the next run.
+        [Fact]
+        public void TheHourlyUpdateRulesATaskWhoseLevelChangedOnTheServer()
+        {
+            c.BehindLogin();
+            MySqlParameter m = new MySqlParameter("@m", "clientrun-level-1");
+            ClientFixture.Sql("taskd", "insert into newdownloadtask(MovieID,MovieName,MovieClassID,TaskJoinTime,FileID,RealName,FileType,MovieLevel,MovieAge,MoviePlayer,MovieAreaID,D,W)"
+                + " values(@m,'客户端级别片',1,'2020-01-01 00:00:00',@m,'','rmvb','A',2009,'',2,1,1)", m);
+            ClientFixture.Sql("netclientdb", "insert into downloadnew(MovieID,MovieName,RealName,State,IfPause,MovieClassID,MovieAreaID,TaskJoinTime,FileID,MovieLevel)"
+                + " values(@m,'客户端级别片','',0,'',1,2,'2020-01-01 00:00:00',@m,'C')", m);
+            ClientFixture.Sql("netclientdb", "insert into downloadext(MovieID,MovieLevel,NotDownload) values(@m,'5',0)", m);
+            try
+            {
+                c.UpdateTick();
+                // level A is the fixture's rule, the first: level 1
+                Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select MovieLevel from downloadext where MovieID=@m",
+                    new MySqlParameter("@m", "clientrun-level-1")).ToString() == "1", 20));
+            }
+            finally
+            {
+                ClientFixture.Sql("taskd", "delete from newdownloadtask where FileID=@m", m);
+                ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID=@m", m);
+                ClientFixture.Sql("netclientdb", "delete from downloadext where MovieID=@m", m);
+            }
+        }
+
         // The start's repair pass (ReOperDB, on a thread of its own as the panel starts it): a library movie whose poster
         // file is missing gets the server's picture in the site's pic folder under the install root.
         [Fact]
