@@ -23,7 +23,7 @@ namespace Tests.Hello
             File.WriteAllText(config, File.ReadAllText(config).Replace("\"8086\"", "\"9186\""));
             Encoding gb = Encoding.GetEncoding("GB2312");
             File.WriteAllText(Path.Combine(Dir, "sign.txt"), "[|]:", gb);
-            File.WriteAllText(Path.Combine(Dir, "key.txt"), "高清", gb);
+            File.WriteAllText(Path.Combine(Dir, "key.txt"), "高清|", gb);
             File.WriteAllText(Path.Combine(Dir, "zongyi.txt"), "测试综艺|", gb);
             host = Process.Start(new ProcessStartInfo("mono", "HelloHost.exe") { WorkingDirectory = Dir, UseShellExecute = false, RedirectStandardOutput = true });
             host.StandardOutput.ReadLine(); // printed once Hello is published

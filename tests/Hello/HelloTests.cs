@@ -90,6 +90,7 @@ namespace Tests.Hello
                 Assert.Equal(name, found);
                 Assert.Equal(id, host.Hello.filterMoviename(name + "[高清]", out found, HelloConn()));
                 Assert.Equal(id, host.Hello.filterMoviename("[" + name + "]x", out found, HelloConn()));
+                Assert.Equal(id, host.Hello.filterMoviename("《" + name + "》《续", out found, HelloConn()));
                 Assert.Equal(id, host.Hello.filterMoviename("测试综艺20110305期", out found, HelloConn()));
                 Assert.Equal(show, found);
                 Assert.Equal("", host.Hello.filterMoviename("无此片x", out found, HelloConn()));
@@ -156,14 +157,18 @@ namespace Tests.Hello
         {
             string file = Path.Combine(host.Dir, id + ".jpg");
             File.WriteAllBytes(file, new byte[] { 9, 8, 7 });
+            File.WriteAllBytes(file + "a", new byte[] { 6 });
             AddMovie("moviedbd", name);
             Sql("moviedbd", "update movieinfo set MoviePlacard=?p0 where Id=?p1", file, id);
-            Sql("moviedbd", "insert into album(albumID,albumPic) values(?p0,?p1)", "A" + id, file);
+            Sql("moviedbd", "insert into album(albumID,albumPic) values(?p0,?p1)", "A" + id, file + "a");
             try
             {
                 Assert.Equal(new byte[] { 9, 8, 7 }, host.Hello.GetFileImaged(id));
-                Assert.Equal(new byte[] { 9, 8, 7 }, host.Hello.GetalbumPicd("A" + id));
+                Assert.Equal(new byte[] { 9, 8, 7 }, host.Hello.GetFile(file));
+                Assert.Equal(new byte[] { 6 }, host.Hello.GetalbumPicd("A" + id));
                 Assert.Null(host.Hello.GetFile(file + "x"));
+                // a file on the server that is no poster is not handed out
+                Assert.Null(host.Hello.GetFile(Path.Combine(host.Dir, "HelloHost.exe.config")));
             }
             finally
             {
