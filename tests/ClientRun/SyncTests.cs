@@ -64,6 +64,32 @@ namespace Tests.ClientRun
             }
         }
     
+        // A task whose level alone changed on the server gets its download rule's level on the next run.
+        [Fact]
+        public void TheHourlyUpdateRulesATaskWhoseLevelChangedOnTheServer()
+        {
+            c.BehindLogin();
+            MySqlParameter m = new MySqlParameter("@m", "clientrun-level-1");
+            ClientFixture.Sql("taskd", "insert into newdownloadtask(MovieID,MovieName,MovieClassID,TaskJoinTime,FileID,RealName,FileType,MovieLevel,MovieAge,MoviePlayer,MovieAreaID,D,W)"
+                + " values(@m,'客户端级别片',1,'2020-01-01 00:00:00',@m,'','rmvb','A',2009,'',2,1,1)", m);
+            ClientFixture.Sql("netclientdb", "insert into downloadnew(MovieID,MovieName,RealName,State,IfPause,MovieClassID,MovieAreaID,TaskJoinTime,FileID,MovieLevel)"
+                + " values(@m,'客户端级别片','',0,'',1,2,'2020-01-01 00:00:00',@m,'C')", m);
+            ClientFixture.Sql("netclientdb", "insert into downloadext(MovieID,MovieLevel,NotDownload) values(@m,'5',0)", m);
+            try
+            {
+                c.UpdateTick();
+                // level A is the fixture's rule, the first: level 1
+                Assert.True(c.WaitFor(() => ClientFixture.Sql("netclientdb", "select MovieLevel from downloadext where MovieID=@m",
+                    new MySqlParameter("@m", "clientrun-level-1")).ToString() == "1", 20));
+            }
+            finally
+            {
+                ClientFixture.Sql("taskd", "delete from newdownloadtask where FileID=@m", m);
+                ClientFixture.Sql("netclientdb", "delete from downloadnew where MovieID=@m", m);
+                ClientFixture.Sql("netclientdb", "delete from downloadext where MovieID=@m", m);
+            }
+        }
+
         // The start's repair pass (ReOperDB, on a thread of its own as the panel starts it): a library movie whose poster
         // file is missing gets the server's picture in the site's pic folder under the install root.
         [Fact]
@@ -93,6 +119,35 @@ namespace Tests.ClientRun
                 if (oldPath == null) reg.DeleteValue("path", false); else reg.SetValue("path", oldPath);
                 ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", new MySqlParameter("@id", id.Value));
                 ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", new MySqlParameter("@id", id.Value));
+            }
+        }
+
+        // The repair pass counts a library movie into the server albums that list it, by whole album id: the movie of album
+        // "clientrun-a20" is none of "clientrun-a2"'s.
+        [Fact]
+        public void TheStartsRepairPassCountsALibraryMovieIntoItsAlbumByTheWholeId()
+        {
+            c.BehindLogin();
+            MySqlParameter id = new MySqlParameter("@id", "clientrun-album-1");
+            ClientFixture.Sql("moviedbd", "insert into album(albumID,albumName,updateTime) values('clientrun-a2','客户端专辑二',now()),('clientrun-a20','客户端专辑二十',now())");
+            ClientFixture.Sql("moviedbd", "insert into movieinfo(Id,MovieName,albumIDs) values(@id,'客户端专辑片','|clientrun-a20|')", id);
+            ClientFixture.Sql("netclientdb", "insert into movie(MovieID,MovieName,MovieClassID,albumIDs,IsDelete) values(@id,'客户端专辑片',1,'',1)", id);
+            try
+            {
+                panelDownLoad panel = c.Ui(() => (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1"));
+                Thread pass = new Thread(() => typeof(panelDownLoad).GetMethod("ReOperDB", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null));
+                pass.Start();
+                Assert.True(pass.Join(60000));
+                Assert.Equal("|clientrun-a20|", ClientFixture.Sql("netclientdb", "select albumIDs from movie where MovieID=@id", id));
+                Assert.Equal("clientrun-a2:0 clientrun-a20:1", ClientFixture.Sql("netclientdb",
+                    "select group_concat(albumID,':',movieCount order by albumID separator ' ') from album where albumID like 'clientrun-a2%'"));
+            }
+            finally
+            {
+                ClientFixture.Sql("moviedbd", "delete from album where albumID like 'clientrun-a2%'");
+                ClientFixture.Sql("netclientdb", "delete from album where albumID like 'clientrun-a2%'");
+                ClientFixture.Sql("moviedbd", "delete from movieinfo where Id=@id", id);
+                ClientFixture.Sql("netclientdb", "delete from movie where MovieID=@id", id);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Tests.WebAdmin;
 using Xunit;
 
@@ -63,8 +64,8 @@ namespace Tests.WebMobile
                 WebSession.Exec("insert into album_m(albumID,albumName,albumClass,movieCount,letters) values(@0,@1,'国外明星',1,'a')", AlbumID, Tag + "专辑");
                 var web = new WebSession();
                 web.Get("m/album.aspx?albumClass=" + WebSession.Encode("国外明星"));
-                Assert.Contains("albumList.aspx?albumID=" + AlbumID + "&albumName=" + Tag + "专辑", web.Html);
-                web.Get("m/albumList.aspx?albumID=" + AlbumID + "&albumName=" + WebSession.Encode(Tag + "专辑"));
+                Assert.Contains("<span class=\"al\">" + Tag + "专辑</span>", web.Html);
+                web.Get("m/" + Regex.Match(web.Html, "albumList.aspx\\?albumID=" + AlbumID + "&albumName=[^\"]*").Value);
                 Assert.Contains("<h2>" + Tag + "专辑</h2>", web.Html);
                 Assert.Contains("mv.aspx?movieID=" + id, web.Html);
                 Assert.Contains("演员：演员甲", web.Html);
@@ -129,6 +130,9 @@ namespace Tests.WebMobile
                 Assert.Equal(2, web.Html.Split(new[] { "<movie>" }, StringSplitOptions.None).Length - 1);
                 web.Get("m/hiddenMvList.aspx?typeID=15&areaID=12&timeID=2001");
                 Assert.Contains("<movieName>" + Tag + "x</movieName>", web.Html);
+                AddMovie(Tag + "y & z", 9, 12);
+                web.Get("m/hiddenMvList.aspx?typeID=9&areaID=12");
+                Assert.Contains("<movieName>" + Tag + "y &amp; z</movieName>", web.Html);
             }
             finally { Drop(); }
         }
