@@ -140,6 +140,47 @@ namespace Tests.ClientRun
             open();
         }
 
+        // Finds the movie by name on the view movies page (in the phone library when phone), selects it and runs act
+        // on the page.
+        void InViewMovies(string name, bool phone, System.Action<Control> act)
+        {
+            c.Ui(() =>
+            {
+                settingInfoNew s = new settingInfoNew("mm");
+                s.Show();
+                Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
+                if (phone) ((ComboBox)ClientFixture.Get(page, "cmbLanbeDex")).SelectedIndex = 1;
+                ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
+                ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
+                ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
+                ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
+                act(page);
+                s.Close();
+            });
+        }
+
+        // The editor gives the selected movie the alias 新别名.
+        static void EditAlias(Control page)
+        {
+            Modal(page, "EditMovie", f =>
+            {
+                ((TextBox)ClientFixture.Get(f, "m_othername")).Text = "新别名";
+                ((Button)ClientFixture.Get(f, "button1")).PerformClick();
+                f.Close();
+            }, () => ClientFixture.Click(page, "btnUpdate"));
+        }
+
+        // The tags window gives the selected movie these tags.
+        static void EditTags(Control page, string tags)
+        {
+            Modal(page, "ModifyMovieTag", f =>
+            {
+                ((RichTextBox)ClientFixture.Get(f, "richTextBox1")).Text = tags;
+                ((Button)ClientFixture.Get(f, "btnOK")).PerformClick();
+                f.Close();
+            }, () => ClientFixture.Click(page, "tsmiModifyTags"));
+        }
+
         [Fact]
         public void ViewMoviesEditsAMovieAndItsTags()
         {
@@ -149,29 +190,7 @@ namespace Tests.ClientRun
                 + " values(@id,@n,'旧别名',1,1,2,2,3,2009,'导演丙','演员丙',100,'简介','动作',3,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
             try
             {
-                c.Ui(() =>
-                {
-                    settingInfoNew s = new settingInfoNew("mm");
-                    s.Show();
-                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
-                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
-                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
-                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
-                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
-                    Modal(page, "EditMovie", f =>
-                    {
-                        ((TextBox)ClientFixture.Get(f, "m_othername")).Text = "新别名";
-                        ((Button)ClientFixture.Get(f, "button1")).PerformClick();
-                        f.Close();
-                    }, () => ClientFixture.Click(page, "btnUpdate"));
-                    Modal(page, "ModifyMovieTag", f =>
-                    {
-                        ((RichTextBox)ClientFixture.Get(f, "richTextBox1")).Text = "动作;客户端";
-                        ((Button)ClientFixture.Get(f, "btnOK")).PerformClick();
-                        f.Close();
-                    }, () => ClientFixture.Click(page, "tsmiModifyTags"));
-                    s.Close();
-                });
+                InViewMovies(name, false, page => { EditAlias(page); EditTags(page, "动作;客户端"); });
                 c.Pump(300);
                 Assert.Contains("信息更新成功！", c.Boxes);
                 Assert.Contains("修改成功!", c.Boxes);
@@ -193,24 +212,7 @@ namespace Tests.ClientRun
                 + " values(@id,@n,'旧别名',1,1,2,2,3,2009,'导演丁','演员丁',100,'简介',0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
             try
             {
-                c.Ui(() =>
-                {
-                    settingInfoNew s = new settingInfoNew("mm");
-                    s.Show();
-                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
-                    ((ComboBox)ClientFixture.Get(page, "cmbLanbeDex")).SelectedIndex = 1;
-                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
-                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
-                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
-                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
-                    Modal(page, "EditMovie", f =>
-                    {
-                        ((TextBox)ClientFixture.Get(f, "m_othername")).Text = "新别名";
-                        ((Button)ClientFixture.Get(f, "button1")).PerformClick();
-                        f.Close();
-                    }, () => ClientFixture.Click(page, "btnUpdate"));
-                    s.Close();
-                });
+                InViewMovies(name, true, EditAlias);
                 Assert.Equal("新别名", ClientFixture.Sql("netclientdb", "select MovieOtherName from movie_m where MovieID=@id", new MySqlParameter("@id", id)));
             }
             finally
@@ -230,23 +232,7 @@ namespace Tests.ClientRun
                 + " values(@id,@n,1,2,2,'动作',150000,0,now())", new MySqlParameter("@id", id), new MySqlParameter("@n", name));
             try
             {
-                c.Ui(() =>
-                {
-                    settingInfoNew s = new settingInfoNew("mm");
-                    s.Show();
-                    Control page = ((Panel)ClientFixture.Get(s, "Panadd")).Controls[0];
-                    ((ComboBox)ClientFixture.Get(page, "cmbsel")).SelectedIndex = 0;
-                    ((TextBox)ClientFixture.Get(page, "txtSel")).Text = name;
-                    ((Button)ClientFixture.Get(page, "btnFind")).PerformClick();
-                    ((DataGridView)ClientFixture.Get(page, "dgwSelMovie")).Rows[0].Selected = true;
-                    Modal(page, "ModifyMovieTag", f =>
-                    {
-                        ((RichTextBox)ClientFixture.Get(f, "richTextBox1")).Text = "动作;热门";
-                        ((Button)ClientFixture.Get(f, "btnOK")).PerformClick();
-                        f.Close();
-                    }, () => ClientFixture.Click(page, "tsmiModifyTags"));
-                    s.Close();
-                });
+                InViewMovies(name, false, page => EditTags(page, "动作;热门"));
                 Assert.Equal("150000|动作;热门", ClientFixture.Sql("netclientdb", "select concat(HitCount,'|',Tags) from movie where MovieID=@id", new MySqlParameter("@id", id)));
             }
             finally

@@ -203,6 +203,15 @@ namespace Tests.ClientRun
             }
         }
 
+        // Opens the missing episodes window from the page. The page's button for it is hidden (Visible = false in its
+        // designer): its handler runs as a click would.
+        static Form MissingEpisodes(Control page)
+        {
+            page.GetType().GetMethod("btnAddPart_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(page, new object[] { null, EventArgs.Empty });
+            return ClientFixture.Open("BuJiShu");
+        }
+
         [Fact]
         public void TheMissingEpisodesWindowPutsASeriesWaitingEpisodeFirst()
         {
@@ -216,10 +225,7 @@ namespace Tests.ClientRun
                 c.Ui(() =>
                 {
                     Control page = Page("odb");
-                    // The page's button for it is hidden (Visible = false in its designer): its handler runs as a click would.
-                    page.GetType().GetMethod("btnAddPart_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(page, new object[] { null, EventArgs.Empty });
-                    Form f = ClientFixture.Open("BuJiShu");
+                    Form f = MissingEpisodes(page);
                     ((TextBox)ClientFixture.Get(f, "txtMovie")).Text = "客户端缺集剧";
                     ((Button)ClientFixture.Get(f, "button1")).PerformClick();
                     DataGridView list = (DataGridView)ClientFixture.Get(f, "dgvMovieList");
@@ -254,9 +260,7 @@ namespace Tests.ClientRun
                 c.Ui(() =>
                 {
                     Control page = Page("odb");
-                    page.GetType().GetMethod("btnAddPart_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(page, new object[] { null, EventArgs.Empty });
-                    Form f = ClientFixture.Open("BuJiShu");
+                    Form f = MissingEpisodes(page);
                     DataGridView list = (DataGridView)ClientFixture.Get(f, "dgvMovieList");
                     ((Button)ClientFixture.Get(f, "btnXia")).PerformClick();
                     Assert.Equal("客户端补集乙", list.Rows[0].Cells["MovieName"].Value);
