@@ -18,7 +18,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
                 if (!users.isUserWithCookie(Request.Cookies["lanbedexUser"].Values["userName"].ToString(), Request.Cookies["lanbedexUser"].Values["userPwd"].ToString()))
                 {
                     online.delUserOnLine(Request.Cookies["lanbedexUser"].Values["userID"].ToString());
-                    Class1.msgBox(this.Page, "自动登录失败！", "../login.aspx");
+                    WebHelper.msgBox(this.Page, "自动登录失败！", "../login.aspx");
                 }
             }
             if (Session["userID"] != null && Session["userName"].ToString() != null)

@@ -180,7 +180,5 @@ using System.IO;
     }
 }
 
-//同一个类的另外两个名字
-public class Class1 : WebHelper { }
-
+//同一个类的另一个名字
 public class AlertBox : WebHelper { }

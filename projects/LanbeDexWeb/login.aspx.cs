@@ -51,7 +51,7 @@ public partial class login : System.Web.UI.Page
                     DateTime expiredTime =Convert.ToDateTime(ds.Tables[0].Rows[0]["userExpiration"].ToString());
                     if (expiredTime < DateTime.Now)
                     {
-                        Class1.msgBox(this, "账号已过期，请联系管理员", "");
+                        WebHelper.msgBox(this, "账号已过期，请联系管理员", "");
                         return;
                     }
                     string password = ds.Tables[0].Rows[0]["userPwd"].ToString();
@@ -60,7 +60,7 @@ public partial class login : System.Web.UI.Page
                         OnLine onLine = new OnLine();
                         if (onLine.isOnLine(ds.Tables[0].Rows[0]["userID"].ToString()))
                         {
-                            Class1.msgBox(this, "您的账号已经登录，不能重复登录！", "");
+                            WebHelper.msgBox(this, "您的账号已经登录，不能重复登录！", "");
                         }
                         else
                         {
@@ -107,24 +107,24 @@ public partial class login : System.Web.UI.Page
                             }
                             catch
                             {
-                                Class1.msgBox(this, "登陆失败!", "");
+                                WebHelper.msgBox(this, "登陆失败!", "");
                             }
                         }
                     }
                     else
                     {
-                        Class1.msgBox(this, "账号或者密码错误！", "");
+                        WebHelper.msgBox(this, "账号或者密码错误！", "");
                     }
 
                 }
                 else
                 {
-                    Class1.msgBox(this, "无此账号!", "login.aspx");
+                    WebHelper.msgBox(this, "无此账号!", "login.aspx");
                 }
             }
             catch
             {
-                Class1.msgBox(this, "连接服务器失败!", "");
+                WebHelper.msgBox(this, "连接服务器失败!", "");
             }
     }
 }

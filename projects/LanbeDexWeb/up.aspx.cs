@@ -19,7 +19,7 @@ public partial class lanbedexAdmin_up : System.Web.UI.Page
         ds = lanbedexConnMySqlDB.getMySqlDataSet(str);
         if (Convert.ToBoolean(ds.Tables[0].Rows[0]["isUp"].ToString()) == false)
         {
-            Class1.msgBox(this, "暂停注册！", "default.aspx");
+            WebHelper.msgBox(this, "暂停注册！", "default.aspx");
             return;
         }
     }
@@ -38,7 +38,7 @@ public partial class lanbedexAdmin_up : System.Web.UI.Page
         }
         catch
         {
-            Class1.msgBox(this, "连接服务器失败!", "");
+            WebHelper.msgBox(this, "连接服务器失败!", "");
             return;
         }
         if (ds.Tables[0].Rows.Count == 0)
@@ -50,16 +50,16 @@ public partial class lanbedexAdmin_up : System.Web.UI.Page
             try
             {
                 lanbedexConnMySqlDB.excuteSqlStr(str2);
-                Class1.msgBox(this, "注册成功！", "login.aspx");
+                WebHelper.msgBox(this, "注册成功！", "login.aspx");
             }
             catch
             {
-                Class1.msgBox(this, "注册失败!", "");
+                WebHelper.msgBox(this, "注册失败!", "");
             }
         }
         else
         {
-            Class1.msgBox(this, "账号已存在，请重新选择！", "up.aspx");
+            WebHelper.msgBox(this, "账号已存在，请重新选择！", "up.aspx");
         }
 
 

@@ -14,7 +14,7 @@ public partial class userInfo : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isUser();
+        WebHelper.isUser();
 
         StringBuilder sb = new StringBuilder();
         if (Session["userName"] != null)
@@ -75,18 +75,18 @@ public partial class userInfo : System.Web.UI.Page
 
                 string changeSql = string.Format("update users set userPwd='{0}' where userName='{1}'", escapeSqlValue(pwd), escapeSqlValue(Session["userName"].ToString()));
                 lanbedexConnMySqlDB.excuteSqlStr(changeSql);
-                Class1.msgBox(this, "修改成功！", "");
+                WebHelper.msgBox(this, "修改成功！", "");
                 return;
             }
             catch
             {
-                Class1.msgBox(this, "请先登录!", "login.aspx");
+                WebHelper.msgBox(this, "请先登录!", "login.aspx");
             }
 
         }
         else
         {
-            Class1.msgBox(this, "请先输入密码！","");
+            WebHelper.msgBox(this, "请先输入密码！","");
             return;
         }
 

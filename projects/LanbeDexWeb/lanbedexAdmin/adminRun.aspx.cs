@@ -18,7 +18,7 @@ public class lanbedexAdmin_adminRun : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             string adminInfo = "您上次登录时间是：" + Session["adminEndTime"].ToString() + " 登录ip是：" + Session["adminEndIP"].ToString() + " 总共登陆了 " + Session["adminLoginCount"].ToString() + " 次";
@@ -38,11 +38,11 @@ public class lanbedexAdmin_adminRun : System.Web.UI.Page
         {
             LanbeDexConnMySqlDB lanbedexConnMySqlDB = new LanbeDexConnMySqlDB();
             lanbedexConnMySqlDB.excuteSqlStr(update);
-            Class1.msgBox(this, "修改成功！", "");
+            WebHelper.msgBox(this, "修改成功！", "");
         }
         catch
         {
-            Class1.msgBox(this, "修改失败!", "");
+            WebHelper.msgBox(this, "修改失败!", "");
         }
     }
 }

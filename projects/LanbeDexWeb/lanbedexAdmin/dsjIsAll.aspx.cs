@@ -14,7 +14,7 @@ public partial class lanbedexAdmin_dsjIsAll : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            Class1.isAdmin();
+            WebHelper.isAdmin();
             string searchStr = Request.QueryString["searchStr"] ?? "";
             int userShows = 0;
             int moviesCount = 0;
@@ -157,7 +157,7 @@ public partial class lanbedexAdmin_dsjIsAll : System.Web.UI.Page
         }
         else
         {
-            Class1.msgBox(this, "请输入电影名!", "");
+            WebHelper.msgBox(this, "请输入电影名!", "");
         }
     }
 }

@@ -18,7 +18,7 @@ public class lanbedexAdmin_dsjIsAllTip : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            Class1.isAdmin();
+            WebHelper.isAdmin();
             string editID = Request.QueryString["editID"] ?? "";
             string movieIsAll = Request.QueryString["isAll"]??"0";
             string updateStr="";

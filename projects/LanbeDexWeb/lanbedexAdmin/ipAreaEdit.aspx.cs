@@ -12,7 +12,7 @@ public class lanbedexAdmin_ipAreaEdit : System.Web.UI.Page
     protected HtmlForm form1;
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         string delID = Request.QueryString["delID"] ?? "";
         int delIDValue;
         if (delID != "" && int.TryParse(delID, out delIDValue))
@@ -22,7 +22,7 @@ public class lanbedexAdmin_ipAreaEdit : System.Web.UI.Page
             int flags = dbc.excuteSqlStr(deleteStr);
             if (flags > 0)
             {
-                Class1.msgBox(this, "删除成功！", "ipAreasRun.aspx");
+                WebHelper.msgBox(this, "删除成功！", "ipAreasRun.aspx");
             }
         }
     }

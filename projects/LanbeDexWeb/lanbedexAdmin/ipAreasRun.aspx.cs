@@ -14,7 +14,7 @@ public partial class lanbedexAdmin_ipAreasRun : System.Web.UI.Page
     LanbeDexConnMySqlDB lanbedexConnMySqlDB = new LanbeDexConnMySqlDB();
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();//判断登录账号有没有权限操作这个页面
+        WebHelper.isAdmin();//判断登录账号有没有权限操作这个页面
         if (!IsPostBack)
         {
             ddlIpProperty.Items.Clear();
@@ -73,7 +73,7 @@ public partial class lanbedexAdmin_ipAreasRun : System.Web.UI.Page
                     int intIP2 = Convert.ToInt32(beforeStr[1].ToString());
                     int intIP3 = Convert.ToInt32(beforeStr[2].ToString());
                     int intIP4 = Convert.ToInt32(beforeStr[3].ToString());
-                    beforeResultStr = Class1.returnBigIP(intIP1, intIP2, intIP3, intIP4);
+                    beforeResultStr = WebHelper.returnBigIP(intIP1, intIP2, intIP3, intIP4);
                     if (beforeResultStr != "")
                     {
                         long returntBeforeLong = Convert.ToInt64(beforeResultStr);
@@ -84,38 +84,38 @@ public partial class lanbedexAdmin_ipAreasRun : System.Web.UI.Page
                             intIP2 = Convert.ToInt32(afterStr[1].ToString());
                             intIP3 = Convert.ToInt32(afterStr[2].ToString());
                             intIP4 = Convert.ToInt32(afterStr[3].ToString());
-                            string afterResultStr = Class1.returnBigIP(intIP1, intIP2, intIP3, intIP4);
+                            string afterResultStr = WebHelper.returnBigIP(intIP1, intIP2, intIP3, intIP4);
                             if (afterResultStr != "")
                             {
                                 long returntabfterLong = Convert.ToInt64(afterResultStr);
                                 string sqlInsertStr = string.Format("insert into ipArea(beginIP,endIP,beginIP2,endIP2,type,remarks) values('{0}','{1}','{2}','{3}',{4},'{5}')", escapeSqlStr(txtBeginIP.Text), escapeSqlStr(txtEndIP.Text), returntBeforeLong, returntabfterLong, ddlIpProperty.SelectedIndex, escapeSqlStr(txtIPContent.Text));
                                 lanbedexConnMySqlDB.excuteSqlStr(sqlInsertStr);
-                                Class1.msgBox(this, "添加成功！", "ipAreasRun.aspx");
+                                WebHelper.msgBox(this, "添加成功！", "ipAreasRun.aspx");
                             }
                             else
                             {
-                                Class1.msgBox(this, "结束ip填写错误", "");
+                                WebHelper.msgBox(this, "结束ip填写错误", "");
                             }
                         }
                     }
                     else
                     {
-                        Class1.msgBox(this, "开始ip填写错误", "");
+                        WebHelper.msgBox(this, "开始ip填写错误", "");
                     }
                 }
                 else
                 {
-                    Class1.msgBox(this, "开始ip填写错误", "");
+                    WebHelper.msgBox(this, "开始ip填写错误", "");
                 }
             }
             else
             {
-                Class1.msgBox(this, "填写有误！请检查!", "");
+                WebHelper.msgBox(this, "填写有误！请检查!", "");
             }
         }
         catch
         {
-            Class1.msgBox(this, "填写有误！请检查!", "");
+            WebHelper.msgBox(this, "填写有误！请检查!", "");
         }
     }
 

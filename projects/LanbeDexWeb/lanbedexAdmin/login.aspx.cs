@@ -42,12 +42,12 @@ public class lanbedexAdmin_login : System.Web.UI.Page
             }
             catch
             {
-                Class1.msgBox(this, "登陆失败!", "");
+                WebHelper.msgBox(this, "登陆失败!", "");
             }
         }
         else
         {
-            Class1.msgBox(this, "账号或者密码错误！", "");
+            WebHelper.msgBox(this, "账号或者密码错误！", "");
         }
     }
 }

@@ -101,7 +101,7 @@ public partial class lanbedexAdmin_movieEdit : System.Web.UI.Page
 
     protected void btnChangeMovieInfo_Click(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         string pageIndex = Request.QueryString["pageIndex"] ?? "1";
         int _pageIndex = 1;
         int.TryParse(pageIndex, out _pageIndex);
@@ -121,7 +121,7 @@ public partial class lanbedexAdmin_movieEdit : System.Web.UI.Page
         string selQXD = this.ddlQXD.Text;
         if (selMovieClassIndex == 0 && selUserLevelID == 5 && selRecommend == 0 && ddlQXD.SelectedIndex == 0)
         {
-            Class1.msgBox(this, "请先选择你要修改的选项", "");
+            WebHelper.msgBox(this, "请先选择你要修改的选项", "");
             return;
         }
         int updateIndex = 0;
@@ -196,7 +196,7 @@ public partial class lanbedexAdmin_movieEdit : System.Web.UI.Page
         }
         catch
         {
-            Class1.msgBox(this, "修改失败!", "");
+            WebHelper.msgBox(this, "修改失败!", "");
         }
     }
 }

@@ -15,7 +15,7 @@ public partial class lanbedexAdmin_movieEditWithClass : System.Web.UI.Page
     //页面第一次加载
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             this.ddlMovieClass.Items.Clear();
@@ -55,7 +55,7 @@ public partial class lanbedexAdmin_movieEditWithClass : System.Web.UI.Page
             string setMovieSql = "";
             if (this.ddlUserLevel.SelectedIndex == 5)
             {
-                Class1.msgBox(this, "请先选择你要修改的选项", "");
+                WebHelper.msgBox(this, "请先选择你要修改的选项", "");
                 return;
             }
             else if (this.ddlMovieClass.SelectedValue == "0")
@@ -68,16 +68,16 @@ public partial class lanbedexAdmin_movieEditWithClass : System.Web.UI.Page
             }
             if (lanbedexConnMySqlDB.excuteSqlStr(setMovieSql) > 0)
             {
-                Class1.msgBox(this, "修改成功！", "");
+                WebHelper.msgBox(this, "修改成功！", "");
             }
             else
             {
-                Class1.msgBox(this, "修改失败！", "");
+                WebHelper.msgBox(this, "修改失败！", "");
             }
         }
         catch(Exception ex)
         {
-            Class1.msgBox(this, "修改失败！"+ex.ToString(), "");
+            WebHelper.msgBox(this, "修改失败！"+ex.ToString(), "");
         }
     }
 }

@@ -177,7 +177,7 @@ public class lanbedexAdmin_moviesRun : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            Class1.isAdmin();
+            WebHelper.isAdmin();
             bindMC();
             bindMI();
             string curPageIndex = Request.QueryString["pageIndex"] ?? "1";

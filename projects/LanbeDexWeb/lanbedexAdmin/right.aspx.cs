@@ -12,7 +12,7 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
     LanbeDexConnMySqlDB lanbedexConnMySqlDB = new LanbeDexConnMySqlDB();
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             string adminInfo = "您上次登录时间是："
@@ -90,11 +90,11 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
         {
             string updateStr = "update information set MemberFunction = " + chkUser.Checked;
             lanbedexConnMySqlDB.excuteSqlStr(updateStr);
-            Class1.msgBox(this, "修改成功！", "");
+            WebHelper.msgBox(this, "修改成功！", "");
         }
         catch
         {
-            Class1.msgBox(this, "修改失败！", "");
+            WebHelper.msgBox(this, "修改失败！", "");
         }
     }
     protected void chkIP_CheckedChanged(object sender, EventArgs e)
@@ -103,11 +103,11 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
         {
             string updateStr = "update information set LimitIP = " + chkIP.Checked;
             lanbedexConnMySqlDB.excuteSqlStr(updateStr);
-            Class1.msgBox(this, "修改成功！", "");
+            WebHelper.msgBox(this, "修改成功！", "");
         }
         catch
         {
-            Class1.msgBox(this, "修改失败！", "");
+            WebHelper.msgBox(this, "修改失败！", "");
         }
     }
     protected void chkUp_CheckedChanged(object sender, EventArgs e)
@@ -116,11 +116,11 @@ public partial class lanbedexAdmin_right : System.Web.UI.Page
         {
             string updateStr = "update information set isUp = " + chkUp.Checked;
             lanbedexConnMySqlDB.excuteSqlStr(updateStr);
-            Class1.msgBox(this, "修改成功！", "");
+            WebHelper.msgBox(this, "修改成功！", "");
         }
         catch
         {
-            Class1.msgBox(this, "修改失败！", "");
+            WebHelper.msgBox(this, "修改失败！", "");
         }
     }
 }

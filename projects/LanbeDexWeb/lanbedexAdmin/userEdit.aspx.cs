@@ -27,7 +27,7 @@ public class lanbedexAdmin_userEdit : System.Web.UI.Page
         this.Page.Response.Expires = 0;
         if (!IsPostBack)
         {
-            Class1.isAdmin();
+            WebHelper.isAdmin();
             string userID = Request.QueryString["userID"] ?? "";
             if (userID != "")
             {
@@ -68,7 +68,7 @@ public class lanbedexAdmin_userEdit : System.Web.UI.Page
     /// </summary>
     protected void btnChangeUserInfo_Click(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         string pageIndexStr = Request.QueryString["pageIndex"] ?? "1";
         int pageIndex = 1;
         int.TryParse(pageIndexStr, out pageIndex);
@@ -88,7 +88,7 @@ public class lanbedexAdmin_userEdit : System.Web.UI.Page
         }
         catch
         {
-            Class1.msgBox(this, "修改失败!", "");
+            WebHelper.msgBox(this, "修改失败!", "");
         }
     }
 }

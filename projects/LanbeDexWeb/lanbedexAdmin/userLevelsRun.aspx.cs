@@ -29,7 +29,7 @@ public class lanbedexAdmin_userLevelsRun : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             string selectStr = "select * from userlevels";
@@ -63,11 +63,11 @@ public class lanbedexAdmin_userLevelsRun : System.Web.UI.Page
         }
         if (pos == 5)
         {
-            Class1.msgBox(this, "修改成功！", "");
+            WebHelper.msgBox(this, "修改成功！", "");
         }
         else
         {
-            Class1.msgBox(this, "修改失败！", "");
+            WebHelper.msgBox(this, "修改失败！", "");
         }
     }
 }

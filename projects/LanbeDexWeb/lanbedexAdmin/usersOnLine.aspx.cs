@@ -16,7 +16,7 @@ public class lanbedexAdmin_usersOnLine : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            Class1.isAdmin();
+            WebHelper.isAdmin();
             DataTable dt = (DataTable)HttpContext.Current.Application["DataTalbeOnline"];
             StringBuilder sb = new StringBuilder();
             sb.Append("<table cellpadding=\"5px\" border=\"1px\" cellspacing=\"0\" bordercolor=\"#BED1E5\">");

@@ -48,7 +48,7 @@ public partial class lanbedexAdmin_usersRun : System.Web.UI.Page
     #endregion
     protected void Page_Load(object sender, EventArgs e)
     {
-        Class1.isAdmin();
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             //加载会员级别清单
