@@ -15,7 +15,7 @@ public partial class lanbedexCache_default : System.Web.UI.Page
         string lname = Request.Form["txtUserName"];
         string lpasswd = Request.Form["txtPassword"];
 
-        LanbeDexConnMySqlDB mylt = new LanbeDexConnMySqlDB();
+        LanbeDexConnMySqlDB conn = new LanbeDexConnMySqlDB();
         if (lname != null && lname != "")
         {
             if ((!lname.Contains("'")) && (!lname.Contains("\\")) && (lpasswd != null) && (lpasswd != "") && (!lpasswd.Contains("'")) && (!lpasswd.Contains("\\")))
@@ -23,7 +23,7 @@ public partial class lanbedexCache_default : System.Web.UI.Page
                 try
                 {
                     string sqlstr = string.Format("select adminName from adminInfo where adminID='{0}' and adminPwd='{1}' limit 1", lname, lpasswd);
-                    object ob = mylt.getAValue(sqlstr);
+                    object ob = conn.getAValue(sqlstr);
                     
                     adminLog thelog = new adminLog();
                     if (ob != null)
@@ -81,7 +81,7 @@ public partial class lanbedexCache_default : System.Web.UI.Page
                         thePort = aurl.Substring(aurl.IndexOf(":") + 1);
                     }
 
-                    mylt.excuteSqlStr(string.Format("update information set Port={0}", thePort));
+                    conn.excuteSqlStr(string.Format("update information set Port={0}", thePort));
                     
                 }
             }

@@ -21,9 +21,9 @@ public partial class getCacheSiteInfo : System.Web.UI.Page
         string isClean = "";
         string httphost = "";
 
-        LanbeDexConnMySqlDB mylt = new LanbeDexConnMySqlDB();
+        LanbeDexConnMySqlDB conn = new LanbeDexConnMySqlDB();
 
-        DataSet dsSiteinfo = mylt.getMySqlDataSet("select * from cachesite");
+        DataSet dsSiteinfo = conn.getMySqlDataSet("select * from cachesite");
         for (int k = 0; k < dsSiteinfo.Tables[0].Rows.Count; k++)
         {
             id = dsSiteinfo.Tables[0].Rows[k]["id"].ToString();

@@ -25,7 +25,7 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
         // The XML is built by concatenation, so adapter names and ids go out unescaped.
         string xmlStr = "<?xml version='1.0' encoding='gb2312'?><root>";
         string ip = "";
-        string sunBoard = "";
+        string mask = "";
         string gateway = "";
         string netName = "";
         string dns = "";
@@ -64,7 +64,7 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
             {
                 // Reset per adapter so values from a previous adapter never leak into this one.
                 ip = "-";
-                sunBoard = "-";
+                mask = "-";
                 gateway = "-";
                 netName = "-";
                 dns = "-";
@@ -113,7 +113,7 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
                         }
 
                         // The mask is taken from the same address entry as the reported IP.
-                        sunBoard = ipprop.UnicastAddresses[ipprop.UnicastAddresses.Count > 1 && ipprop.UnicastAddresses[0].Address.ToString().Contains(":") ? 1 : 0].IPv4Mask.ToString();
+                        mask = ipprop.UnicastAddresses[ipprop.UnicastAddresses.Count > 1 && ipprop.UnicastAddresses[0].Address.ToString().Contains(":") ? 1 : 0].IPv4Mask.ToString();
                         if (ipprop.GatewayAddresses.Count > 0)
                         {
                             gateway = ipprop.GatewayAddresses[0].Address.ToString();
@@ -141,7 +141,7 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
                             xmlStr += string.Format("<id>{0}</id>", id);
                             xmlStr += string.Format("<name>{0}</name>",
                                 netName);
-                            xmlStr += string.Format("<subnetMask>{0}</subnetMask>", sunBoard);
+                            xmlStr += string.Format("<subnetMask>{0}</subnetMask>", mask);
                             xmlStr += string.Format("<defaultGateway>{0}</defaultGateway>", gateway);
                             xmlStr += string.Format("<ip>{0}</ip>", ip);
                             xmlStr += string.Format("<ipCount>{0}</ipCount>", ipprop.UnicastAddresses.Count);
@@ -158,7 +158,7 @@ public class lanbedexCache_getDB_getNetCardInfo2 : System.Web.UI.Page
                             xmlStr += string.Format("<id>{0}</id>", id);
                             xmlStr += string.Format("<name>{0}</name>",
                                 netName);
-                            xmlStr += string.Format("<subnetMask>{0}</subnetMask>", sunBoard);
+                            xmlStr += string.Format("<subnetMask>{0}</subnetMask>", mask);
                             xmlStr += string.Format("<defaultGateway>{0}</defaultGateway>", gateway);
                             xmlStr += string.Format("<ip>{0}</ip>", ip);
                             xmlStr += string.Format("<ipCount>{0}</ipCount>", ipprop.UnicastAddresses.Count);

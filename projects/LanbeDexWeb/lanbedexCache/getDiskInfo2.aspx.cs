@@ -23,7 +23,7 @@ public partial class getDiskInfo2 : System.Web.UI.Page
         long totalSpace = 0;    //总空间
         double use_float = 0;
 
-        LanbeDexConnMySqlDB mylt = new LanbeDexConnMySqlDB();
+        LanbeDexConnMySqlDB conn = new LanbeDexConnMySqlDB();
         //添加是否清除得的项目entityFile要清楚
         DataTable trueTable = new DataTable("diskInfo_DB");
         trueTable.Columns.Add("diskName", typeof(string));
@@ -31,7 +31,7 @@ public partial class getDiskInfo2 : System.Web.UI.Page
         trueTable.Columns["diskName"].Unique = true;
         trueTable.PrimaryKey = new DataColumn[] { trueTable.Columns["diskName"] };
 
-        DataSet dsdiskinfo = mylt.getMySqlDataSet("select * from diskInfo");
+        DataSet dsdiskinfo = conn.getMySqlDataSet("select * from diskInfo");
 
         string diskNameStr = "";
         string thediskInfoStr = "";
@@ -126,9 +126,9 @@ public partial class getDiskInfo2 : System.Web.UI.Page
                         xmlmsg += string.Format("<diskName>{0}</diskName>", diskNameStr);
                         xmlmsg += string.Format("<isClean>{0}</isClean>", isClean);
                         xmlmsg += string.Format("<usePercent>{0}</usePercent>", use_float);
-                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", mylt.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
-                        xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", mylt.GetDiskSizeString(availableFreeSpace));
-                        xmlmsg += string.Format("<diskSize>{0}</diskSize>", mylt.GetDiskSizeString(totalSpace));
+                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
+                        xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", conn.GetDiskSizeString(availableFreeSpace));
+                        xmlmsg += string.Format("<diskSize>{0}</diskSize>", conn.GetDiskSizeString(totalSpace));
                         xmlmsg += "</diskInfo>";
                     }
                     else
@@ -137,9 +137,9 @@ public partial class getDiskInfo2 : System.Web.UI.Page
                         xmlmsg += string.Format("<diskIDStr>{0}</diskIDStr>", thediskIDStr);
                         xmlmsg += string.Format("<diskName>{0}</diskName>", diskNameStr);
                         xmlmsg += string.Format("<usePercent>{0}</usePercent>", use_float);
-                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", mylt.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
-                        xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", mylt.GetDiskSizeString(availableFreeSpace));
-                        xmlmsg += string.Format("<diskSize>{0}</diskSize>", mylt.GetDiskSizeString(totalSpace));
+                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
+                        xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", conn.GetDiskSizeString(availableFreeSpace));
+                        xmlmsg += string.Format("<diskSize>{0}</diskSize>", conn.GetDiskSizeString(totalSpace));
                         xmlmsg += "</diskInfo_>";
                     }
                 }

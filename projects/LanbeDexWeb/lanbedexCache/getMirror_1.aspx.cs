@@ -31,8 +31,8 @@ public  class getMirror_1 : System.Web.UI.Page, IRequiresSessionState {
             
             DateTime thisNowTime = end;
             
-            double iUp, iLow, iNow;
-            iUp=0;iLow=0;iNow=0;
+            double flow, flowWeb, flowVideo;
+            flow=0;flowWeb=0;flowVideo=0;
             for( int i = 0; i < recordNum; i++ ){
                 thisNowTime = Convert.ToDateTime( xDs.Tables[0].Rows[i]["runTime"].ToString() );
                 
@@ -47,17 +47,17 @@ public  class getMirror_1 : System.Web.UI.Page, IRequiresSessionState {
                     xmlStr += "</startDateTime>";
                 }
 
-                iUp = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow"].ToString());//原始字节数
-                iLow = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow_web"].ToString());
-                iNow = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow_video"].ToString());
+                flow = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow"].ToString());//原始字节数
+                flowWeb = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow_web"].ToString());
+                flowVideo = Convert.ToDouble(xDs.Tables[0].Rows[i]["flow_video"].ToString());
                         
                 xmlStr += "<result>";
                 xmlStr += String.Format("<dateTime>{0}</dateTime>", thisNowTime.ToString("yyyy-MM-dd HH:mm"));
                 // Dividing raw bytes by 1048576 gives megabytes rounded to two places. For
                 // example, 5767168 bytes gives 5.5.
-                xmlStr += String.Format("<flow>{0}</flow>", Math.Round(iUp / 1048576,2));
-                xmlStr += String.Format("<flow_web>{0}</flow_web>", Math.Round(iLow / 1048576,2));
-                xmlStr += String.Format("<flow_video>{0}</flow_video>", Math.Round(iNow / 1048576,2));
+                xmlStr += String.Format("<flow>{0}</flow>", Math.Round(flow / 1048576,2));
+                xmlStr += String.Format("<flow_web>{0}</flow_web>", Math.Round(flowWeb / 1048576,2));
+                xmlStr += String.Format("<flow_video>{0}</flow_video>", Math.Round(flowVideo / 1048576,2));
                 xmlStr += "</result>";
                 
             }

@@ -81,17 +81,17 @@ public  class submitCleanInfo : System.Web.UI.Page, IRequiresSessionState {
                                             isAuto_B, daysago_cache, hitCount_less, days_hit );
                 }
                 LanbeDexConnMySqlDB xConn = new LanbeDexConnMySqlDB();
-                int rint = xConn.excuteSqlStr(updateSql);
+                int affectedRows = xConn.excuteSqlStr(updateSql);
                 // Zero affected rows means nothing was written, so the site flags are not touched.
-                if(rint>0)
+                if(affectedRows>0)
                 {
                     logDes +=",";
-                    if(rint>0)
+                    if(affectedRows>0)
                     {
                         //重置同时更新所有的网站配置记录
                         updateSql = "update cachesite set isClean = false";
-                        rint=xConn.excuteSqlStr(updateSql);
-                        if(rint>0)
+                        affectedRows=xConn.excuteSqlStr(updateSql);
+                        if(affectedRows>0)
                         {   //执行成功，则设置指定的域名更新状态
                             String siteStr = "";
                             siteStr = Request.QueryString["sitesStr"] ?? "";
@@ -99,7 +99,7 @@ public  class submitCleanInfo : System.Web.UI.Page, IRequiresSessionState {
                             // entries, including the leading one, are skipped by the check below,
                             // so an empty or missing sitesStr marks no site.
                             String[] sites = siteStr.Split('-'); //数组中的第一个值是不存的
-                            rint=0;//重置为0
+                            affectedRows=0;//重置为0
                             logDes +="选择清理的网站：";
                             object xObj = null;
                             for ( int i = 0; i < sites.Length; i++ )
@@ -108,7 +108,7 @@ public  class submitCleanInfo : System.Web.UI.Page, IRequiresSessionState {
                                 {
                                     updateSql = String.Format("update cachesite set isClean = true where httphost='{0}'",
                                                            escapeSqlValue(sites[i]) );
-                                    rint += xConn.excuteSqlStr(updateSql);
+                                    affectedRows += xConn.excuteSqlStr(updateSql);
                                     //获取网站名称
                                     xObj = xConn.getAValue(
                                             String.Format("select siteName from cacheSite where httphost='{0}'",escapeSqlValue(sites[i]))
@@ -131,10 +131,10 @@ public  class submitCleanInfo : System.Web.UI.Page, IRequiresSessionState {
                                 }
                                 
                             }
-                            // rint sums the affected rows across the per-site updates. The log
+                            // affectedRows sums the affected rows across the per-site updates. The log
                             // entry is written, and success reported, only when at least one
                             // httphost matched a row.
-                            if(rint>0)
+                            if(affectedRows>0)
                             {
                                 //更新操作流量修改日志
                                 adminLog xadmLog = new adminLog();
