@@ -15,9 +15,9 @@ public partial class _Default : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            checkMobile foo = new checkMobile();
+            checkMobile mobileCheck = new checkMobile();
 
-            if (foo.isMobileDevice())
+            if (mobileCheck.isMobileDevice())
             {
                 Response.Redirect("m/default.aspx");
                 return;

@@ -30,7 +30,7 @@ public class mv : System.Web.UI.Page
             string movieClassID = "";
             string plot = "";
             string maxPlot = "";
-            string yty = "";
+            string movieAge = "";
             int vodHits = 0;
             int count = 0;
             StringBuilder sbMovieInfo = new StringBuilder();
@@ -90,7 +90,7 @@ public class mv : System.Web.UI.Page
 
                         vodHits++;
 
-                        yty = _ds.Tables[0].Rows[0]["MovieAge"].ToString();
+                        movieAge = _ds.Tables[0].Rows[0]["MovieAge"].ToString();
 
                         string MovieRecommendLevel = _ds.Tables[0].Rows[0]["MovieRecommendLevel"].ToString();
                         if (Convert.ToInt32(MovieRecommendLevel) > 0)
@@ -108,7 +108,7 @@ public class mv : System.Web.UI.Page
                         sbMovieInfo.AppendFormat("<div class=\"movieName\"><h2>{0}</h2>{1}</div>", movieName, starHtml);
                         sbMovieInfo.AppendFormat("<span class=\"mic250\">类别：{0}</span><span class=\"mic250\">地区：{1}</span>", movieClassName, movieArea);
                         sbMovieInfo.AppendFormat("<span class=\"mic500\">主演：{0}</span>", moviePlayer);
-                        sbMovieInfo.AppendFormat("<span class=\"mic250\">导演：{0}</span><span class=\"mic250\">年份：{1}</span>", movieDirector, yty);
+                        sbMovieInfo.AppendFormat("<span class=\"mic250\">导演：{0}</span><span class=\"mic250\">年份：{1}</span>", movieDirector, movieAge);
                         sbMovieInfo.AppendFormat("<span class=\"mic500\">播放：{0}次</span>", vodHits);
                         sbMovieInfo.AppendFormat("<span class=\"micIntroduction\">{0}..<a onclick=\"switchM(2,2,'selected','moviet','moviec')\" href=\"#moviet2\">详细>> </a>", maxPlot);
                         sbMovieInfo.Append("</span></div></div></div>");

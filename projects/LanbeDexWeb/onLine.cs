@@ -27,14 +27,14 @@ using System.Data;
             else
             {
                 //如果不存在,插入一条新纪录
-                DataRow h_newizeon = TheDataTable.NewRow();
-                h_newizeon["UserId"] = UserId;
-                h_newizeon["UserName"] = UserName;
-                h_newizeon["LastActiveTime"] = DateTime.Now;
-                h_newizeon["LoginTime"] = DateTime.Now;
-                h_newizeon["UserAddress"] = UserAddress;
-                h_newizeon["LastActiveURL"] = LastActiveURL;
-                TheDataTable.Rows.Add(h_newizeon);
+                DataRow newRow = TheDataTable.NewRow();
+                newRow["UserId"] = UserId;
+                newRow["UserName"] = UserName;
+                newRow["LastActiveTime"] = DateTime.Now;
+                newRow["LoginTime"] = DateTime.Now;
+                newRow["UserAddress"] = UserAddress;
+                newRow["LastActiveURL"] = LastActiveURL;
+                TheDataTable.Rows.Add(newRow);
             }
 
             //定时清除缓存中超时的在线记录
@@ -44,12 +44,12 @@ using System.Data;
                 SetApplication("Removing", "y");
                 for (int i = TheDataTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    DataRow h_activeremove = TheDataTable.Rows[i];
+                    DataRow row = TheDataTable.Rows[i];
                     DateTime time =DateTime.Now;
-                    DateTime.TryParse(h_activeremove["LastActiveTime"].ToString(), out time);
+                    DateTime.TryParse(row["LastActiveTime"].ToString(), out time);
                     if ((DateTime.Now - time).TotalMinutes > OFFLINEDIFF)
                     {
-                        TheDataTable.Rows.Remove(h_activeremove);
+                        TheDataTable.Rows.Remove(row);
                     }
                 }
                 SetApplication("Removing", "n");
@@ -96,15 +96,15 @@ using System.Data;
             string userIDs = "";
             for (int i = TheDataTable.Rows.Count - 1; i >= 0; i--)
             {
-                DataRow h_activeremove = TheDataTable.Rows[i];
-                DateTime.TryParse(h_activeremove["LastActiveTime"].ToString(), out time);
+                DataRow row = TheDataTable.Rows[i];
+                DateTime.TryParse(row["LastActiveTime"].ToString(), out time);
                  if ((DateTime.Now - time).TotalMinutes > OFFLINEDIFF)
                 {
-                     TheDataTable.Rows.Remove(h_activeremove);
+                     TheDataTable.Rows.Remove(row);
                 }
-                else if (h_activeremove["UserName"].ToString() != "游客")
+                else if (row["UserName"].ToString() != "游客")
                 {
-                    userIDs = userIDs + h_activeremove["UserId"].ToString()+",";
+                    userIDs = userIDs + row["UserId"].ToString()+",";
                 }
             }
              
@@ -118,8 +118,8 @@ using System.Data;
         //检查用户是否在线
         public Boolean isOnLine(string userID)
         {
-            DataTable h_homedatatable = (DataTable)HttpContext.Current.Application["DataTalbeOnline"];
-            DataRow thedatarow = h_homedatatable.Rows.Find(userID);
+            DataTable TheDataTable = (DataTable)HttpContext.Current.Application["DataTalbeOnline"];
+            DataRow thedatarow = TheDataTable.Rows.Find(userID);
             if (thedatarow == null)
             {
                 return false;
@@ -129,19 +129,19 @@ using System.Data;
         //删除在线
         public void delUserOnLine(string userID)
         {
-            DataTable h_homedatatable = (DataTable)HttpContext.Current.Application["DataTalbeOnline"];
-            DataRow thedatarow = h_homedatatable.Rows.Find(userID);
+            DataTable TheDataTable = (DataTable)HttpContext.Current.Application["DataTalbeOnline"];
+            DataRow thedatarow = TheDataTable.Rows.Find(userID);
             //如果在在线列表中存在该闲客,删掉
             if (thedatarow != null)
             {
                 HttpContext.Current.Application.Lock();
                 SetApplication("Removing", "y");
                 if (thedatarow.RowState != DataRowState.Detached)
-                    h_homedatatable.Rows.Remove(thedatarow);
+                    TheDataTable.Rows.Remove(thedatarow);
                 SetApplication("Removing", "n");
                 SetApplication("LastRemove", DateTime.Now.ToString());
-                h_homedatatable.AcceptChanges();
-                HttpContext.Current.Application["DataTalbeOnline"] = h_homedatatable;
+                TheDataTable.AcceptChanges();
+                HttpContext.Current.Application["DataTalbeOnline"] = TheDataTable;
                 HttpContext.Current.Application.UnLock();
             }
         }

@@ -78,13 +78,13 @@ public partial class playYG : System.Web.UI.Page
 
                     if (realLocalPath != "")
                     {
-                        string dannamTemp = realLocalPath.Substring(0, 1); ;
+                        string driveLetter = realLocalPath.Substring(0, 1); ;
                         string realLocalPath1 = realLocalPath.Substring(3);
                         realLocalPath1 = realLocalPath1.Replace("\\", "/"); ;
                         partNumber = realLocalPath1.Substring(realLocalPath1.LastIndexOf("/") + 1);
                         realLocalPath1 = realLocalPath1.Remove(realLocalPath1.LastIndexOf("/"));
                         realLocalPath1 = Server.UrlEncode(realLocalPath1);
-                        urlTemp = "http://" + siteName + "/" + dannamTemp + "/" + realLocalPath1 + "/" + partNumber;
+                        urlTemp = "http://" + siteName + "/" + driveLetter + "/" + realLocalPath1 + "/" + partNumber;
                         urlTemp = urlTemp.Replace("+", " ");
                         if (childMID == ds.Tables[0].Rows[i]["ChildMovieID"].ToString())
                         {

@@ -286,7 +286,7 @@ public partial class _5_Default : System.Web.UI.Page
                         if (rLevel > 0)
                         {
                             recommends += "<span class=\"xing\"><div class=\"xingBox\"><div class=\"xingFont\"></div>";
-                            for (int asda = 0; asda < rLevel; asda++)
+                            for (int star = 0; star < rLevel; star++)
                             {
                                 recommends += "<div class=\"xingImg\"></div>";
                             }
@@ -354,7 +354,7 @@ public partial class _5_Default : System.Web.UI.Page
                             if (rLevel > 0)
                             {
                                 recommends += "<span class=\"xing\"><div class=\"xingBox\"><div class=\"xingFont\"></div>";
-                                for (int asda = 0; asda < rLevel; asda++)
+                                for (int star = 0; star < rLevel; star++)
                                 {
                                     recommends += "<div class=\"xingImg\"></div>";
                                 }
@@ -514,7 +514,7 @@ public partial class _5_Default : System.Web.UI.Page
                             if (rLevel > 0)
                             {
                                 types += "<span class=\"xing\"><div class=\"xingBox\"><div class=\"xingFont\"></div>";
-                                for (int asda = 0; asda < rLevel; asda++)
+                                for (int star = 0; star < rLevel; star++)
                                 {
                                     types += "<div class=\"xingImg\"></div>";
                                 }

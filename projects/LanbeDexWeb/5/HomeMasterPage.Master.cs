@@ -18,12 +18,12 @@ public partial class HomeMasterPage : System.Web.UI.MasterPage
             LanbeDexConnMySqlDB pbcon = new LanbeDexConnMySqlDB();
             Session["loginUrl"] = Request.Url.ToString();
             #region 在线
-            OnLine onlin = new OnLine();
+            OnLine onLine = new OnLine();
             if (Session["userLogin"] == null && Request.Cookies["lanbedexUser"] != null && Request.Cookies["lanbedexUser"].HasKeys)
             {
                 if (!users.isUserWithCookie(Request.Cookies["lanbedexUser"].Values["userName"].ToString(), Request.Cookies["lanbedexUser"].Values["userPwd"].ToString()))
                 {
-                    onlin.delUserOnLine(Request.Cookies["lanbedexUser"].Values["userID"].ToString());
+                    onLine.delUserOnLine(Request.Cookies["lanbedexUser"].Values["userID"].ToString());
                     AlertBox.msgBox(this.Page, "自动登录失败！", "../login.aspx");
                 }
 
@@ -31,11 +31,11 @@ public partial class HomeMasterPage : System.Web.UI.MasterPage
             }
             if (Session["userID"] != null && Session["userName"].ToString() != null)
             {
-                onlin.CheckOnline(Session["userID"].ToString(), Session["userName"].ToString(), Request.Url.ToString(), Request.UserHostAddress);
+                onLine.CheckOnline(Session["userID"].ToString(), Session["userName"].ToString(), Request.Url.ToString(), Request.UserHostAddress);
             }
             else
             {
-                onlin.CheckOnline(Request.UserHostAddress, "游客", Request.Url.ToString(), Request.UserHostAddress);
+                onLine.CheckOnline(Request.UserHostAddress, "游客", Request.Url.ToString(), Request.UserHostAddress);
             }
             #endregion
             string strSql = "select * from information";
