@@ -126,7 +126,7 @@ public partial class getDiskInfo2 : System.Web.UI.Page
                         xmlmsg += string.Format("<diskName>{0}</diskName>", diskNameStr);
                         xmlmsg += string.Format("<isClean>{0}</isClean>", isClean);
                         xmlmsg += string.Format("<usePercent>{0}</usePercent>", use_float);
-                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
+                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString(totalSpace - availableFreeSpace));
                         xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", conn.GetDiskSizeString(availableFreeSpace));
                         xmlmsg += string.Format("<diskSize>{0}</diskSize>", conn.GetDiskSizeString(totalSpace));
                         xmlmsg += "</diskInfo>";
@@ -137,7 +137,7 @@ public partial class getDiskInfo2 : System.Web.UI.Page
                         xmlmsg += string.Format("<diskIDStr>{0}</diskIDStr>", thediskIDStr);
                         xmlmsg += string.Format("<diskName>{0}</diskName>", diskNameStr);
                         xmlmsg += string.Format("<usePercent>{0}</usePercent>", use_float);
-                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString((long)(totalSpace - availableFreeSpace)));
+                        xmlmsg += string.Format("<useSpace>{0}</useSpace>", conn.GetDiskSizeString(totalSpace - availableFreeSpace));
                         xmlmsg += string.Format("<freeSpace>{0}</freeSpace>", conn.GetDiskSizeString(availableFreeSpace));
                         xmlmsg += string.Format("<diskSize>{0}</diskSize>", conn.GetDiskSizeString(totalSpace));
                         xmlmsg += "</diskInfo_>";
