@@ -119,7 +119,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }

@@ -152,7 +152,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
         }
@@ -185,7 +185,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
 
@@ -219,7 +219,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
         
@@ -254,7 +254,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
 

@@ -882,7 +882,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (fs != null) ((IDisposable)fs).Dispose();
+                            if (fs != null) fs.Dispose();
                         }
 
                         // The saved path is written back as the poster path, so listings stop
@@ -940,7 +940,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (fs != null) ((IDisposable)fs).Dispose();
+                            if (fs != null) fs.Dispose();
                         }
 
                         MySqlParameter[] parameters = {

@@ -121,7 +121,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
 
 				MessageBox.Show("修改失败! " + ex.Message);
@@ -195,7 +195,7 @@ namespace FastMovieItem
 	                finally
 	                {
 	                    if (sw != null)
-	                        ((IDisposable)sw).Dispose();
+	                        sw.Dispose();
 	                }
 				}
 			}
@@ -211,7 +211,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
 			}
         }

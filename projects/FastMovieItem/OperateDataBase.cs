@@ -127,7 +127,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
                 MessageBox.Show("修复集数失败!");
                 this.Enabled = true;
@@ -225,7 +225,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
                 byte[] MovieTorrent, MovieTorrent1;
                 string moviepath = "";
@@ -324,7 +324,7 @@ namespace FastMovieItem
                                 }
                                 finally
                                 {
-                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                    if (SW != null) SW.Dispose();
                                 }
                             }
                         }
@@ -412,7 +412,7 @@ namespace FastMovieItem
                                                     }
                                                     finally
                                                     {
-                                                        if (SW != null) ((IDisposable)SW).Dispose();
+                                                        if (SW != null) SW.Dispose();
                                                     }
                                                     System.IO.File.Delete(moviepath);
 
@@ -432,7 +432,7 @@ namespace FastMovieItem
                                                         }
                                                         finally
                                                         {
-                                                            if (SW != null) ((IDisposable)SW).Dispose();
+                                                            if (SW != null) SW.Dispose();
                                                         }
                                                         MySqlHelper.ExecuteNonQuery(connectionString, "delete from movie where movieid=?movieid", new MySqlParameter("movieid", dr["movieid"].ToString()));
                                                     }
@@ -449,7 +449,7 @@ namespace FastMovieItem
                                                     }
                                                     finally
                                                     {
-                                                        if (SW != null) ((IDisposable)SW).Dispose();
+                                                        if (SW != null) SW.Dispose();
                                                     }
 
                                                 }
@@ -470,7 +470,7 @@ namespace FastMovieItem
                                             }
                                             finally
                                             {
-                                                if (SW != null) ((IDisposable)SW).Dispose();
+                                                if (SW != null) SW.Dispose();
                                             }
                                         }
                                     }
@@ -492,7 +492,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                     }
@@ -549,7 +549,7 @@ namespace FastMovieItem
                                 }
                                 finally
                                 {
-                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                    if (SW != null) SW.Dispose();
                                 }
                             }
                         }
@@ -564,7 +564,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                         #endregion
@@ -627,7 +627,7 @@ namespace FastMovieItem
                                                             }
                                                             finally
                                                             {
-                                                                if (SW != null) ((IDisposable)SW).Dispose();
+                                                                if (SW != null) SW.Dispose();
                                                             }
                                                             System.IO.File.Delete(moviepath);
                                                             MySqlHelper.ExecuteNonQuery(connectionString, "delete from childmovie where childmovieid=?childmovieid", new MySqlParameter("childmovieid", drs[0]["childmovieid"].ToString()));
@@ -644,7 +644,7 @@ namespace FastMovieItem
                                                                 }
                                                                 finally
                                                                 {
-                                                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                                                    if (SW != null) SW.Dispose();
                                                                 }
                                                                 MySqlHelper.ExecuteNonQuery(connectionString, "delete from movie where movieid=?movieid", new MySqlParameter("movieid", drsPhoto[0]["movieid"].ToString()));
                                                             }
@@ -670,7 +670,7 @@ namespace FastMovieItem
                                                 }
                                                 finally
                                                 {
-                                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                                    if (SW != null) SW.Dispose();
                                                 }
                                             }
                                         }
@@ -690,7 +690,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                     }
@@ -728,7 +728,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     try
@@ -743,7 +743,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     catch (Exception e1)
@@ -757,7 +757,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     try
@@ -776,7 +776,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     
@@ -792,7 +792,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (SW != null) ((IDisposable)SW).Dispose();
+                        if (SW != null) SW.Dispose();
                     }
                 }
                 panelDownLoad.SetIfpause(dt_child, dt_downnow, true);//ifpause
@@ -816,7 +816,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     setenable(true);
@@ -835,7 +835,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
 
                 setenable(true);
@@ -872,7 +872,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
                 byte[] MovieTorrent, MovieTorrent1;
                 string moviepath = "";
@@ -972,7 +972,7 @@ namespace FastMovieItem
                                 }
                                 finally
                                 {
-                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                    if (SW != null) SW.Dispose();
                                 }
                             }
                         }
@@ -1060,7 +1060,7 @@ namespace FastMovieItem
                                                     }
                                                     finally
                                                     {
-                                                        if (SW != null) ((IDisposable)SW).Dispose();
+                                                        if (SW != null) SW.Dispose();
                                                     }
                                                     System.IO.File.Delete(moviepath);
 
@@ -1080,7 +1080,7 @@ namespace FastMovieItem
                                                         }
                                                         finally
                                                         {
-                                                            if (SW != null) ((IDisposable)SW).Dispose();
+                                                            if (SW != null) SW.Dispose();
                                                         }
                                                         MySqlHelper.ExecuteNonQuery(connectionString, "delete from movie_m where movieid=?movieid", new MySqlParameter("movieid", dr["movieid"].ToString()));
                                                     }
@@ -1096,7 +1096,7 @@ namespace FastMovieItem
                                                     }
                                                     finally
                                                     {
-                                                        if (SW != null) ((IDisposable)SW).Dispose();
+                                                        if (SW != null) SW.Dispose();
                                                     }
 
                                                 }
@@ -1117,7 +1117,7 @@ namespace FastMovieItem
                                             }
                                             finally
                                             {
-                                                if (SW != null) ((IDisposable)SW).Dispose();
+                                                if (SW != null) SW.Dispose();
                                             }
                                         }
                                     }
@@ -1139,7 +1139,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                     }
@@ -1196,7 +1196,7 @@ namespace FastMovieItem
                                 }
                                 finally
                                 {
-                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                    if (SW != null) SW.Dispose();
                                 }
                             }
                         }
@@ -1211,7 +1211,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                         #endregion
@@ -1274,7 +1274,7 @@ namespace FastMovieItem
                                                             }
                                                             finally
                                                             {
-                                                                if (SW != null) ((IDisposable)SW).Dispose();
+                                                                if (SW != null) SW.Dispose();
                                                             }
                                                             System.IO.File.Delete(moviepath);
                                                             MySqlHelper.ExecuteNonQuery(connectionString, "delete from childmovie_m where childmovieid=?childmovieid", new MySqlParameter("childmovieid", drs[0]["childmovieid"].ToString()));
@@ -1291,7 +1291,7 @@ namespace FastMovieItem
                                                                 }
                                                                 finally
                                                                 {
-                                                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                                                    if (SW != null) SW.Dispose();
                                                                 }
                                                                 MySqlHelper.ExecuteNonQuery(connectionString, "delete from movie_m where movieid=?movieid", new MySqlParameter("movieid", drsPhoto[0]["movieid"].ToString()));
                                                             }
@@ -1317,7 +1317,7 @@ namespace FastMovieItem
                                                 }
                                                 finally
                                                 {
-                                                    if (SW != null) ((IDisposable)SW).Dispose();
+                                                    if (SW != null) SW.Dispose();
                                                 }
                                             }
                                         }
@@ -1337,7 +1337,7 @@ namespace FastMovieItem
                             }
                             finally
                             {
-                                if (SW != null) ((IDisposable)SW).Dispose();
+                                if (SW != null) SW.Dispose();
                             }
                         }
                     }
@@ -1375,7 +1375,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     try
@@ -1390,7 +1390,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     catch (Exception e1)
@@ -1404,7 +1404,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
                     try
@@ -1422,7 +1422,7 @@ namespace FastMovieItem
                         }
                         finally
                         {
-                            if (SW != null) ((IDisposable)SW).Dispose();
+                            if (SW != null) SW.Dispose();
                         }
                     }
 
@@ -1438,7 +1438,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (SW != null) ((IDisposable)SW).Dispose();
+                        if (SW != null) SW.Dispose();
                     }
                 }
                 panelDownLoad.SetIfpause(dt_child, dt_downnow,false);//ifpause
@@ -1459,7 +1459,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (SW != null) ((IDisposable)SW).Dispose();
+                        if (SW != null) SW.Dispose();
                     }
                 }
                 setenable(true);
@@ -1476,7 +1476,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
 
                 setenable(true);
@@ -1750,7 +1750,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (SW != null) ((IDisposable)SW).Dispose();
+                        if (SW != null) SW.Dispose();
                     }
                 }
             }
@@ -1775,7 +1775,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (SW != null) ((IDisposable)SW).Dispose();
+                        if (SW != null) SW.Dispose();
                     }
                 }
             }
@@ -1921,7 +1921,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
             }
         }
@@ -2033,7 +2033,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (SW != null) ((IDisposable)SW).Dispose();
+                    if (SW != null) SW.Dispose();
                 }
             }
             startP();

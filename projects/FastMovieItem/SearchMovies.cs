@@ -86,7 +86,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 return null;
             }

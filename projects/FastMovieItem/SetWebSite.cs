@@ -327,7 +327,7 @@ namespace FastMovieItem
                         if (ServerComment.ToLower() == "fastmoviewebsite")
                         {
                             webSiteNum = Site.Name.ToString();
-                            object tmpBind = (object)Site.Properties["ServerBindings"].Value;
+                            object tmpBind = Site.Properties["ServerBindings"].Value;
                             string serverBindings = "";
                             if (tmpBind is Array)
                             {
@@ -341,7 +341,7 @@ namespace FastMovieItem
                                 serverBindings = tmpBind.ToString();
                             }
                             char[] p ={ ':' };
-                            string[] sportHelp = (String[])serverBindings.Split(p);
+                            string[] sportHelp = serverBindings.Split(p);
                             txtWebSitePort.Text = sportHelp[1];
                             break;
                         }
@@ -445,13 +445,13 @@ namespace FastMovieItem
                 // was found, the initial field value is used, so the bind or commit fails and the
                 // outer catch reports failure.
                 DirectoryEntry mydirectoryEntry = new DirectoryEntry("IIS://localhost/W3SVC/" + webSiteNum + "");
-                object tmpBind = (object)mydirectoryEntry.Properties["ServerBindings"].Value;
+                object tmpBind = mydirectoryEntry.Properties["ServerBindings"].Value;
                 string serverBindings = "";
                 if (tmpBind is Array)
                 {
                     Object[] objBind = (Object[])tmpBind;
                     serverBindings = objBind[0].ToString();
-                    string[] sporttmp = (String[])serverBindings.Split(sp);
+                    string[] sporttmp = serverBindings.Split(sp);
                     // Rebuilds the first binding as "ip:port:host" and keeps only the IP and host
                     // header. For example, ":80:" with port 8080 becomes ":8080:". A binding with
                     // fewer than two colons makes sporttmp[2] throw, which is reported as failure.
@@ -462,8 +462,8 @@ namespace FastMovieItem
                 else
                 {
                     serverBindings = tmpBind.ToString();
-                    string[] sporttmp = (String[])serverBindings.Split(sp);
-                    mydirectoryEntry.Properties["ServerBindings"].Value = (object)(sporttmp[0] + ":" + portNum + ":" + sporttmp[2]); ;
+                    string[] sporttmp = serverBindings.Split(sp);
+                    mydirectoryEntry.Properties["ServerBindings"].Value = sporttmp[0] + ":" + portNum + ":" + sporttmp[2]; ;
                 }
                 // No change reaches the metabase until CommitChanges is called. Setting Value
                 // alone only stages the new binding.

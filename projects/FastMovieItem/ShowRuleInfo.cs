@@ -280,7 +280,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (writer != null)
-                        ((IDisposable)writer).Dispose();
+                        writer.Dispose();
                 }
             }
         }

@@ -328,7 +328,7 @@ namespace FastMovieItem
 
                 Int32 bufflen = tobj.Length;
                 IntPtr errcode = new IntPtr();
-                k_torrent = FTKernelAPI.FTK_Torrent_OpenObj(tobj, bufflen, 0, pwd, (bool)false, (bool)false, errcode);
+                k_torrent = FTKernelAPI.FTK_Torrent_OpenObj(tobj, bufflen, 0, pwd, false, false, errcode);
                 // A return of 0 means the torrent could not be opened. CreateText overwrites this
                 // log, so it keeps only the latest failure.
                 if (0 == k_torrent)
@@ -519,7 +519,7 @@ namespace FastMovieItem
                     {
                         float f_DriverSize = System.Convert.ToSingle(MhPublic.GetFreeSpace(path));
 
-                        if ((float)1 > f_DriverSize - MessageSize)
+                        if (1 > f_DriverSize - MessageSize)
                         {
                             this.DeleteMovie(path.Substring(0, 1));
                         }
@@ -544,7 +544,7 @@ namespace FastMovieItem
                     // must be free, and GetIfCanDel must also agree.
                     float f_DriverSize = System.Convert.ToSingle(MhPublic.GetFreeSpace(path));
 
-                    if ((float)3 > f_DriverSize)
+                    if (3 > f_DriverSize)
                     {
                         using (StreamWriter sw = File.CreateText(Application.StartupPath + "\\开始下载出错.log"))
                         {

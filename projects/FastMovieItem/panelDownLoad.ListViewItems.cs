@@ -171,7 +171,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw1 != null)
-                        ((IDisposable)sw1).Dispose();
+                        sw1.Dispose();
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw1 != null)
-                        ((IDisposable)sw1).Dispose();
+                        sw1.Dispose();
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw1 != null)
-                        ((IDisposable)sw1).Dispose();
+                        sw1.Dispose();
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw1 != null)
-                        ((IDisposable)sw1).Dispose();
+                        sw1.Dispose();
                 }
             }
         }

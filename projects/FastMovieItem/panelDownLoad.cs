@@ -133,7 +133,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -360,7 +360,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
                 }
             }
@@ -375,7 +375,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -554,7 +554,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (sw2 != null) ((IDisposable)sw2).Dispose();
+                        if (sw2 != null) sw2.Dispose();
                     }
                 }
             }
@@ -569,7 +569,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -694,7 +694,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -729,7 +729,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -773,7 +773,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
                     // On a query failure, dtAllTask and dtgq keep whatever they held before.
                     return;
@@ -825,7 +825,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }
@@ -866,7 +866,7 @@ namespace FastMovieItem
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
                     return;
                 }
@@ -914,7 +914,7 @@ namespace FastMovieItem
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
             }
         }

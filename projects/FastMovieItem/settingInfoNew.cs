@@ -104,7 +104,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace FastMovieItem
                 finally
                 {
                     if (sw != null)
-                        ((IDisposable)sw).Dispose();
+                        sw.Dispose();
                 }
             }
         }
