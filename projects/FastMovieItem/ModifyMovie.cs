@@ -605,7 +605,7 @@ namespace FastMovieItem
                 pageCurrent = num;
                 // Offset of the first row on the page: num*15 - 15 = (num-1)*15. For page 3 this
                 // is 30.
-                nCurrent = num * 15 - pageSize;
+                nCurrent = num * pageSize - pageSize;
 
                 LoadData();
             }

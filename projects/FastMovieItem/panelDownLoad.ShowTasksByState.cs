@@ -617,9 +617,9 @@ namespace FastMovieItem
                                         default: item.SubItems[1].Text = "等待"; continue;
                                     }
                                     // The state is read from the downloader again here. Only the
-                                    // numeric range 3 to 5 goes on to progress, speed and the
-                                    // finish check.
-                                    if ((int)FTKernelAPI.FTK_Downloader_GetState(dlmantask) >= 3 && (int)FTKernelAPI.FTK_Downloader_GetState(dlmantask) < 6)
+                                    // states DLSTATE_PLAYED to DLSTATE_PAUSING go on to progress,
+                                    // speed and the finish check.
+                                    if ((int)FTKernelAPI.FTK_Downloader_GetState(dlmantask) >= (int)FTKernelAPI.DLSTATE.DLSTATE_PLAYED && (int)FTKernelAPI.FTK_Downloader_GetState(dlmantask) < (int)FTKernelAPI.DLSTATE.DLSTATE_BOTTOM)
                                     {
 
                                         iPercent = 0;

@@ -76,7 +76,7 @@ namespace FastMovieItem
         }
 
         /// <summary>
-        /// Messages 1125 and 1127 carry pointers to native buffers of at least 20 bytes each. This
+        /// Messages TEST and TEST_UP carry pointers to native buffers of at least 20 bytes each. This
         /// handler copies them and then frees them with Marshal.FreeHGlobal, so it owns them.
         /// Senders must allocate with Marshal.AllocHGlobal and must not free or reuse the buffers
         /// after posting.
@@ -87,7 +87,7 @@ namespace FastMovieItem
             {
                 switch (m.Msg)
                 {
-                    case 1125:
+                    case TEST:
                         {
                             // Both buffers are copied into managed arrays before the native call,
                             // so the peer call never touches memory that is about to be freed.
@@ -104,7 +104,7 @@ namespace FastMovieItem
                             Marshal.FreeHGlobal(lParam);
                         }
                         break;
-                    case 1127:
+                    case TEST_UP:
                         {
                             IntPtr wParam = m.WParam;
                             byte[] pWParam = new byte[20];
