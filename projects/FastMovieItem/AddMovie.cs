@@ -272,19 +272,19 @@ namespace FastMovieItem
                 
                 movieInfo.MovieClassID1 = Convert.ToInt32(cmdClassId.SelectedValue.ToString().Trim());
 
-                string str = MhPublic.GetWebSitePath().Trim() + "\\FastMovieWebSite\\Pic";
-                if (!Directory.Exists(str))
+                string picDir = MhPublic.GetWebSitePath().Trim() + "\\FastMovieWebSite\\Pic";
+                if (!Directory.Exists(picDir))
                 {
-                    Directory.CreateDirectory(str);
+                    Directory.CreateDirectory(picDir);
                 }
                 // The poster is stored under the movie's Guid with its original extension, for
                 // example "<guid>.jpg". Copying with overwrite set to true replaces any file with
                 // that name.
-                string str2 = str + @"\" + movieInfo.MovieId + Path.GetExtension(txtMoviePlacard.Text.Trim());
+                string placardPath = picDir + @"\" + movieInfo.MovieId + Path.GetExtension(txtMoviePlacard.Text.Trim());
                 // The poster is copied before the name check at the save step. A duplicate name
                 // still leaves the copied file in the Pic folder.
-                File.Copy(txtMoviePlacard.Text, str2, true);
-                movieInfo.MoviePlacard = str2;
+                File.Copy(txtMoviePlacard.Text, placardPath, true);
+                movieInfo.MoviePlacard = placardPath;
                 movieInfo.MovieAge = Convert.ToInt32(txtMovieAge.Text.ToString().Trim());
                 if (this.chkRecommend.Checked)
                 {
@@ -297,8 +297,8 @@ namespace FastMovieItem
                  Hashtable hashtable = new Hashtable();
                 FileInfo info = new FileInfo(this.txtSavePath.Text.Trim());
                 string extension = info.Extension;
-                string str3 = string.Empty;
-                decimal num2 = 0M;
+                string filePath = string.Empty;
+                decimal totalSize = 0M;
                 // Any path whose last segment has an extension is treated as a single file. A
                 // folder whose name contains a dot takes this branch too.
                 if (extension.Length > 0)
@@ -310,10 +310,10 @@ namespace FastMovieItem
                     {
                         hashtable.Add(1, info.FullName);
                     }
-                    str3 = info.FullName;
+                    filePath = info.FullName;
                     // Reading Length on a file that does not exist throws. The outer catch logs it
                     // and shows no message.
-                    num2 = info.Length;
+                    totalSize = info.Length;
                 }
                 else
                 {
@@ -321,7 +321,7 @@ namespace FastMovieItem
                     // numbered 1, 2, 3 in the order GetFiles returns them.
                     DirectoryInfo info2 = new DirectoryInfo(this.txtSavePath.Text.Trim());
                     FileInfo[] files = info2.GetFiles();
-                    int num3 = 0;
+                    int partNo = 0;
                     // Only a completely empty folder stops the save. A folder with files but no
                     // accepted video types continues with no episodes and a size of 0.
                     if (files.Length > 0)
@@ -330,9 +330,9 @@ namespace FastMovieItem
                         {
                             if (MhPublic.CheckMovieFileType(info3.Name))
                             {
-                                num3++;
-                                num2 += info3.Length;
-                                hashtable.Add(num3, info3.FullName);
+                                partNo++;
+                                totalSize += info3.Length;
+                                hashtable.Add(partNo, info3.FullName);
                             }
                         }
                     }
@@ -341,13 +341,13 @@ namespace FastMovieItem
                         MessageBox.Show("没有找到有效的电影文件，请检查您选择的目录是否正确！", "提示");
                         return;
                     }
-                    str3 = info2.FullName;
+                    filePath = info2.FullName;
                 }
                 movieInfo.ChildMovie = hashtable;
-                movieInfo.FilePath = str3;
+                movieInfo.FilePath = filePath;
                 // Total size in bytes is converted to megabytes. For example, 734003200 bytes /
                 // 1048576 = 700.
-                movieInfo.MovieSize = num2 / 1048576M;
+                movieInfo.MovieSize = totalSize / 1048576M;
                 
                 // The name is checked again just before saving, so a name entered or changed after
                 // the manual check cannot slip through.

@@ -392,17 +392,17 @@ namespace FastMovieItem
                 flag = false;
             }
 
-            bool flag2 = rex.IsMatch(m_niandai.Text.ToString().Trim());
-            bool flag3 = rex2.IsMatch(m_size.Text.ToString().Trim());
+            bool yearOk = rex.IsMatch(m_niandai.Text.ToString().Trim());
+            bool sizeOk = rex2.IsMatch(m_size.Text.ToString().Trim());
 
-            if (flag2 == false)
+            if (yearOk == false)
             {
                 l_niandai.Text = ("只能输入1900-2999");
                 l_niandai.Visible = true;
                 flag = false;
             }
 
-            if (flag3 == false)
+            if (sizeOk == false)
             {
                 flag = false;
                 daxiao_.Text = ("只能输入1-999");

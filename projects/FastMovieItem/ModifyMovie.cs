@@ -1149,9 +1149,9 @@ namespace FastMovieItem
             {
                 // The typed page number is passed on and clamped above by InitDataSet. Non-numeric
                 // text throws and is only logged.
-                int num1 = Convert.ToInt32(this.comboBoxPage.Text);
+                int page = Convert.ToInt32(this.comboBoxPage.Text);
 
-                InitDataSet(num1);
+                InitDataSet(page);
             }
             catch (Exception err)
             {
@@ -1634,15 +1634,15 @@ namespace FastMovieItem
                 // InitDataSet clamps it if rows disappeared. The page list is rebuilt from the new
                 // pageCount.
                 Bind_ds();
-                int num1 = Convert.ToInt32(this.comboBoxPage.Text);
-                comboBoxPage.Text = Convert.ToString(num1);
+                int page = Convert.ToInt32(this.comboBoxPage.Text);
+                comboBoxPage.Text = Convert.ToString(page);
 
                 comboBoxPage.Items.Clear();
                 for (int i = 0; i < pageCount; i++)
                 {
                     comboBoxPage.Items.Add(i + 1);
                 }
-                InitDataSet(num1);
+                InitDataSet(page);
             }
             catch (Exception err)
             {
@@ -1722,15 +1722,15 @@ namespace FastMovieItem
                     MessageBox.Show("删除失败");
                 }
                 Bind_ds();
-                int num1 = Convert.ToInt32(this.comboBoxPage.Text);
-                comboBoxPage.Text = Convert.ToString(num1);
+                int page = Convert.ToInt32(this.comboBoxPage.Text);
+                comboBoxPage.Text = Convert.ToString(page);
 
                 comboBoxPage.Items.Clear();
                 for (int i = 0; i < pageCount; i++)
                 {
                     comboBoxPage.Items.Add(i + 1);
                 }
-                InitDataSet(num1);
+                InitDataSet(page);
             }
             catch (Exception err)
             {
@@ -1800,15 +1800,15 @@ namespace FastMovieItem
                     sw.Close();
                 }
                 Bind_ds();
-                int num1 = Convert.ToInt32(this.comboBoxPage.Text);
-                comboBoxPage.Text = Convert.ToString(num1);
+                int page = Convert.ToInt32(this.comboBoxPage.Text);
+                comboBoxPage.Text = Convert.ToString(page);
 
                 comboBoxPage.Items.Clear();
                 for (int i = 0; i < pageCount; i++)
                 {
                     comboBoxPage.Items.Add(i + 1);
                 }
-                InitDataSet(num1);
+                InitDataSet(page);
             }
             catch (Exception err)
             {
@@ -1855,15 +1855,15 @@ namespace FastMovieItem
                     MessageBox.Show("删除影片资料失败");
                 }
                 Bind_ds();
-                int num1 = Convert.ToInt32(this.comboBoxPage.Text);
-                comboBoxPage.Text = Convert.ToString(num1);
+                int page = Convert.ToInt32(this.comboBoxPage.Text);
+                comboBoxPage.Text = Convert.ToString(page);
 
                 comboBoxPage.Items.Clear();
                 for (int i = 0; i < pageCount; i++)
                 {
                     comboBoxPage.Items.Add(i + 1);
                 }
-                InitDataSet(num1);
+                InitDataSet(page);
             }
             catch (Exception err)
             {
