@@ -168,8 +168,7 @@ namespace FastMovieItem
             {
                 flag = false;
             }
-            bool flag2 = regex.IsMatch(this.txtMovieAge.Text.ToString().Trim());
-            if (!flag2)
+            if (!regex.IsMatch(this.txtMovieAge.Text.ToString().Trim()))
             {
                 flag = false;
             }
@@ -180,9 +179,7 @@ namespace FastMovieItem
         /// </summary>
         public static string Bybacklash(string theContent)
         {
-            string str = "";
-            str = theContent.Replace(@"\", @"\\");
-            return str;
+            return theContent.Replace(@"\", @"\\");
         }
 
         private void btnCheckName_Click(object sender, EventArgs e)

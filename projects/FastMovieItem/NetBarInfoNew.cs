@@ -787,8 +787,7 @@ namespace FastMovieItem
                     // a two-digit hour, so "07:30" passes while "7:30" and "24:00" fail.
                     // Surrounding spaces are trimmed first.
                     Regex regex3 = new Regex(@"^([0-1]{1}[0-9]{1}|[2]{1}[0123]{1}):([0-5]{1}[0-9]{1})$");
-                    bool b = regex3.IsMatch(this.txtTime.Text.ToString().Trim());
-                    if (!b)
+                    if (!regex3.IsMatch(this.txtTime.Text.ToString().Trim()))
                     {
                         MessageBox.Show("请正确填写时间信息");
                         this.txtTime.Focus();

@@ -556,8 +556,7 @@ namespace FastMovieItem
                         FTKernelAPI.FTK_Torrent_Close(k_torrent);
                         return;
                     }
-                    bool ifcan = GetIfCanDel();
-                    if (!ifcan)
+                    if (!GetIfCanDel())
                     {
                         using (StreamWriter sw = File.CreateText(Application.StartupPath + "\\开始下载出错.log"))
                         {

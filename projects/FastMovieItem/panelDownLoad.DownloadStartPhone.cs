@@ -555,8 +555,7 @@ namespace FastMovieItem
                             return;
                         }
 
-                        bool bisok = GetIfCanDel();
-                        if (!bisok)
+                        if (!GetIfCanDel())
                         {
                             using (StreamWriter sw = File.CreateText(Application.StartupPath + "\\开始下载出错.log"))
                             {
