@@ -353,7 +353,7 @@ namespace FastMovieItemServers
                 }
                 finally
                 {
-                    if (stmp1 != null) ((IDisposable)stmp1).Dispose();
+                    if (stmp1 != null) stmp1.Dispose();
                 }
             }
         }
@@ -384,7 +384,7 @@ namespace FastMovieItemServers
                         }
                         finally
                         {
-                            if (stmp != null) ((IDisposable)stmp).Dispose();
+                            if (stmp != null) stmp.Dispose();
                         }
                         return;
                     }
@@ -401,7 +401,7 @@ namespace FastMovieItemServers
                         }
                         finally
                         {
-                            if (stmp != null) ((IDisposable)stmp).Dispose();
+                            if (stmp != null) stmp.Dispose();
                         }
                     }
                 }
@@ -416,7 +416,7 @@ namespace FastMovieItemServers
                 }
                 finally
                 {
-                    if (stmp2 != null) ((IDisposable)stmp2).Dispose();
+                    if (stmp2 != null) stmp2.Dispose();
                 }
                 father = FindWindowEx(IntPtr.Zero, IntPtr.Zero, null, "FastMovieItem.exe -");
                 if (father != IntPtr.Zero)
@@ -432,7 +432,7 @@ namespace FastMovieItemServers
                     }
                     finally
                     {
-                        if (stmp1 != null) ((IDisposable)stmp1).Dispose();
+                        if (stmp1 != null) stmp1.Dispose();
                     }
                 }
                 else
@@ -451,7 +451,7 @@ namespace FastMovieItemServers
                         }
                         finally
                         {
-                            if (stmp != null) ((IDisposable)stmp).Dispose();
+                            if (stmp != null) stmp.Dispose();
                         }
                     }
                 }
@@ -471,7 +471,7 @@ namespace FastMovieItemServers
                 }
                 finally
                 {
-                    if (stmp != null) ((IDisposable)stmp).Dispose();
+                    if (stmp != null) stmp.Dispose();
                 }
             }
         }

@@ -137,7 +137,7 @@ namespace Obdeza.Remoting
 				}
 				finally
 				{
-					if (sw != null) ((IDisposable)sw).Dispose();
+					if (sw != null) sw.Dispose();
 				}
 			}
 		}
@@ -219,7 +219,7 @@ namespace Obdeza.Remoting
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
 				return null;
 			}
@@ -254,7 +254,7 @@ namespace Obdeza.Remoting
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 return null;
             }
@@ -291,7 +291,7 @@ namespace Obdeza.Remoting
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 return null;
             }
@@ -329,7 +329,7 @@ namespace Obdeza.Remoting
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 return null;
             }
@@ -365,7 +365,7 @@ namespace Obdeza.Remoting
                 }
                 finally
                 {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 return null;
             }
@@ -590,7 +590,7 @@ namespace Obdeza.Remoting
                         }
                         finally
                         {
-                            if (sw != null) ((IDisposable)sw).Dispose();
+                            if (sw != null) sw.Dispose();
                         }
                         return false;
                     }
@@ -612,7 +612,7 @@ namespace Obdeza.Remoting
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
 
                     return false;
@@ -688,7 +688,7 @@ namespace Obdeza.Remoting
                         }
                         finally
                         {
-                            if (sw != null) ((IDisposable)sw).Dispose();
+                            if (sw != null) sw.Dispose();
                         }
                         return false;
                     }
@@ -709,7 +709,7 @@ namespace Obdeza.Remoting
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
 
                     return false;
@@ -824,7 +824,7 @@ namespace Obdeza.Remoting
                         }
                         finally
                         {
-                            if (sw != null) ((IDisposable)sw).Dispose();
+                            if (sw != null) sw.Dispose();
                         }
                         return false;
                     }
@@ -844,7 +844,7 @@ namespace Obdeza.Remoting
                     }
                     finally
                     {
-                        if (sw != null) ((IDisposable)sw).Dispose();
+                        if (sw != null) sw.Dispose();
                     }
 
                     return false;
