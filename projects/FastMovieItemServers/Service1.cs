@@ -363,7 +363,7 @@ namespace FastMovieItemServers
 
             try
             {
-                IntPtr father = (IntPtr)0;
+                IntPtr father = IntPtr.Zero;
                 while (true)
                 {
                     father = FindWindowEx(IntPtr.Zero, father, "#32770", null);
