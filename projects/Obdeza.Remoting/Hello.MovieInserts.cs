@@ -189,7 +189,7 @@ namespace Obdeza.Remoting
             string sql = "update user set missNum=?missNum where name=?name";
             try
             {
-                int i = MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?missNum", iNum.ToString()), new MySqlParameter("?name", name ?? ""));
+                MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?missNum", iNum.ToString()), new MySqlParameter("?name", name ?? ""));
             }
             catch
             { }
@@ -206,7 +206,7 @@ namespace Obdeza.Remoting
             string sql = "update user set IsMapping=?IsMapping where name=?name";
             try
             {
-                int i = MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?IsMapping", IsMapping ?? ""), new MySqlParameter("?name", name ?? ""));
+                MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?IsMapping", IsMapping ?? ""), new MySqlParameter("?name", name ?? ""));
             }
             catch
             { }
@@ -220,7 +220,7 @@ namespace Obdeza.Remoting
                 if (IpInfo.ToString().Trim() != "" && IpInfo.ToString().Trim() != "失败")
                 {
                     string sql = "update user set IpInfo=?IpInfo where name=?name";
-                    int i = MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?IpInfo", IpInfo), new MySqlParameter("?name", name ?? ""));
+                    MySqlHelper.ExecuteNonQuery(connectionString, sql, new MySqlParameter("?IpInfo", IpInfo), new MySqlParameter("?name", name ?? ""));
                 }
 
             }
