@@ -1012,8 +1012,7 @@ namespace ImportProgram
                             string partNumber = idicEnumerator.Value.ToString().Replace(@"\", @"\\");
                             partNumber = partNumber.Substring(partNumber.LastIndexOf("\\") + 1);
                             partNumber = partNumber.Remove(partNumber.LastIndexOf(@"."));
-                            string partNumber1 = "1";
-                            partNumber1 = partNumber.PadLeft(80, ' ');
+                            string partNumber1 = partNumber.PadLeft(80, ' ');
 
                             string sql2 = "insert into childmovie(PartNumber,SavePath,MovieID,FileID) values(?PartNumber,?SavePath,?MovieID,'')";
                             MySqlHelper.ExecuteNonQuery(connectionString, sql2, new MySqlParameter("?PartNumber", partNumber1),
@@ -1263,8 +1262,7 @@ namespace ImportProgram
                             string partNumber = idicEnumerator.Value.ToString().Replace(@"\", @"\\");
                             partNumber = partNumber.Substring(partNumber.LastIndexOf("\\")+1);
                             partNumber = partNumber.Remove(partNumber.LastIndexOf(@"."));
-                            string partNumber1  ="1";
-                            partNumber1 = partNumber.PadLeft(80, ' ');
+                            string partNumber1 = partNumber.PadLeft(80, ' ');
 
                             string sql2 = "insert into childmovie(PartNumber,SavePath,MovieID,FileID) values(?PartNumber,?SavePath,?MovieID,'')";
                             MySqlCommand mycmd11 = new MySqlCommand(sql2, mycon);
