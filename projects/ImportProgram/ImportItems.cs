@@ -780,8 +780,6 @@ namespace ImportProgram
         /// <param name="o"></param>
         public static void AddLocalMovieInfo(MovieInfo mi, string connectionString,object o)
         {
-            connVGDB theconnVGDB = new connVGDB();
-
             try
             {
                 string sql = "select count(movieid) from movie where movieid=?movieid";
@@ -1042,8 +1040,6 @@ namespace ImportProgram
         /// <param name="connectionString"></param>
         public static void AddLocalMovieInfo(MovieInfo mi, string connectionString)
         {
-            connVGDB theconnVGDB = new connVGDB();
-
             try
             {
                 string sql = "select count(MovieId) from movie where MovieId=?MovieId";
