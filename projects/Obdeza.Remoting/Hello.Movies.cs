@@ -69,14 +69,14 @@ namespace Obdeza.Remoting
 
             }
             movieID = filterMoviename(movieName, out movieNameN, connectionStringd);
-            string strMovieID = "select * from movieinfo where Id = @movieID";
+            string strSql = "select * from movieinfo where Id = @movieID";
 
             if (movieID.Length < 2)
             {
                 AddServerMovieInfo(movieName, userName, movieNameN);
             }
 
-            return MySqlHelper.ExecuteDataset(connectionStringd, strMovieID, new MySqlParameter("@movieID", movieID.Trim()));
+            return MySqlHelper.ExecuteDataset(connectionStringd, strSql, new MySqlParameter("@movieID", movieID.Trim()));
         }
 
         public DataSet returnMovieInfow(string movieName, string userName)
@@ -136,14 +136,14 @@ namespace Obdeza.Remoting
 
             }
             movieID = filterMoviename(movieName, out movieNameN, connectionStringw);
-            string strMovieID = "select * from movieinfo where Id = @movieID";
+            string strSql = "select * from movieinfo where Id = @movieID";
 
             if (movieID.Length < 2)
             {
                 AddServerMovieInfo(movieName, userName, movieNameN);
             }
 
-            return MySqlHelper.ExecuteDataset(connectionStringw, strMovieID, new MySqlParameter("@movieID", movieID.Trim()));
+            return MySqlHelper.ExecuteDataset(connectionStringw, strSql, new MySqlParameter("@movieID", movieID.Trim()));
         }
 
 
