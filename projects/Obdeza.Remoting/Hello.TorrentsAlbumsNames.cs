@@ -419,31 +419,31 @@ namespace Obdeza.Remoting
             return ds;
         }
         /// <summary>
-        /// 根据一部电影的id获取专辑图片
+        /// 根据专辑的id获取专辑图片
         /// </summary>
-        public byte[] GetalbumPic(string MovieID)
+        public byte[] GetalbumPic(string albumID)
         {
-            // The MovieID argument is compared against album.albumID. A null result, or a value
+            // The albumID argument is compared against album.albumID. A null result, or a value
             // that is not a string, reaches GetFile as null. Unlike the list methods, a database
             // error here is not caught.
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connSearchMovie, strSql, new MySqlParameter("?albumID", MovieID)) as string);
+            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connSearchMovie, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         /// <summary>
-        /// 根据一部电影的id获取专辑图片
+        /// 根据专辑的id获取专辑图片
         /// </summary>
-        public byte[] GetalbumPicd(string MovieID)
+        public byte[] GetalbumPicd(string albumID)
         {
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringd, strSql, new MySqlParameter("?albumID", MovieID)) as string);
+            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringd, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         /// <summary>
-        /// 根据一部电影的id获取专辑图片
+        /// 根据专辑的id获取专辑图片
         /// </summary>
-        public byte[] GetalbumPicw(string MovieID)
+        public byte[] GetalbumPicw(string albumID)
         {
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringw, strSql, new MySqlParameter("?albumID", MovieID)) as string);
+            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringw, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         //获取过滤的多余的文字
         public string readTxt(string txtName)
