@@ -377,10 +377,10 @@ namespace Obdeza.Remoting
             if (File.Exists(filePath))
             {
                 FileInfo fileInfo = new FileInfo(filePath);
-                using (FileStream fileStrem = fileInfo.OpenRead())
+                using (FileStream fileStream = fileInfo.OpenRead())
                 {
                     byte[] bytes = new byte[fileInfo.Length];
-                    fileStrem.Read(bytes, 0, Convert.ToInt32(fileInfo.Length));
+                    fileStream.Read(bytes, 0, Convert.ToInt32(fileInfo.Length));
                     return bytes;
                 }
             }
