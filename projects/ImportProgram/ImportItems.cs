@@ -780,8 +780,6 @@ namespace ImportProgram
         /// <param name="o"></param>
         public static void AddLocalMovieInfo(MovieInfo mi, string connectionString,object o)
         {
-            connVGDB theconnVGDB = new connVGDB();
-
             try
             {
                 string sql = "select count(movieid) from movie where movieid=?movieid";
@@ -1012,8 +1010,7 @@ namespace ImportProgram
                             string partNumber = idicEnumerator.Value.ToString().Replace(@"\", @"\\");
                             partNumber = partNumber.Substring(partNumber.LastIndexOf("\\") + 1);
                             partNumber = partNumber.Remove(partNumber.LastIndexOf(@"."));
-                            string partNumber1 = "1";
-                            partNumber1 = partNumber.PadLeft(80, ' ');
+                            string partNumber1 = partNumber.PadLeft(80, ' ');
 
                             string sql2 = "insert into childmovie(PartNumber,SavePath,MovieID,FileID) values(?PartNumber,?SavePath,?MovieID,'')";
                             MySqlHelper.ExecuteNonQuery(connectionString, sql2, new MySqlParameter("?PartNumber", partNumber1),
@@ -1043,8 +1040,6 @@ namespace ImportProgram
         /// <param name="connectionString"></param>
         public static void AddLocalMovieInfo(MovieInfo mi, string connectionString)
         {
-            connVGDB theconnVGDB = new connVGDB();
-
             try
             {
                 string sql = "select count(MovieId) from movie where MovieId=?MovieId";
@@ -1263,8 +1258,7 @@ namespace ImportProgram
                             string partNumber = idicEnumerator.Value.ToString().Replace(@"\", @"\\");
                             partNumber = partNumber.Substring(partNumber.LastIndexOf("\\")+1);
                             partNumber = partNumber.Remove(partNumber.LastIndexOf(@"."));
-                            string partNumber1  ="1";
-                            partNumber1 = partNumber.PadLeft(80, ' ');
+                            string partNumber1 = partNumber.PadLeft(80, ' ');
 
                             string sql2 = "insert into childmovie(PartNumber,SavePath,MovieID,FileID) values(?PartNumber,?SavePath,?MovieID,'')";
                             MySqlCommand mycmd11 = new MySqlCommand(sql2, mycon);
