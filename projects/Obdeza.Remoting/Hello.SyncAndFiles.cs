@@ -374,6 +374,13 @@ namespace Obdeza.Remoting
         {
             if (!IsPicturePath(filePath))
                 return null;
+            return ReadFile(filePath);
+        }
+
+        // Hello's own picture methods read the path that they have just taken from the databases, so they skip the
+        // check that GetFile makes for a caller's path.
+        private static byte[] ReadFile(string filePath)
+        {
             if (File.Exists(filePath))
             {
                 FileInfo fileInfo = new FileInfo(filePath);
@@ -419,7 +426,7 @@ namespace Obdeza.Remoting
             try
             {
                 string sql = "select MoviePlacard from movieinfo where id = ?MovieID";
-                return GetFile(MySqlHelper.ExecuteScalar(connectionString, sql, new MySqlParameter("?MovieID", MovieID)) as string);
+                return ReadFile(MySqlHelper.ExecuteScalar(connectionString, sql, new MySqlParameter("?MovieID", MovieID)) as string);
             }
             catch
             {
@@ -433,7 +440,7 @@ namespace Obdeza.Remoting
             try
             {
                 string sql = "select MoviePlacard from movieinfo where id = ?MovieID";
-                return GetFile(MySqlHelper.ExecuteScalar(connectionStringd, sql, new MySqlParameter("?MovieID", MovieID)) as string);
+                return ReadFile(MySqlHelper.ExecuteScalar(connectionStringd, sql, new MySqlParameter("?MovieID", MovieID)) as string);
             }
             catch
             {
@@ -446,7 +453,7 @@ namespace Obdeza.Remoting
             try
             {
                 string sql = "select MoviePlacard from movieinfo where id = ?MovieID";
-                return GetFile(MySqlHelper.ExecuteScalar(connectionStringw, sql, new MySqlParameter("?MovieID", MovieID)) as string);
+                return ReadFile(MySqlHelper.ExecuteScalar(connectionStringw, sql, new MySqlParameter("?MovieID", MovieID)) as string);
             }
             catch
             {

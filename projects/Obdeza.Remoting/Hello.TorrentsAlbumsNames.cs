@@ -427,7 +427,7 @@ namespace Obdeza.Remoting
             // that is not a string, reaches GetFile as null. Unlike the list methods, a database
             // error here is not caught.
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connSearchMovie, strSql, new MySqlParameter("?albumID", albumID)) as string);
+            return ReadFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connSearchMovie, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         /// <summary>
         /// 根据专辑的id获取专辑图片
@@ -435,7 +435,7 @@ namespace Obdeza.Remoting
         public byte[] GetalbumPicd(string albumID)
         {
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringd, strSql, new MySqlParameter("?albumID", albumID)) as string);
+            return ReadFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringd, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         /// <summary>
         /// 根据专辑的id获取专辑图片
@@ -443,7 +443,7 @@ namespace Obdeza.Remoting
         public byte[] GetalbumPicw(string albumID)
         {
             string strSql = "select albumPic from album where albumID = ?albumID";
-            return GetFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringw, strSql, new MySqlParameter("?albumID", albumID)) as string);
+            return ReadFile(MySql.Data.MySqlClient.MySqlHelper.ExecuteScalar(connectionStringw, strSql, new MySqlParameter("?albumID", albumID)) as string);
         }
         //获取过滤的多余的文字
         public string readTxt(string txtName)
