@@ -1687,6 +1687,14 @@ namespace FastMovieItem
             proc1.Start();
         }
         #endregion
+        // Starts again what killYG stopped, after a restore or when it is given up.
+        private void startYG()
+        {
+            startP();
+            runS("VIEWGOOD MediaService", "start");
+            runS("IIS Admin Service", "start");
+            runS("World Wide Web Publishing Service", "start");
+        }
         #region 杀进程
         private void killYG()
         {
@@ -1946,10 +1954,7 @@ namespace FastMovieItem
                 if (textBox1.Text.Trim().Length < 1)
                 {
                     MessageBox.Show("请先选择要恢复的文件");
-                    startP();
-                    runS("VIEWGOOD MediaService", "start");
-                    runS("IIS Admin Service", "start");
-                    runS("World Wide Web Publishing Service", "start");
+                    startYG();
                     return;
                 }
                 string ps = Application.StartupPath;
@@ -2036,10 +2041,7 @@ namespace FastMovieItem
                     if (SW != null) SW.Dispose();
                 }
             }
-            startP();
-            runS("VIEWGOOD MediaService", "start");
-            runS("IIS Admin Service", "start");
-            runS("World Wide Web Publishing Service", "start");
+            startYG();
         }
         #endregion
 
