@@ -69,6 +69,9 @@ namespace Tests.WebCache
             Assert.Equal("/Expired.aspx", anon.Location);
             Assert.Contains("账号或密码错误", anon.Send("default.aspx", "txtUserName=" + tag + "&txtPassword=wrong"));
             Assert.Contains("操作超时", anon.Send("yunxingzhuangtai.aspx"));
+            Assert.DoesNotContain("<table", anon.Send("shujujilu.aspx"));
+            foreach (string page in new[] { "getCacheSiteInfo", "getDiskInfo2", "getDB_getNetCardInfo", "getDB_getNetCardInfo2" })
+                Assert.Equal("操作超时！", CacheSession.Msg(anon.Xml(page + ".aspx")));
             anon.Send("default.aspx", "txtUserName=" + tag + "&txtPassword=pw" + tag);
             Assert.EndsWith("/lanbedexCache/yunxingzhuangtai.aspx", anon.Location);
             Assert.DoesNotContain("操作超时", anon.Send("yunxingzhuangtai.aspx"));

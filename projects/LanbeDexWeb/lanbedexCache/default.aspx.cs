@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using MySql.Data.MySqlClient;
 
 public partial class lanbedexCache_default : System.Web.UI.Page
 {
@@ -22,8 +23,8 @@ public partial class lanbedexCache_default : System.Web.UI.Page
             {
                 try
                 {
-                    string sqlstr = string.Format("select adminName from adminInfo where adminID='{0}' and adminPwd='{1}' limit 1", lname, lpasswd);
-                    object ob = conn.getAValue(sqlstr);
+                    string sqlstr = "select adminName from adminInfo where adminID=@adminID and adminPwd=@adminPwd limit 1";
+                    object ob = MySqlHelper.ExecuteScalar(connDB.connstr, sqlstr, new MySqlParameter("@adminID", lname), new MySqlParameter("@adminPwd", lpasswd));
                     
                     adminLog thelog = new adminLog();
                     if (ob != null)

@@ -23,27 +23,34 @@ public partial class getCacheSiteInfo : System.Web.UI.Page
 
         LanbeDexConnMySqlDB conn = new LanbeDexConnMySqlDB();
 
-        DataSet dsSiteinfo = conn.getMySqlDataSet("select * from cachesite");
-        for (int k = 0; k < dsSiteinfo.Tables[0].Rows.Count; k++)
+        if (Session["adminLogin"] != null && Session["adminLogin"].ToString() == "yes")
         {
-            id = dsSiteinfo.Tables[0].Rows[k]["id"].ToString();
-            siteName = dsSiteinfo.Tables[0].Rows[k]["siteName"].ToString();
-            isOpenHit = dsSiteinfo.Tables[0].Rows[k]["isOpenHit"].ToString();
-            isOpenDownload = dsSiteinfo.Tables[0].Rows[k]["isOpenDownLoad"].ToString();
-            cacheTheMiniNum = dsSiteinfo.Tables[0].Rows[k]["cacheTheMiniNum"].ToString();
-            isClean = dsSiteinfo.Tables[0].Rows[k]["isClean"].ToString();
+            DataSet dsSiteinfo = conn.getMySqlDataSet("select * from cachesite");
+            for (int k = 0; k < dsSiteinfo.Tables[0].Rows.Count; k++)
+            {
+                id = dsSiteinfo.Tables[0].Rows[k]["id"].ToString();
+                siteName = dsSiteinfo.Tables[0].Rows[k]["siteName"].ToString();
+                isOpenHit = dsSiteinfo.Tables[0].Rows[k]["isOpenHit"].ToString();
+                isOpenDownload = dsSiteinfo.Tables[0].Rows[k]["isOpenDownLoad"].ToString();
+                cacheTheMiniNum = dsSiteinfo.Tables[0].Rows[k]["cacheTheMiniNum"].ToString();
+                isClean = dsSiteinfo.Tables[0].Rows[k]["isClean"].ToString();
 
-            httphost = dsSiteinfo.Tables[0].Rows[k]["httphost"].ToString();
+                httphost = dsSiteinfo.Tables[0].Rows[k]["httphost"].ToString();
 
-            xmlmsg += "<cacheSite>";
-            xmlmsg += string.Format("<id>{0}</id>", id);
-            xmlmsg += string.Format("<siteName>{0}</siteName>", siteName);
-            xmlmsg += string.Format("<isOpenHit>{0}</isOpenHit>", isOpenHit);
-            xmlmsg += string.Format("<isOpenDownLoad>{0}</isOpenDownLoad>", isOpenDownload);
-            xmlmsg += string.Format("<cacheTheMiniNum>{0}</cacheTheMiniNum>", cacheTheMiniNum);
-            xmlmsg += string.Format("<isClean>{0}</isClean>", isClean);
-            xmlmsg += string.Format("<httphost>{0}</httphost>", httphost);
-            xmlmsg += "</cacheSite>";
+                xmlmsg += "<cacheSite>";
+                xmlmsg += string.Format("<id>{0}</id>", id);
+                xmlmsg += string.Format("<siteName>{0}</siteName>", siteName);
+                xmlmsg += string.Format("<isOpenHit>{0}</isOpenHit>", isOpenHit);
+                xmlmsg += string.Format("<isOpenDownLoad>{0}</isOpenDownLoad>", isOpenDownload);
+                xmlmsg += string.Format("<cacheTheMiniNum>{0}</cacheTheMiniNum>", cacheTheMiniNum);
+                xmlmsg += string.Format("<isClean>{0}</isClean>", isClean);
+                xmlmsg += string.Format("<httphost>{0}</httphost>", httphost);
+                xmlmsg += "</cacheSite>";
+            }
+        }
+        else
+        {
+            xmlmsg += "<result><msg>操作超时！</msg></result>";
         }
 
         xmlmsg += "</root>";

@@ -15,8 +15,8 @@ public  class videoCache : System.Web.UI.MasterPage {
     protected global::System.Web.UI.WebControls.ContentPlaceHolder ContentPlaceHolder1;
     
     protected void Page_Load(object sender, EventArgs e) {
-        // Pages without the admin session get a script that shows a timeout message and goes back
-        // to the login page. The page content is still rendered after the script.
+        // Pages without the admin session get only a script that shows a timeout message and goes
+        // back to the login page.
         if(Session["adminLogin"]!=null && Session["adminLogin"].ToString() == "yes") //先做安全验证
         {
             String serverInfo = "";
@@ -25,6 +25,7 @@ public  class videoCache : System.Web.UI.MasterPage {
         else
         {
             this.Response.Write("<script>alert('操作超时!请重新登录！');location.replace('default.aspx','_self');</script>");
+            this.Response.End();
         }
     }
 }
