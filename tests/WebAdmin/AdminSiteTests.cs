@@ -41,7 +41,7 @@ namespace Tests.WebAdmin
             Assert.Equal(5L, WebSession.Scalar("select count(*) from userlevels"));
             Assert.NotNull(WebSession.Scalar("show tables like 'iparea'"));
 
-            foreach (var page in new[] { "right", "adminRun", "moviesRun", "dsjIsAll", "dsjIsAllTip", "movieEditWithClass", "usersRun", "userEdit", "userLevelsRun", "usersOnLine", "ipAreasRun", "ipAreaEdit" })
+            foreach (var page in new[] { "right", "adminRun", "moviesRun", "dsjIsAll", "dsjIsAllTip", "movieEditWithClass", "usersRun", "userEdit", "userLevelsRun", "usersOnLine", "ipAreasRun", "ipAreaEdit", "movieDelete", "userDelete" })
             {
                 web.Get("lanbedexAdmin/" + page + ".aspx");
                 Assert.True(web.Location != null && web.Location.EndsWith("lanbedexAdmin/login.aspx"), page);

@@ -15,6 +15,7 @@ public partial class lanbedexAdmin_movieDelete : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Response.Expires=0;
+        WebHelper.isAdmin();
         if (!IsPostBack)
         {
             string str = "";

@@ -12,6 +12,7 @@ public partial class lanbedexAdmin_userDelete : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Response.Expires = 0;//不让缓存
+        WebHelper.isAdmin();
         //在页面第一次加载
         if (!IsPostBack)
         {
