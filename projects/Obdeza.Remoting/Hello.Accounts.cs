@@ -233,6 +233,11 @@ namespace Obdeza.Remoting
         {
             try
             {
+                // The stored password is never handed out.
+                if (sColumns.Trim().Equals("Password", StringComparison.OrdinalIgnoreCase))
+                {
+                    return null;
+                }
                 string sqlword = "select `" + sColumns.ToString().Replace("`", "``") + "` from user where name=?Name";
                 System.Data.DataTable dt = MySql.Data.MySqlClient.MySqlHelper.ExecuteDataset(connectionString, sqlword, new MySqlParameter("?Name", sUserName.ToString())).Tables[0];
                 return dt.Rows[0][0].ToString();

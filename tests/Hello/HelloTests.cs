@@ -253,7 +253,7 @@ namespace Tests.Hello
         public void ClientReportsAndDaysAreKeptOnTheAccount()
         {
             string user = "u" + id;
-            Sql("moviedb", "insert into user(Name,LeftDays) values(?p0,5)", user);
+            Sql("moviedb", "insert into user(Name,LeftDays,Password) values(?p0,5,'pw')", user);
             Sql("moviedbd", "insert into movieinfo(Id) values(?p0)", id);
             try
             {
@@ -261,6 +261,7 @@ namespace Tests.Hello
                 Assert.Equal(DateTime.Today, Convert.ToDateTime(Sql("moviedb", "select loginedtime from user where Name=?p0", user)).Date);
                 host.Hello.SetDownloadNumBT(user, 1.5);
                 Assert.Equal("1.5", host.Hello.GetColumnInfo("downloadnumbt", user));
+                Assert.Null(host.Hello.GetColumnInfo("Password", user));
                 Assert.Equal(1, host.Hello.CDays(user));
                 Assert.Equal(4, host.Hello.CheckUserDays(user));
                 Assert.True(host.Hello.UpdateMovieCT(id, 1));
