@@ -301,11 +301,8 @@ namespace FastMovieItem
                                 lsSHA1.Add(m_strInfoHash);
                             }
                             else {
-                                // A hash seen a second time is taken out of the list rather than
-                                // kept, so only hashes with an odd number of rows get shared. For
-                                // example, two rows with hash A drop A, while three rows with hash
-                                // A share it once.
-                                lsSHA1.Remove(m_strInfoHash);
+                                // A hash seen a second time stays in the list once, so it is
+                                // shared once; the repeat row is only logged.
                                             using (StreamWriter sw = File.AppendText(Application.StartupPath + "\\sharetorrent2.log"))
                                             {
                                                 sw.WriteLine(DateTime.Now.ToString() + " " + dr["MovieName"].ToString() + "  " + dr["RealName"].ToString() + "  " + m_strInfoHash);                                            
@@ -468,10 +465,8 @@ namespace FastMovieItem
                                 lsSHA1.Add(m_strInfoHash);
                             }
                             else {
-                                // A second sighting of a hash removes it, the same as the PC list.
-                                // An even number of rows with one hash means that hash is not
-                                // shared.
-                                lsSHA1.Remove(m_strInfoHash);
+                                // A second sighting of a hash is only logged, the same as the PC
+                                // list; the hash is shared once.
                                 using (StreamWriter sw = File.AppendText(Application.StartupPath + "\\sharetorrent2m.log"))
                                 {
                                     sw.WriteLine(DateTime.Now.ToString() + " " + dr["MovieName"].ToString() + "  " + dr["RealName"].ToString() + "  " + m_strInfoHash);

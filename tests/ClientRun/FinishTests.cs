@@ -95,6 +95,36 @@ namespace Tests.ClientRun
             }
         }
 
+        // Two finished rows that hold the same torrent share its hash once, on the first row.
+        [Fact]
+        public void AFinishedTorrentHeldByTwoRowsIsSharedOnce()
+        {
+            c.BehindLogin();
+            string file = Path.Combine(c.Dir, "shared.rmvb"), log = Path.Combine(Application.StartupPath, "Share.log");
+            File.WriteAllBytes(file, ClientFixture.Movie);
+            panelDownLoad panel = c.Ui(() => (panelDownLoad)ClientFixture.Get(ClientFixture.Open("frmDownload"), "panelDownLoad1"));
+            DataTable finished = new DataTable();
+            foreach (string column in new[] { "MovieUrl", "FileID", "MovieName", "RealName", "SHA1" })
+                finished.Columns.Add(column);
+            finished.Columns.Add("torrent", typeof(byte[]));
+            string url = panelDownLoad.Encrypt(file, ClientFixture.Resource("sKey"), ClientFixture.Resource("sLV"));
+            byte[] torrent = ClientFixture.Torrent("shared.rmvb", ClientFixture.Movie);
+            finished.Rows.Add(url, "f1", "甲", "", "", torrent);
+            finished.Rows.Add(url, "f2", "甲", "", "", torrent);
+            string shared = c.Ui(() =>
+            {
+                DataTable old = panel.dtFinish;
+                panel.dtFinish = finished;
+                File.Delete(log);
+                typeof(panelDownLoad).GetMethod("ShareTorrent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null);
+                panel.dtFinish = old;
+                return File.ReadAllText(log);
+            });
+            Assert.Contains(" 1 Share结束", shared);
+            Assert.NotEqual("", finished.Rows[0]["SHA1"]);
+            Assert.Equal("", finished.Rows[1]["SHA1"]);
+        }
+
         // A finished episode whose part the library holds under another spelling ("01" for "1") takes over that row, as
         // the row's old file is deleted.
         [Fact]
