@@ -96,7 +96,7 @@ public class MoviePlayPage : System.Web.UI.Page
             string ip="", hostName="";
             try
             {
-                ip = Request.UrlReferrer.ToString();
+                ip = Request.Url.ToString();
             }
             catch 
             {
