@@ -1082,13 +1082,12 @@ namespace FastMovieItem
                             {
                                 try
                                 {
-                                    // The success message depends only on the process having
-                                    // exited, not on its exit code. The grid is rebound
-                                    // afterwards.
+                                    // The message follows the batch's exit code, which is the
+                                    // mysql client's. The grid is rebound afterwards.
                                     iIsUP = 1;
                                     BindRuleLvg();
                                     File.Delete(Application.StartupPath + "\\Bak.bat");
-                                    MessageBox.Show("恢复成功！");
+                                    MessageBox.Show(proc1.ExitCode == 0 ? "恢复成功！" : "恢复失败！");
                                 }
                                 catch
                                 {
