@@ -84,18 +84,22 @@ namespace Tests.WebCache
             int id = AddFile(tag + ".mp4", 3000000000, DateTime.Now.AddMinutes(-30), 1);
             AddHit(id, DateTime.Now.AddMinutes(1));
             AddDownload(tag + "d.mp4", 3000000000, DateTime.Now);
+            AddDownload(tag + "z.mp4", 0, DateTime.Now.AddMinutes(-1));
             CacheSession.Exec("insert into runInfo(runTime,flow_up,flow_down,flow) values(@0,1234567,0,1234567)", DateTime.Now.AddMinutes(-10));
             string html = web.Send("yunxingzhuangtai.aspx");
             Assert.Matches("10\\.7\\.7\\.7</td>.*" + tag + "\\.mp4</td>.*2\\.79GB</td>.*站" + tag, html);
             Assert.Matches("10\\.7\\.7\\.8</td>.*" + tag + "d\\.mp4</td>.*2\\.79GB", html);
             Assert.Contains("最近24小时服务高峰：<span>1.18MB</span>", html);
+            Assert.Contains(tag + "z.mp4", html);
         }
 
         [Fact]
         public void Data_record_lists_the_newest_cached_files_with_their_type()
         {
             AddFile(tag + "-a-long-file-name.mp4", 2048, DateTime.Now.AddMinutes(2), 0, 1);
+            AddDownload(tag + "z.mp4", 0, DateTime.Now);
             string html = web.Send("shujujilu.aspx");
+            Assert.Contains(tag + "z.mp4", html);
             Assert.Matches("title=\"" + tag + "-a-long-file-name.mp4\">" + tag + "...name.mp4</td>.*2KB</td>.*站" + tag + "</td>.*D</td>.*导入缓存", html);
         }
 

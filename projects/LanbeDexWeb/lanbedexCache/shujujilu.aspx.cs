@@ -127,8 +127,8 @@ public class DataRecordPage : System.Web.UI.Page
             downLoadSize = Convert.ToInt64(ds.Tables[0].Rows[i]["downLoadSize"].ToString());
             long movieRate = Convert.ToInt64(ds.Tables[0].Rows[i]["MovieRate"].ToString());
             sitename = ds.Tables[0].Rows[i]["siteName"].ToString();
-            // Throws DivideByZeroException when MovieSize is 0; e.g. 250 of 1000 bytes gives 25.
-            progress = Convert.ToInt32(downLoadSize * 100 / movieSize);
+            // 0 when MovieSize is 0; e.g. 250 of 1000 bytes gives 25.
+            progress = movieSize == 0 ? 0 : Convert.ToInt32(downLoadSize * 100 / movieSize);
             if (i % 2 == 0)
             {
                 downladingHtmlStr += "<tr bgcolor=\"#EBEBEB\">";

@@ -112,8 +112,8 @@ public class RunStatusPage : System.Web.UI.Page
             downLoadSize = Convert.ToInt64(ds.Tables[0].Rows[i]["downLoadSize"].ToString());
             long movieRate = Convert.ToInt64(ds.Tables[0].Rows[i]["MovieRate"].ToString());
             sitename = ds.Tables[0].Rows[i]["siteName"].ToString();
-            // Zero MovieSize throws on this division; the result is computed but not rendered.
-            progress = Convert.ToInt32(downLoadSize * 100 / movieSize);
+            // A zero MovieSize gives 0; the result is computed but not rendered.
+            progress = movieSize == 0 ? 0 : Convert.ToInt32(downLoadSize * 100 / movieSize);
             if (i % 2 == 0)
             {
                 downladingHtmlStr += "<tr bgcolor=\"#EBEBEB\">";
