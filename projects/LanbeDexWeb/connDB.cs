@@ -55,7 +55,7 @@ public class connDB
             myComm.ExecuteNonQuery();
         }
         catch
-        { }
+        { throw; }
         finally
         {
             closeMyConn();
