@@ -35,6 +35,10 @@ public partial class xiazai : System.Web.UI.Page
                         if (movieChildDS.Tables[0].Rows.Count > 0)
                         {
                             string SavePath = movieChildDS.Tables[0].Rows[0]["SavePath"].ToString();
+                            if (!SavePath.Contains(":"))
+                            {
+                                SavePath = jiajiemi.Decrypt(SavePath, jiajiemi.sKey2, jiajiemi.sLV2);
+                            }
                             if (System.IO.File.Exists(SavePath))
 
                             {

@@ -38,6 +38,10 @@ public partial class xiazai : System.Web.UI.Page
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             string filePath = ds.Tables[0].Rows[0]["SavePath"].ToString();
+                            if (!filePath.Contains(":"))
+                            {
+                                filePath = jiajiemi.Decrypt(filePath, jiajiemi.sKey2, jiajiemi.sLV2);
+                            }
 
                             if (File.Exists(filePath))
                             {

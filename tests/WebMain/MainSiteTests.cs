@@ -285,7 +285,7 @@ namespace Tests.WebMain
         {
             string file = Path.Combine(Path.GetTempPath(), "webmainT-download.bin");
             File.WriteAllText(file, "webmain file body");
-            Db.Run("update childmovie set SavePath=@p0 where MovieID=@p1", file, Film3D);
+            Db.Run("update childmovie set SavePath=@p0 where MovieID=@p1", jiajiemi.Encrypt(file, jiajiemi.sKey2, jiajiemi.sLV2), Film3D);
             string url = "xiazai.aspx?childID=" + ChildID(Film3D, "1");
             Db.WithInformation("versionID", 3, () => Assert.Contains("VIP版才有下载电影功能", web.Get(url)));
             Db.WithInformation("versionID", 4, () => Assert.Equal("webmain file body", web.Get(url)));
